@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace SomeAction {
+	public abstract class SomeActionBase : MonoBehaviour {
+		public abstract void Excute ();
+	}
+}

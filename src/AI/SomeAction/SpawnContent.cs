@@ -1,0 +1,24 @@
+using UnityEngine;
+
+namespace SomeAction {
+	[AddComponentMenu("Torvalio/SomeAction/SpawnContent")]
+	public class SpawnContent : SomeActionBase {
+
+		[SerializeField]
+		PointsBase points;
+		[SerializeField]
+		SelectorBase selectTypeContent;
+
+		void Start () {
+			points.Init();
+		}
+
+		public override void Excute () {
+			object content = selectTypeContent.GetTypeContent();
+			Vector3 pos = 
+				points.GetNext();
+				
+			GameObject instance = BuilderFromResources.MakePrefabByType2(content, pos, Quaternion.identity, 0);
+		}
+	}
+}

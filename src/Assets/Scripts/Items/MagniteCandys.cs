@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class MagniteCandys : MagniteObjects
+{
+    protected override void OnCompleteReturtItem(Item obj)
+    {
+        base.OnCompleteReturtItem(obj);
+
+    }
+}

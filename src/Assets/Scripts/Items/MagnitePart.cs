@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MagnitePart : MagniteObjects
+{
+
+
+    protected override void OnCompleteReturtItem(Item obj)
+    {
+        base.OnCompleteReturtItem(obj);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TutorialActivator_5_PC : TutorialActivatorForLevel
+{
+
+}

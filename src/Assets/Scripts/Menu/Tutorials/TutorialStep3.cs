@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TutorialStep3 : TutorialClickOnArea
+{
+   
+}

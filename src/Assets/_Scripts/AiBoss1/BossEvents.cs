@@ -1,0 +1,21 @@
+using Torvalio.RegistrGameObjects;
+using UnityEngine;
+
+public class BossEvents : MonoBehaviour
+{
+
+
+
+
+    private void Start()
+    {
+
+        RegistrGameObjectsGroup bosses = ObjectsOfScene.GetRegustrGroupByType<TypeGameContent>(TypeGameContent.Boss);
+        bosses.OnUnRegistredObj += OnDestroyBoss;
+    }
+
+    void OnDestroyBoss(Torvalio.RegistrGameObjects.ObjectInfo destroyedObj)
+    {
+        AiGameDesign.singleTone.enabled=false;
+    }
+}

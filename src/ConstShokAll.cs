@@ -1,0 +1,10 @@
+using UnityEngine;
+using Torvalio.RegistrGameObjects;
+
+public class ConstShokAll : MonoBehaviour
+{
+		void Update ()
+		{
+			
+		}
+}

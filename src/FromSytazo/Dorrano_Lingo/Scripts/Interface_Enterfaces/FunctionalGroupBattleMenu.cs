@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class FunctionalGroupBattleMenu : FunctionalGroup
+{
+    protected override GameObject MakeFunctionalInstance()
+    {
+        return UIWindowDialog.
+            OpenDialog<UIBattleMenu>(() => { }).gameObject;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FunctionalGroupWorkshop : FunctionalGroup
+{
+    protected override GameObject MakeFunctionalInstance()
+    {
+        return null;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ShadowSelfDestruction : GnomeShadow
+{
+    protected override void OnSucceesAction()
+    {
+        base.OnSucceesAction();
+
+        OnDeath();
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// вызывает эффект удержания у цели, невозможность обьекта двигаться
+/// </summary>
+namespace Impacts
+{
+    [AddComponentMenu("Torvalio/Impacts/Sources/Retention")]
+    public class SourceImpactRetention : SourceImpactSomeTime
+    {
+        protected override ImpactBase effekt
+        {
+            get
+            {
+                return new EffectRetention(time, currentTarget.target);
+            }
+            set { base.effekt = value; }
+        }
+    }
+}

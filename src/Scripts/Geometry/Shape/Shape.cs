@@ -1,0 +1,10 @@
+using UnityEngine;
+using Torvalio.Geometry;
+
+namespace Torvalio.Geometry
+{
+    public abstract class Shape : MonoBehaviour
+    {
+        public abstract bool ContainsPosition(Vector3 pos);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIWorkshopContent : MonoBehaviour
+{
+    public UIButton3D buttonActivate;
+}
