@@ -12,7 +12,7 @@ public class MoveMeToCam : MonoBehaviour
         }
     }
 
-    private void Awake() {
+    protected virtual void Awake() {
         TryMoveMeToCamOfScene();
     }
 

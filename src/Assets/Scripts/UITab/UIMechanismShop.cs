@@ -337,7 +337,7 @@ public class UIMechanismShop : MonoBehaviour
         ContentDataGameStore purchasedContent = currentContent;
         GameDataManager.CountCandys -= purchasedContent.Cost;
         currentContent.OnSuccessUpgrade();// событие улучшения
-        DialogData dialog = UIWindowDialog.OpenDialog(OnCloseWindowAward, UIDialogType.UIWindowShowPurchasedMechUp);
+        UIWindowDialog dialog = UIWindowDialog.OpenDialog(OnCloseWindowAward, UIDialogType.UIWindowShowPurchasedMechUp);
         UIShowAward window = dialog as UIShowAward;
         Sprite sp = BuilderFromResources.LoadSpriteByType(purchasedContent.typeMechanism);
         window.Init(sp);
@@ -364,7 +364,7 @@ public class UIMechanismShop : MonoBehaviour
         ContentDataGameStore selected = currentContent;
         GameDataManager.CountCandys -= selected.Cost;
         selected.OnSuccessPurchase();// событие покупки
-        DialogData dialog = UIWindowDialog.OpenDialog(OnCloseWindowAward, UIDialogType.UIWindowShowPurchasedMech);
+        UIWindowDialog dialog = UIWindowDialog.OpenDialog(OnCloseWindowAward, UIDialogType.UIWindowShowPurchasedMech);
         UIShowAward window = dialog as UIShowAward;
         Sprite sp = BuilderFromResources.LoadSpriteByType(selected.typeMechanism);
         window.Init(sp);

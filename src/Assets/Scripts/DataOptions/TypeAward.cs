@@ -1,0 +1,8 @@
+public enum TypeAward
+{
+    Candy,
+    Spin,
+    Mechanism,
+    Details,
+    ActualMechanism
+}

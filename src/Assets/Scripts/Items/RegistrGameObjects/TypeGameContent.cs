@@ -1,0 +1,9 @@
+public enum TypeGameContent
+{
+    GnomeEnemy,
+    Item,
+    Jelly,
+    Mechanism,
+    Fx,
+    Boss
+}

@@ -1,0 +1,17 @@
+public enum TypeBehaviourItem
+{
+    Candy,
+    Detail
+}
+
+public enum StateItem
+{
+    onLocation,
+    dragablePlayer,
+    fly,
+    inEnemy,
+    inActionProcess,
+    inWorkShop,
+    free,
+    inPlayer
+}

@@ -1,0 +1,6 @@
+public enum TypeCompleted
+{
+    Locked,
+    Active,
+    Complete
+}

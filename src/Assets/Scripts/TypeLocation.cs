@@ -1,0 +1,12 @@
+/// <summary>
+/// Локации игры, номер значения - индекс локации
+/// </summary>
+public enum TypeLocation
+{
+    PentHouse,
+    Forest,
+    IceCanvas,
+    Town,
+    Castle,
+    Caves
+}

@@ -1,0 +1,6 @@
+public enum TypeTime
+{
+    ApplicationTime,
+    GameTime,
+    RealTime
+}

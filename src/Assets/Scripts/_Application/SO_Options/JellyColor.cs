@@ -1,0 +1,10 @@
+public enum JellyColor
+{
+    red,
+    yellow,
+    blue,
+    green,
+    magenta,
+    orange,
+    black
+}

@@ -1,0 +1,23 @@
+// Stand-in for Unity's engine, not Unity: Camera (only what the core needs: Camera.main).
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        /// <summary>The first enabled camera on an active scene object tagged "MainCamera"; null if none.</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (Object o in Engine.FindObjects(typeof(Camera), false))
+                {
+                    var cam = (Camera)o;
+                    if (cam.m_Enabled && cam.m_GameObject.CompareTag("MainCamera"))
+                    {
+                        return cam;
+                    }
+                }
+                return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for Unity's engine, not Unity: Rect and Ray.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Rect
+    {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+    }
+
+    public struct Ray
+    {
+        private Vector3 m_Origin;
+        private Vector3 m_Direction;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            m_Origin = origin;
+            m_Direction = direction.normalized;
+        }
+
+        public Vector3 origin
+        {
+            get => m_Origin;
+            set => m_Origin = value;
+        }
+
+        public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
+
+        public override string ToString() => $"Origin: {m_Origin}, Dir: {m_Direction}";
+    }
+}
