@@ -33,7 +33,7 @@ namespace GameAction
 
 		protected virtual void MakeFx()
 		{
-			if(fxSummon != TypeParticleSystem.NONE)
+			if(fxSummon != TypeParticleSystem.None)
 			{
 				fxInstanceSummon = BuilderFXAsPool.MakeByType(fxSummon, pivotSummon.position, pivotSummon.rotation);
 				fxInstanceSummon.Play();
@@ -42,7 +42,7 @@ namespace GameAction
 
 		protected virtual void StopFx()
 		{
-			if(fxSummon != TypeParticleSystem.NONE)
+			if(fxSummon != TypeParticleSystem.None)
 			{
 				fxInstanceSummon.Stop();
 			}

@@ -42,7 +42,7 @@ namespace GameAction
 		protected override void MakeFx()
 		{
 			base.MakeFx();
-			if(fxSummoner != TypeParticleSystem.NONE)
+			if(fxSummoner != TypeParticleSystem.None)
 			{
 				fxInstanceSummoner = BuilderFXAsPool.MakeByType(fxSummoner, pivotSummoner.position, pivotSummoner.rotation);
 				fxInstanceSummoner.Play();
@@ -66,7 +66,7 @@ namespace GameAction
 		protected override void StopFx()
 		{
 			base.StopFx();
-			if(fxSummoner != TypeParticleSystem.NONE)
+			if(fxSummoner != TypeParticleSystem.None)
 			{
 				fxInstanceSummoner.Stop();
 			}

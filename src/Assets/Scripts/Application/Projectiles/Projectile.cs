@@ -31,7 +31,7 @@ public class Projectile: MonoBehaviour
 
     protected virtual void Start()
     {
-        if (fxProjectile != TypeParticleSystem.empty)
+        if (fxProjectile != TypeParticleSystem.None)
         {
             fxProjectileInstance = BuilderFXAsPool.MakeByType(fxProjectile);
             fxProjectileInstance.transform.parent = transform;
@@ -43,7 +43,7 @@ public class Projectile: MonoBehaviour
 
     private void OnDestroy()
     {
-        if (fxProjectile != TypeParticleSystem.empty)
+        if (fxProjectile != TypeParticleSystem.None)
         {
             fxProjectileInstance.SetEmission(false);
             fxProjectileInstance.transform.parent = null;

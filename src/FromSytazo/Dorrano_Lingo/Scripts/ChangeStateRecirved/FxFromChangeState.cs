@@ -16,7 +16,7 @@ public class FxFromChangeState : ChangeStateRecirved
 
         public bool ContainsAvalableFx()
         {
-            return !(fx == TypeParticleSystem.none);
+            return !(fx == TypeParticleSystem.None);
         }
 
         public bool ContainsTargetState(int indexState)

@@ -1,0 +1,8 @@
+/// <summary>
+/// Получатель переключения паузы
+/// </summary>
+public interface IRecipientChangePause
+{
+    void OnPauseTime();
+    void OnPlayTime();
+}

@@ -1,0 +1,8 @@
+public enum TypeBattleFunctional
+{
+    Battle,
+    BattleUIMenu,
+    BattleUIWindowVictory,
+    BattleUIWindowFailed,
+    BattleWorkShopRoom
+}

@@ -1,0 +1,11 @@
+public enum TypePointSpawnOutdoors
+{
+    LeftRoundDoor,
+    LeftHole,
+    CentralDoor,
+    RightRoundDoor,
+    RightHole,
+    Random,
+    RandomLeft,
+    RandomRight
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IColor
+{
+    Color Color { get; set; }
+}
