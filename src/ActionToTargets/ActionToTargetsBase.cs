@@ -1,4 +1,3 @@
-using Assets.Scripts.Attributes;
 using UnityEngine;
 
 public abstract class ActionToTargetsBase : MonoBehaviour

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Attributes
-{
     namespace Impacts
     {
         public class EffectElectroShok : EffectByState
@@ -15,4 +13,3 @@ namespace Assets.Scripts.Attributes
             public override NamesMetodImpactToEnemy nameTargetMetod => NamesMetodImpactToEnemy.ApplyElectroShock;
         }
     }
-}

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 
-namespace Assets.Scripts.Attributes
-{
     namespace Impacts
     {
         public abstract class ImpactSomeTimes : EffectStateAbstract
@@ -50,4 +48,3 @@ namespace Assets.Scripts.Attributes
             }
         }
     }
-}

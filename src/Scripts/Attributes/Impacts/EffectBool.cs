@@ -1,7 +1,5 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Attributes
-{
     namespace Impacts
     {
         [System.Serializable]
@@ -32,4 +30,3 @@ namespace Assets.Scripts.Attributes
             }
         }
     }
-}

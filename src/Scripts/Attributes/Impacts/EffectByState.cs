@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-namespace Assets.Scripts.Attributes
-{
     namespace Impacts
     {
         public abstract class EffectByState : ImpactSomeTimes
@@ -105,4 +103,3 @@ namespace Assets.Scripts.Attributes
             }
         }
     }
-}

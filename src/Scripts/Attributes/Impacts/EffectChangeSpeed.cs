@@ -1,8 +1,6 @@
 using Torvalio;
 using UnityEngine;
 
-namespace Assets.Scripts.Attributes
-{
     namespace Impacts
     {
         [System.Serializable]
@@ -163,4 +161,3 @@ namespace Assets.Scripts.Attributes
             }
         }
     }
-}

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Attributes
-{
     namespace Impacts
     {
         public class EffectDragable : EffectStateAbstract
@@ -28,4 +26,3 @@ namespace Assets.Scripts.Attributes
             }
         }
     }
-}

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Attributes
-{
     namespace Impacts
     {
         public class EffectFear : EffectStateAbstract
@@ -68,4 +66,3 @@ namespace Assets.Scripts.Attributes
             }
         }
     }
-}

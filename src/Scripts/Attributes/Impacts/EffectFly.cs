@@ -1,7 +1,5 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Attributes
-{
     namespace Impacts
     {
         [System.Serializable]
@@ -56,4 +54,3 @@ namespace Assets.Scripts.Attributes
             }
         }
     }
-}

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Attributes
-{
     namespace Impacts
     {
         public class EffectInjury : ImpactSomeTimes
@@ -30,4 +28,3 @@ namespace Assets.Scripts.Attributes
             public override void Cancel() { iReceivedImpact.ApplyRevertInjury(); }
         }
     }
-}

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Attributes
-{
     namespace Impacts
     {
         [System.Serializable]
@@ -19,4 +17,3 @@ namespace Assets.Scripts.Attributes
         }
 
     }
-}

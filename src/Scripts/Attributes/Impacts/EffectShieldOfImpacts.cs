@@ -1,7 +1,5 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Attributes
-{
     namespace Impacts
     {
         [System.Serializable]
@@ -67,4 +65,3 @@ namespace Assets.Scripts.Attributes
             }
         }
     }
-}

@@ -1,8 +1,5 @@
-using Assets.Scripts.Controllers;
 using System;
 using UnityEngine;
-namespace Assets.Scripts.Attributes
-{
     namespace Impacts
     {
 
@@ -36,4 +33,3 @@ namespace Assets.Scripts.Attributes
             public virtual void OnDestroyTarget() { }
         }
     }
-}

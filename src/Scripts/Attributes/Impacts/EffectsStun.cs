@@ -1,7 +1,5 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Attributes
-{
     namespace Impacts
     {
         public class EffectsStun : EffectByState
@@ -17,4 +15,3 @@ namespace Assets.Scripts.Attributes
 
         }
     }
-}

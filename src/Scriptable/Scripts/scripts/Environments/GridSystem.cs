@@ -1,4 +1,3 @@
-using Assets.Scripts.Attributes;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
