@@ -82,6 +82,10 @@ namespace UnityEngine
             go.layer = source.layer;
             go.m_ActiveSelf = source.m_ActiveSelf;
             map[source] = go;
+            if (source.m_Transform is RectTransform)
+            {
+                RectTransform.Adopt(go);
+            }
             Transform t = go.m_Transform;
             map[source.m_Transform] = t;
             t.m_LocalPosition = source.m_Transform.m_LocalPosition;

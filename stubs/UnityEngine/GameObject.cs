@@ -120,7 +120,7 @@ namespace UnityEngine
             }
             if (typeof(Transform).IsAssignableFrom(componentType))
             {
-                return m_Transform;
+                return componentType == typeof(RectTransform) ? RectTransform.Adopt(this) : m_Transform;
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
