@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface I_Path
+{
+    Vector3[] PointsPath { get; set; }
+}

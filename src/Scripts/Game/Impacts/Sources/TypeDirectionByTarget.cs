@@ -1,0 +1,5 @@
+public enum TypeDirectionByTarget
+{
+    FromFanSource,
+    ToFanSource
+}

@@ -1,0 +1,7 @@
+public enum TypePowerShake
+{
+    VerySmall,
+    Small,
+    Medium,
+    Big
+}
