@@ -1,7 +1,7 @@
-// Stand-in for Unity's engine, not Unity: Camera (only what the core needs: Camera.main).
+// Stand-in for Unity's engine, not Unity: Camera, with Camera.main (its projection is in CameraProjection.cs).
 namespace UnityEngine
 {
-    public class Camera : Behaviour
+    public partial class Camera : Behaviour
     {
         /// <summary>The first enabled camera on an active scene object tagged "MainCamera"; null if none.</summary>
         public static Camera main

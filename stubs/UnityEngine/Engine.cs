@@ -79,8 +79,10 @@ namespace UnityEngine
                 }
                 s_FrameCount++;
                 Time.Advance(dt);
+                Input.BeginFrame();
                 RunStarts();
                 RunFixedUpdates();
+                RunPointerEvents();
                 ForEachRunning("Update");
                 RunInvokes();
                 RunCoroutines();
@@ -170,6 +172,7 @@ namespace UnityEngine
             Object.ResetIds();
             QuitRequested = false;
             Exceptions.Clear();
+            ResetPhysicsAndInput();
         }
 
         // ---- Frame phases ----
@@ -208,6 +211,7 @@ namespace UnityEngine
                 try
                 {
                     ForEachRunning("FixedUpdate");
+                    StepPhysics(Time.fixedDeltaTime);
                 }
                 finally
                 {

@@ -29,6 +29,8 @@ namespace UnityEngine
             set => m_Origin = value;
         }
 
+        public Vector3 direction => m_Direction;
+
         public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
 
         public override string ToString() => $"Origin: {m_Origin}, Dir: {m_Direction}";

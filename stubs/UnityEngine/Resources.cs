@@ -60,6 +60,12 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
+        /// <summary>Loads at once, as Load does; the request counts as done from the next frame.</summary>
+        public static ResourceRequest LoadAsync(string path)
+        {
+            return new ResourceRequest(Load(path, typeof(Object)));
+        }
+
         /// <summary>
         /// The asset handed in under this path that is of the type (a component type finds it on a GameObject asset);
         /// for an art type nobody handed in, a blank placeholder (kept, so later loads give the same one); else null.
