@@ -241,3 +241,22 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine.UI
+{
+    /// <summary>The scroll view's drag handlers; the scrolling itself is not simulated.</summary>
+    public partial class ScrollRect : EventSystems.IBeginDragHandler, EventSystems.IDragHandler, EventSystems.IEndDragHandler
+    {
+        public virtual void OnBeginDrag(EventSystems.PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnDrag(EventSystems.PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnEndDrag(EventSystems.PointerEventData eventData)
+        {
+        }
+    }
+}
