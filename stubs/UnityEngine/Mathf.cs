@@ -11,6 +11,10 @@ namespace UnityEngine
 
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+        public static float Sin(float f) => (float)Math.Sin(f);
+        public static float Cos(float f) => (float)Math.Cos(f);
+        public static float Tan(float f) => (float)Math.Tan(f);
+        public static float MoveTowards(float current, float target, float maxDelta) => Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
 

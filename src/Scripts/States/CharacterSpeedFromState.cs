@@ -24,19 +24,19 @@ public class CharacterSpeedFromState : MonoBehaviour, IreceivedImpactChangeSpeed
 
 	private void ReceivedEventChangeState(int state)
 	{
-		if((int) CharacterStates.Move == state)
+		if((int) GnomeState.Move == state)
 		{
 			move.Speed = currentSpeedNormal;
 		}
-		else if((int) CharacterStates.MoveWithItem == state)
+		else if((int) GnomeState.MoveWithCandy == state)
 		{
 			move.Speed = currentSpeedWithItem;
 		}
-		else if((int) CharacterStates.MoveWithCart == state)
+		else if((int) GnomeState.MoveWithCart == state)
 		{
 			move.Speed = speedWithCart;
 		}
-		else if((int) CharacterStates.MoveWithBalls == state)
+		else if((int) GnomeState.FlyWithBalls == state)
 		{
 			move.Speed = speedWithBalls;
 		}

@@ -25,6 +25,14 @@ public class AnimatorTexture : MonoBehaviour
 
         index = index % rectAtlas.Length;
 
+        SetTextureOffsetByIndex(index);
+    }
+
+    public void SetTextureOffsetByIndex(int index)
+    {
+        if (rectAtlas == null || rectAtlas.Length == 0)
+            rectAtlas = CalculateRects(uvTileX, uvTileY);
+
         Vector2 size = new Vector2(rectAtlas[index].width, rectAtlas[index].height);
         Vector2 offset = new Vector2(rectAtlas[index].x, rectAtlas[index].y);
         targetMat.SetTextureOffset("_MainTex", offset);

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-namespace Assets.Scripts.Data.Environments
-{
     [ExecuteInEditMode]
     public class GridSystem : MonoBehaviour
     {
@@ -203,6 +201,3 @@ namespace Assets.Scripts.Data.Environments
             }
         }
     }
-
-
-}

@@ -1,0 +1,6 @@
+public enum DefenderShieldState
+{
+    Ready,
+    Enabled,
+    Reload
+}

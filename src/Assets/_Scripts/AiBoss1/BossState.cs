@@ -1,0 +1,10 @@
+public enum BossState
+{
+    Fly,
+    MoveDown,
+    StartingAction,
+    LoopAction,
+    EndingAction,
+    MoveUp,
+    Death
+}

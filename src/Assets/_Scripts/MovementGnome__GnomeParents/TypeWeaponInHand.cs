@@ -1,0 +1,5 @@
+public enum TypeWeaponInHand
+{
+    Hammer,
+    Broom
+}

@@ -1,0 +1,5 @@
+public enum TypeTabInDonateShop
+{
+    Candy,
+    EnergySpins
+}
