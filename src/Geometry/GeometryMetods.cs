@@ -101,7 +101,7 @@ namespace Torvalio.Geometry
 
             return pointArray;
         }
-        public static float Distance(float first, float second)
+        public static float Distance(this float first, float second)
         {
             float distance = first - second;
             distance = distance < 0 ? distance *= -1 : distance;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Torvalio.RegistrGameObjects;
-using Torvalio.Events;
 
 public class BattleControllerOveral : BattleControllerBase
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Torvalio.Localization;
-using Torvalio.Collections;
 
 /// <summary>
 /// Окно меню паузы игры

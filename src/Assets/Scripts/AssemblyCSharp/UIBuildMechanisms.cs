@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Torvalio.Localization;
-using Torvalio.Collections;
 
 public class UIBuildMechanisms : MonoBehaviour
 {

@@ -3,10 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Torvalio.Localization;
-using ManagerWindow;
 using RenderHeads.Media.AVProVideo;
-using SimpleDataStructures;
-using Tools;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -10,7 +10,7 @@ public class BossEvents : MonoBehaviour
     private void Start()
     {
 
-        RegistrGameObjectsGroup bosses = ObjectsOfScene.GetRegustrGroupByType<TypeGameContent>(TypeGameContent.Boss);
+        RegistrGameObjectsGroup bosses = ObjectsOfScene.GetRegustrGroupByType(TypeGameContent.Boss);
         bosses.OnUnRegistredObj += OnDestroyBoss;
     }
 
