@@ -11,6 +11,9 @@ public class AICannonJellyState : MonoBehaviour, I_StateOfBehaviour
         ReadyForAttack,
         Attack,
         Reload,
+        Empty = Idle,
+        StartingProcess = Starting,
+        moveItem = Attack,
     }
 
     FactoryState stateFactory = FactoryState.Idle;

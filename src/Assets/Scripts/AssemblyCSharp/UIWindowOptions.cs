@@ -1,0 +1,6 @@
+/// <summary>
+/// Окно настроек
+/// </summary>
+public class UIWindowOptions : UIWindowDialog
+{
+}
