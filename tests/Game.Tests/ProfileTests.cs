@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Torvalio.RegistrGameObjects;
 using UnityEngine;
 using Xunit;
 
@@ -117,5 +118,45 @@ public class ProfileTests
         Assert.Equal(1, progress.GetUpgradeMechanism(TypeBehaviourMechanism.TowerStunProjectile));
         Assert.Equal(0, progress.GetUpgradeMechanism(TypeBehaviourMechanism.TrapCage));
         Assert.Equal(50, balance.CostCandys);
+    }
+
+    [Fact]
+    public void B6_VictoryGivesTheCandiesTheStarsTheirAwardExperienceTheLocationAwardAndOpensTheNextLocation()
+    {
+        Host.Build();
+        Boot();
+        GameDataManager.SetFactCompleteBasicTutorial();
+        Engine.LoadScene("1 PentHouse");
+        new GameObject("map").AddComponent<GiveAwardOfLocationController>();
+        for (int i = 0; i < 12; i++)
+        {
+            new GameObject("candy").AddComponent<RegistryItem>();
+        }
+        var boss = new GameObject("boss");
+        boss.AddComponent<RegistryBoss>();
+        Engine.Step(0.1f);
+        UnityEngine.Object.Destroy(boss);
+        Engine.Step(0.1f);
+        try
+        {
+            GameObject window = BuilderFromResources.MakePrefabByType(UIDialogType.UIWindiwVictory);
+            Assert.True(Engine.Run(() => UnityEngine.Object.FindObjectOfType<UIShowAward>() != null, 3f));
+            Assert.Equal(10 + 12 + 10, GameDataManager.CountCandys);
+            Assert.Equal(2, window.GetComponentsInChildren<UnityEngine.UI.Toggle>().Count(star => star.isOn));
+
+            Engine.PressKey(KeyCode.Space);
+            Assert.True(Engine.Run(() => window.GetComponent<UIWindowVictory>().Interactable, 3f));
+            PlayerProgress progress = GameDataManager.GetPlayerProgress();
+            Assert.Equal((2, 20, 3), (progress.LevelPlayer, progress.Experience, progress.countDetails));
+            Assert.True(GiveAwardOfLocationController.CheckAwardReceived());
+            Assert.True(progress.CheckBossCompleted(0));
+            Assert.Equal((TypeStateLocation.Opened, 1), (progress.GetLocationState(TypeLocation.Forest), LevelLoader.indexSelectedLocation));
+            Assert.Equal(2, Saved().countStarsResults.Single() - 1);
+            Assert.Empty(Engine.Exceptions);
+        }
+        finally
+        {
+            LevelLoader.indexSelectedLocation = 0;
+        }
     }
 }
