@@ -56,7 +56,7 @@ public class BattleControllerBoss6 : BattleControllerBase
         {
             typeComplete = TypeCompleteLevel.VictoryFull;
         }
-        else
+        else if (objs.Length == 1)
         {
             var obj = objs[0].GetComponent<Flask_boss_6>();
 

@@ -84,7 +84,7 @@ public class King : MonoBehaviour, I_StateOfBehaviour
                 Vector3 inputPos = GridSystem.i.GetFreeRandomPositionInRangeByPosition(1.0f, 3, startPos);
                 Vector3 camPos = Camera.main.transform.position;
 
-                Vector3 outputpos = new Vector3(camPos.x ,0, camPos.y);
+                Vector3 outputpos = new Vector3(camPos.x ,0, camPos.z);
                 //запускаем действие - разработал не слуайно - так как чило входырных компонентов позволяет и управлять действием
                 actionVariant.StartAction(OnCompleteAction, inputPos, outputpos);
                 //Делаем перерыв
