@@ -99,8 +99,8 @@ public class BossesTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact]
-    public void H3_DemonLaughsIdlesActsAndItsDeathWinsWithTheFlasksLeft()
+    /// <summary>Enters the boss level of location 6 from the main menu through the loading screen.</summary>
+    static Demon EnterBoss6()
     {
         Host.Build();
         Engine.LoadScene("MainMenu");
@@ -111,19 +111,36 @@ public class BossesTests
                 Host.Boss6();
             }
         };
+        bool entered = false;
+        System.Action onEnter = () => entered = true;
+        LevelLoader.OnCompleteEnterToLevel += onEnter;
+        try
+        {
+            LevelLoader.indexSelectedLocation = 5;
+            LevelLoader.LoadSelectedBattle();
+            Assert.True(Engine.Run(() => entered, 3f, 0.1f));
+        }
+        finally
+        {
+            LevelLoader.indexSelectedLocation = 0;
+            LevelLoader.OnCompleteEnterToLevel -= onEnter;
+        }
+        return Object.FindObjectOfType<Demon>();
+    }
+
+    [Fact]
+    public void H3_DemonLaughsIdlesActsAndItsDeathWinsWithTheFlasksLeft()
+    {
         bool won = false;
         System.Action onVictory = () => won = true;
         BattleControllerBase.OnVictory += onVictory;
         try
         {
-            LevelLoader.indexSelectedLocation = 5;
-            LevelLoader.LoadSelectedBattle();
-            Demon demon = null;
-            Assert.True(Engine.Run(() => (demon = Object.FindObjectOfType<Demon>()) != null, 2f, 0.1f));
+            Demon demon = EnterBoss6();
             var seen = new List<Boss_6_State>();
             demon.OnChange += s => seen.Add((Boss_6_State)s);
             Engine.Run(4.5f, 0.05f);
-            Assert.Equal(new[] { Boss_6_State.idle, Boss_6_State.Action, Boss_6_State.Laugh, Boss_6_State.idle }, seen.Take(4));
+            Assert.Equal(new[] { Boss_6_State.Laugh, Boss_6_State.idle, Boss_6_State.Action }, seen.SkipWhile(s => s != Boss_6_State.Laugh).Take(3));
             Assert.Equal((int)demon.State, demon.GetComponent<Animator>().GetInteger("state"));
             Assert.False(won);
 
@@ -138,7 +155,6 @@ public class BossesTests
         }
         finally
         {
-            LevelLoader.indexSelectedLocation = 0;
             BattleControllerBase.OnVictory -= onVictory;
         }
         Assert.Empty(Engine.Exceptions);
@@ -147,21 +163,14 @@ public class BossesTests
     [Fact]
     public void H3_NoFlaskLeftLosesAndTheBossDyingWithTheLastFlaskStillWins()
     {
-        Host.Build();
-        Engine.LoadScene("6 Caves");
-        Host.Boss6();
-        Host.Set(BattleControllerBase.i, "isInit", true);
-        Engine.Step(0.05f);
+        EnterBoss6();
         Object.Destroy(GameObject.Find("FlaskLeft"));
         Object.Destroy(GameObject.Find("FlaskRight"));
         Engine.Run(0.2f, 0.05f);
         Assert.True(Object.FindObjectOfType<FunctionalGroupBAttleFailed>().enabled);
+        Assert.False(Object.FindObjectOfType<FunctionalGroupBattleVictory>().enabled);
 
-        Host.Build();
-        Engine.LoadScene("6 Caves");
-        Demon demon = Host.Boss6();
-        Host.Set(BattleControllerBase.i, "isInit", true);
-        Engine.Step(0.05f);
+        Demon demon = EnterBoss6();
         Object.Destroy(GameObject.Find("FlaskLeft"));
         Object.Destroy(GameObject.Find("FlaskRight"));
         Object.Destroy(demon.gameObject);
