@@ -164,6 +164,7 @@ public class Blueprint : MonoBehaviour
     // создать в определённой позиции
     protected void Instance(int i)
     {
+        Parts[i].root = transform;
         Parts[i].TryInstance();
         if (onInstance != null)
         {
