@@ -58,4 +58,48 @@ public class BattleTests
         Assert.True(BattleProcessed.i.GetProgressProgressLevel() > progress);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void D2_VictoryWhenWavesJellyAndGnomesAreDoneWithCandiesLeft_ShowsStarsAndKeepsDetails()
+    {
+        EnterBattle(tutorialDone: true);
+        Assert.IsType<BattleControllerOveral>(BattleControllerBase.i);
+        int victories = 0;
+        Action onVictory = () => victories++;
+        BattleControllerBase.OnVictory += onVictory;
+        try
+        {
+            Engine.Run(5.5f, 0.05f);
+            Assert.Equal(0, victories);
+            ObjectInfo[] gnomes = ObjectsOfScene.GetObjectsByType(TypeGameContent.GnomeEnemy);
+            Assert.NotEmpty(gnomes);
+            foreach (ObjectInfo gnome in gnomes)
+            {
+                UnityEngine.Object.Destroy(gnome.obj);
+            }
+            Engine.Run(0.5f, 0.05f);
+        }
+        finally
+        {
+            BattleControllerBase.OnVictory -= onVictory;
+        }
+        Assert.Equal(1, victories);
+        Assert.True(PauseManager.IsPaused);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<UIWindowVictory>());
+        Assert.Equal(3 + 1, GameDataManager.GetPlayerProgress().countStarsResults.Last());
+        Assert.Equal(1, GameDataManager.GetCountDetails());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void D2_TutorialBattleFailsWhenJellyEndsBelowTwelveCandies()
+    {
+        EnterBattle();
+        Engine.Run(3.5f, 0.05f);
+        Assert.True(PauseManager.IsPaused);
+        Assert.IsType<UIWindowFailed>(UnityEngine.Object.FindObjectOfType<UIBattleComplete>());
+        Assert.Equal(0 + 1, GameDataManager.GetPlayerProgress().countStarsResults.Last());
+        Assert.Equal(0, GameDataManager.GetCountDetails());
+        Assert.Empty(Engine.Exceptions);
+    }
 }
