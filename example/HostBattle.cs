@@ -193,4 +193,80 @@ public static partial class Host
         }
         Set(item.AddComponent<RegistryItem>(), "type", type);
     }
+
+    /// <summary>A spawn system as the editor sets it up (its Reset): two points, one wave sending three simple gnomes from the first point.</summary>
+    public static DefaultModeSpawnSystem SpawnSystem()
+    {
+        var go = new GameObject("SpawnSystem");
+        go.SetActive(false);
+        var system = go.AddComponent<DefaultModeSpawnSystem>();
+        Set(system, "prefabs", new[] { Gnome(TypeBehaviourGnomes.Gnome_Simple_Normal) });
+        system.points = new[] { Point(go, new Vector3(2, 0, 0)), Point(go, new Vector3(-2, 0, 0)) };
+        system.timeStartDelay = 0.5f;
+        system.waves = new[] { new WaveForScene(system.points.Length) };
+        system.Setup();
+        system.ReCalculateSizeArray();
+        WaveForPoint wave = system.waves[0].activeSpawns[0];
+        wave.availableMonsters[0] = true;
+        wave.countMonsters = 3;
+        wave.deleyStart = 0.5f;
+        wave.timeWave = 1.5f;
+        wave.deleyEnd = 0.5f;
+        system.Setup();
+        go.SetActive(true);
+        return system;
+    }
+
+    static Transform Point(GameObject parent, Vector3 position)
+    {
+        var point = new GameObject("Point");
+        point.transform.SetParent(parent.transform);
+        point.transform.position = position;
+        return point.transform;
+    }
+
+    /// <summary>Groups of waves: one after another (custom at (5,0,0), chain at (6,0,0)) and side by side (outdoors, outdoors by curve).</summary>
+    public static WaveBase[] WaveGroups()
+    {
+        WaveCustom custom = WavePrefab<WaveCustom>(new Vector3(5, 0, 0));
+        Set(custom, "elements", new[]
+        {
+            new ElementSpawn { enemy = TypeBehaviourGnomes.Gnome_Simple_Normal, deleyLate = 0.5f },
+            new ElementSpawn { enemy = TypeBehaviourGnomes.Gnome_Invisable_Painter, deleyLate = 0.5f }
+        });
+        WavePointChain chain = WavePrefab<WavePointChain>(new Vector3(6, 0, 0));
+        chain.availableMonsters = new[] { TypeBehaviourGnomes.Gnome_Simple_Normal };
+        chain.countMonsters = 2;
+        chain.timeProgrammSpawn = 1;
+        WaveOutdoors outdoors = WavePrefab<WaveOutdoors>(Vector3.zero);
+        Set(outdoors, "_elements", new[] { new ElementSpawnPoint { enemy = TypeBehaviourGnomes.Gnome_Simple_Normal, point = TypePointSpawnOutdoors.CentralDoor, deleyLate = 0.5f } });
+        WaveOutdoorsCurve curve = WavePrefab<WaveOutdoorsCurve>(Vector3.zero);
+        Set(curve, "waves", new[]
+        {
+            new WaveOutdoorsCurve.ElementSpawnCurve { enemy = TypeBehaviourGnomes.Gnome_Simple_Normal, point = TypePointSpawnOutdoors.LeftHole, curve = new AnimationCurve(new Keyframe(0, 2), new Keyframe(1, 2)) }
+        });
+        return new WaveBase[] { Group<WaveGroupSuccessively>(custom, chain), Group<WaveGroupParallel>(outdoors, curve) };
+    }
+
+    static T WavePrefab<T>(Vector3 position) where T : WaveForPointBase
+    {
+        GameObject prefab = Engine.CreatePrefab(typeof(T).Name);
+        prefab.transform.position = position;
+        T wave = prefab.AddComponent<T>();
+        wave.playOnStart = false;
+        wave.deleyStart = 0.2f;
+        wave.deleyEnd = 0.2f;
+        return wave;
+    }
+
+    static T Group<T>(params WaveBase[] waves) where T : WaveGroup
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T group = go.AddComponent<T>();
+        group.wavesPrefab = waves;
+        Set(group, "timeStartDelay", 0.2f);
+        go.SetActive(true);
+        return group;
+    }
 }

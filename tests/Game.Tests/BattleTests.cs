@@ -96,10 +96,86 @@ public class BattleTests
     {
         EnterBattle();
         Engine.Run(3.5f, 0.05f);
+        Assert.Equal(2, UnityEngine.Object.FindObjectOfType<SpawnerOfCurves>().currentCountSpawns);
         Assert.True(PauseManager.IsPaused);
         Assert.IsType<UIWindowFailed>(UnityEngine.Object.FindObjectOfType<UIBattleComplete>());
         Assert.Equal(0 + 1, GameDataManager.GetPlayerProgress().countStarsResults.Last());
         Assert.Equal(0, GameDataManager.GetCountDetails());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void D3_WaveDirectorSendsGnomesOfTheActiveMissionAtSpawnPointsUntilProgressIsFull()
+    {
+        EnterBattle(tutorialDone: true);
+        bool max = false;
+        BattleProcessed.i.processWorkGM.Progress.OnProgressMax += () => max = true;
+        Engine.Run(1.3f, 0.05f);
+        Assert.Empty(ObjectsOfScene.GetObjectsByType(TypeGameContent.GnomeEnemy));
+
+        Engine.Run(1.2f, 0.05f);
+        ObjectInfo[] gnomes = ObjectsOfScene.GetObjectsByType(TypeGameContent.GnomeEnemy);
+        Assert.Equal(2, gnomes.Length);
+        Assert.All(gnomes, g => Assert.Equal(TypeBehaviourGnomes.Gnome_Simple_Normal, g.typeBehaviour));
+        var points = ScriptableObject.CreateInstance<PointsVector3>().Points;
+        Assert.All(gnomes, g => Assert.Contains(g.obj.transform.position, points));
+        Assert.False(max);
+
+        Engine.Run(3f, 0.05f);
+        Assert.True(max);
+        Assert.Equal(1f, BattleProcessed.i.GetProgressProgressLevel());
+        Assert.Equal(2, ObjectsOfScene.GetObjectsByType(TypeGameContent.GnomeEnemy).Length);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static Vector3[] GnomesAt()
+    {
+        return ObjectsOfScene.GetObjectsByType(TypeGameContent.GnomeEnemy).Select(g => g.obj.transform.position).ToArray();
+    }
+
+    static void SceneWithRegistry()
+    {
+        Host.Build();
+        Host.BattleScenes();
+        Engine.LoadScene("MainMenu");
+        new GameObject("ObjectsOfScene").AddComponent<ObjectsOfScene>();
+    }
+
+    [Fact]
+    public void D4_DefaultSpawnSystemSendsItsWaveFromItsPointAfterTheStartDelay()
+    {
+        SceneWithRegistry();
+        DefaultModeSpawnSystem system = Host.SpawnSystem();
+        int passed = -1;
+        system.onWavePassed += index => passed = index;
+        Engine.Run(0.9f, 0.05f);
+        Assert.Empty(GnomesAt());
+        Engine.Run(1.5f, 0.05f);
+        Assert.Equal(3, GnomesAt().Length);
+        Assert.All(GnomesAt(), p => Assert.Equal(new Vector3(2, 0, 0), p));
+        Assert.False(system.isCompleteSpawns);
+        Engine.Run(1f, 0.05f);
+        Assert.Equal((0, true), (passed, system.isCompleteSpawns));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void D4_WaveGroupsRunTheirWavesOneAfterAnotherOrSideBySideToFullProgress()
+    {
+        SceneWithRegistry();
+        WaveBase[] groups = Host.WaveGroups();
+        bool[] complete = new bool[2];
+        groups[0].OnProgressMax += () => complete[0] = true;
+        groups[1].OnProgressMax += () => complete[1] = true;
+        Engine.Run(1.2f, 0.05f);
+        Assert.Equal(2, GnomesAt().Count(p => p == new Vector3(5, 0, 0)));
+        Assert.Equal(0, GnomesAt().Count(p => p == new Vector3(6, 0, 0)));
+        Assert.Single(GnomesAt(), p => p == OutdoorPointsSpawn.dictPoints[TypePointSpawnOutdoors.CentralDoor]);
+        Assert.Contains(OutdoorPointsSpawn.dictPoints[TypePointSpawnOutdoors.LeftHole], GnomesAt());
+
+        Engine.Run(3f, 0.05f);
+        Assert.Equal(2, GnomesAt().Count(p => p == new Vector3(6, 0, 0)));
+        Assert.Equal(new[] { true, true }, complete);
         Assert.Empty(Engine.Exceptions);
     }
 }
