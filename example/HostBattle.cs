@@ -269,4 +269,19 @@ public static partial class Host
         go.SetActive(true);
         return group;
     }
+
+    /// <summary>An electric line of the given length spending energy per metre, switched off by low energy.</summary>
+    public static SpendingEnergyFromLine ElectricLine(float length, float energyPerMetre)
+    {
+        var go = new GameObject("ElectricLine");
+        go.SetActive(false);
+        PathFromTransforms path = go.AddComponent<PathFromTransforms>();
+        Set(path, "points", new[] { Point(go, Vector3.zero), Point(go, new Vector3(length, 0, 0)) });
+        SpendingEnergyFromLine spending = go.AddComponent<SpendingEnergyFromLine>();
+        Set(spending, "sourcePath", path);
+        Set(spending, "EPSFOM", energyPerMetre);
+        Set(go.AddComponent<DisableFromLowMana>(), "targetComponent", spending);
+        go.SetActive(true);
+        return spending;
+    }
 }

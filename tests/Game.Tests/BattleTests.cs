@@ -178,4 +178,73 @@ public class BattleTests
         Assert.Equal(new[] { true, true }, complete);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void D5_LineSpendsEnergyToLowThenRestsRegainsToNormalAndInfiniteModeKeepsMaximum()
+    {
+        EnterBattle(tutorialDone: true);
+        EnergyManager energy = EnergyManager.i;
+        Host.Set(energy, "energyRegeneration", 100f);
+        int low = 0, normal = 0, maximum = 0;
+        Action onLow = () => low++, onNormal = () => normal++, onMax = () => maximum++;
+        EnergyManager.OnEnergyLow += onLow;
+        EnergyManager.OnEnergyNormal += onNormal;
+        EnergyManager.OnEnergyMaximum += onMax;
+        try
+        {
+            SpendingEnergyFromLine line = Host.ElectricLine(10, 1000);
+            Engine.Run(0.5f, 0.05f);
+            Assert.Equal((1, 0), (low, normal));
+            Assert.False(line.enabled);
+            Assert.False(energy.enabled);
+            float rested = energy.energy;
+            Engine.Run(2.5f, 0.05f);
+            Assert.Equal(rested, energy.energy);
+
+            Engine.Run(1.5f, 0.05f);
+            Assert.Equal((2, 1), (low, normal));
+
+            UnityEngine.Object.Destroy(line.gameObject);
+            energy.EnableInfiniteEnergy();
+            Engine.Run(3.5f, 0.05f);
+            Assert.Equal(1f, energy.coeffEnergy);
+            Assert.Equal(1, maximum);
+        }
+        finally
+        {
+            EnergyManager.OnEnergyLow -= onLow;
+            EnergyManager.OnEnergyNormal -= onNormal;
+            EnergyManager.OnEnergyMaximum -= onMax;
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void D6_ScoreAddsRageThatRaisesComboLevelsAndDecays()
+    {
+        EnterBattle(tutorialDone: true);
+        var levels = new System.Collections.Generic.List<int>();
+        Action<int> onLevel = levels.Add;
+        ComboManager.OnChangeLevelComboEvent += onLevel;
+        try
+        {
+            var score = new GameObject("Score").AddComponent<SomeAction.AddScore>();
+            Host.Set(score, "rage", 50f);
+            score.Excute();
+            Assert.Equal(3, ComboManager.i.LevelCombo);
+            Engine.Run(5f, 0.05f);
+            Assert.Equal(2, ComboManager.i.LevelCombo);
+            score.Excute();
+            score.Excute();
+            score.Excute();
+            Assert.Equal(5, ComboManager.i.LevelCombo);
+            Assert.Equal(1f, ComboManager.i.coeffCurrentRage);
+        }
+        finally
+        {
+            ComboManager.OnChangeLevelComboEvent -= onLevel;
+        }
+        Assert.Equal(new[] { 3, 2, 4, 5 }, levels);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
