@@ -52,7 +52,6 @@ public static partial class Host
         player.SetActive(false);
         WeaponsManager weapons = player.AddComponent<WeaponsManager>();
         Set(weapons, "Stun", true);
-        Set(weapons, "ThrowEnemy", true);
         Set(weapons, "Dragable", true);
         Set(player.AddComponent<EnergyManager>(), "sourceProgress", Bar("EnergyBar"));
         player.AddComponent<ComboManager>().sourceIProgress = Bar("RageBar");
@@ -149,12 +148,15 @@ public static partial class Host
         Engine.AddResource("TypeWeaponsOfPlayer/StunWeapon", tap);
 
         GameObject drag = Engine.CreatePrefab("DragWeapon");
-        Set(drag.AddComponent<DragWeapon>(), "mask", (LayerMask)1);
+        DragWeapon dragger = drag.AddComponent<DragWeapon>();
+        Set(dragger, "mask", (LayerMask)1);
+        Set(dragger, "minDeltaDragPercent", 0.3f);
         Engine.AddResource("TypeWeaponsOfPlayer/DragWeapon", drag);
 
         GameObject throwing = Engine.CreatePrefab("ThrowEnemyWeapon");
         DragWeapon2 thrower = throwing.AddComponent<DragWeapon2>();
         Set(thrower, "mask", (LayerMask)1);
+        Set(thrower, "minDeltaDragPercent", 0.3f);
         Set(thrower, "sourceImpacts", throwing.AddComponent<SourceImpactsToRagdool>());
         Engine.AddResource("TypeWeaponsOfPlayer/ThrowEnemyWeapon", throwing);
 
@@ -283,5 +285,20 @@ public static partial class Host
         Set(go.AddComponent<DisableFromLowMana>(), "targetComponent", spending);
         go.SetActive(true);
         return spending;
+    }
+
+    /// <summary>The tapping bot: once a second it stuns the nearest gnome within 4 metres in its sight.</summary>
+    public static AI_player_tap BotTap(Vector3 position)
+    {
+        var go = new GameObject("AI_player_tap");
+        go.SetActive(false);
+        go.transform.position = position;
+        AI_player_tap bot = go.AddComponent<AI_player_tap>();
+        var timer = new TimeInitiatorAction();
+        Set(timer, "typeTime", TypeTime.GameTime);
+        Set(bot, "timeInitiatorAction", timer);
+        Set(bot, "sourceImpact", go.AddComponent<SourceImpactStun>());
+        go.SetActive(true);
+        return bot;
     }
 }

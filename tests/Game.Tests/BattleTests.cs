@@ -247,4 +247,83 @@ public class BattleTests
         Assert.Equal(new[] { 3, 2, 4, 5 }, levels);
         Assert.Empty(Engine.Exceptions);
     }
+
+    /// <summary>A finger on the device (Android): its touch, and the mouse Unity simulates from it.</summary>
+    static void Finger(Vector3 world, TouchPhase phase, float shift = 0)
+    {
+        Vector3 point = Engine.ScreenPointOf(world) + new Vector3(shift, 0, 0);
+        Engine.SetTouches(new Touch { position = point, phase = phase });
+        Engine.SetMouse(point, phase != TouchPhase.Ended);
+        Engine.Step(0.05f);
+        if (phase == TouchPhase.Ended)
+        {
+            Engine.SetTouches();
+        }
+    }
+
+    static void Tap(Vector3 world)
+    {
+        Finger(world, TouchPhase.Began);
+        Finger(world, TouchPhase.Ended);
+    }
+
+    [Fact]
+    public void D7_WeaponsPerFlagsTapStunsAGnomeUnlessPausedOrSwitchedOffAndADragPullsIt()
+    {
+        EnterBattle(tutorialDone: true);
+        WeaponsManager weapons = WeaponsManager.i;
+        Assert.Equal(new[] { TypeWeaponsOfPlayer.StunWeapon, TypeWeaponsOfPlayer.DragWeapon }, weapons.dictCreatedWeapons.Keys.OrderBy(k => k));
+        GameObject gnome = UnityEngine.Object.Instantiate(Host.Gnome(TypeBehaviourGnomes.Gnome_Simple_Normal), new Vector3(0, 0, 0), Quaternion.identity);
+        int stuns = 0;
+        Action onStun = () => stuns++;
+        Func<SourceImpactStun> stun = () => weapons.dictCreatedWeapons[TypeWeaponsOfPlayer.StunWeapon].GetComponent<SourceImpactStun>();
+        stun().OnApplyImpact += onStun;
+        Engine.Step(0.05f);
+
+        Tap(gnome.transform.position);
+        Assert.Equal(1, stuns);
+        Assert.Equal(1, TapWeapon.GetCountTapByPeriod(5));
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<FxGroup>());
+
+        PauseManager.IsPaused = true;
+        Tap(gnome.transform.position);
+        PauseManager.IsPaused = false;
+        weapons.DisableSomeWeapons(TypeWeaponsOfPlayer.StunWeapon);
+        Assert.False(weapons.dictCreatedWeapons.ContainsKey(TypeWeaponsOfPlayer.StunWeapon));
+        Tap(gnome.transform.position);
+        Assert.Equal(1, stuns);
+        weapons.EnableSomeWeapons();
+        stun().OnApplyImpact += onStun;
+        Engine.Run(1f, 0.05f);
+
+        Finger(gnome.transform.position, TouchPhase.Began);
+        Finger(gnome.transform.position, TouchPhase.Moved, 10);
+        SpringJoint spring = UnityEngine.Object.FindObjectOfType<SpringJoint>();
+        Assert.Same(gnome.GetComponent<Rigidbody>(), spring.connectedBody);
+        Finger(gnome.transform.position, TouchPhase.Ended, 10);
+        Engine.Step(0.05f);
+        Assert.Null(spring.connectedBody);
+        Assert.Equal(2, stuns);
+
+        Host.Set(new GameObject("Tutorial").AddComponent<OverrideMaskRayCast>(), "mask", (LayerMask)4);
+        Engine.Step(0.05f);
+        Assert.Equal(4, (int)Camera.main.GetComponent<UnityEngine.EventSystems.PhysicsRaycaster>().eventMask);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void D7_TapBotStunsTheNearestGnomeInItsSightOnceASecond()
+    {
+        EnterBattle(tutorialDone: true);
+        UnityEngine.Object.Instantiate(Host.Gnome(TypeBehaviourGnomes.Gnome_Simple_Normal), new Vector3(0, 0, 0), Quaternion.identity);
+        UnityEngine.Object.Instantiate(Host.Gnome(TypeBehaviourGnomes.Gnome_Simple_Normal), new Vector3(0, 0, 8), Quaternion.identity);
+        AI_player_tap bot = Host.BotTap(new Vector3(0, 0, 3));
+        var targets = new System.Collections.Generic.List<GameObject>();
+        var source = bot.GetComponent<SourceImpactStun>();
+        source.OnApplyImpact += () => targets.Add(((TargetInfo[])Host.Get(source, "Targets"))[0].target);
+        Engine.Run(2.1f, 0.05f);
+        Assert.Equal(2, targets.Count);
+        Assert.All(targets, t => Assert.Equal(Vector3.zero, t.transform.position));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
