@@ -41,7 +41,7 @@ public class Tutorial_27_DragCandy : TutorialController
     private void OnChangeTargetState(StateItem previousState, StateItem currentState)
     {
 
-        if (previousState == StateItem.dragablePlayer && currentState == StateItem.free)
+        if (previousState == StateItem.dragablePlayer && currentState == StateItem.onLocation)
         {
             OnEndDragItem();
         }

@@ -21,6 +21,10 @@ public class TutorialActivatorBase : MonoBehaviour
     {
         get
         {
+            if (isBasicTutorial)
+            {
+                return GameDataManager.CheckFactCompleteBasicTutorial();            // true, пока базовый туториал не пройден
+            }
             return !GameDataManager.CheckFactCompleteTutorial(idTutorial);
         }
     }

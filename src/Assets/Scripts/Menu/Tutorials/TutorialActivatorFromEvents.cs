@@ -115,6 +115,7 @@ public class TutorialActivatorFromEvents : MonoBehaviour
 
     void AddListenersOfScene()
     {
+        ComboManager.OnChangeLevelComboEvent += OnChangeLevelComboEvent;
         EnergyManager.OnEnergyLow += OnLowEnergy;
         Detail.OnSpawnPartMechanism += OnSpawnPartMechanism;
         UIBuildMechanisms.OnEnter += OnStartBuildingMechanisms;
@@ -124,6 +125,7 @@ public class TutorialActivatorFromEvents : MonoBehaviour
 
     void RemoveListenersOfScene()
     {
+        ComboManager.OnChangeLevelComboEvent -= OnChangeLevelComboEvent;
         EnergyManager.OnEnergyLow -= OnLowEnergy;
         Detail.OnSpawnPartMechanism -= OnSpawnPartMechanism;
         UIBuildMechanisms.OnEnter -= OnStartBuildingMechanisms;
