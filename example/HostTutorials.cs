@@ -78,4 +78,21 @@ public static partial class Host
             return factory;
         }).ToArray();
     }
+
+    /// <summary>The event tutorials kept across scenes: a prefab for each id the game shows (each with the tutorial pointer).</summary>
+    public static TutorialActivatorFromEvents TutorialsFromEvents()
+    {
+        var go = new GameObject("TutorialsFromEvents");
+        go.SetActive(false);
+        var events = go.AddComponent<TutorialActivatorFromEvents>();
+        Set(events, "tutors", new[] { 0, 1, 2, 3, 4, 5, 6, 7, 9, 10, 11, 12 }.Select(id =>
+        {
+            GameObject prefab = Engine.CreatePrefab("Tutor" + id);
+            prefab.AddComponent<TutorialPointerToTarget>();
+            return new TutorialActivatorFromEvents.Tutorial { idTutorial = id, prefabTutor = prefab };
+        }).ToArray());
+        Object.DontDestroyOnLoad(go);
+        go.SetActive(true);
+        return events;
+    }
 }

@@ -108,4 +108,98 @@ public class TutorialsTests
         Assert.True(fresh != null);
         Assert.Empty(Engine.Exceptions);
     }
+
+    static int Shown(int id)
+    {
+        return Object.FindObjectsOfType<TutorialPointerToTarget>().Count(t => t.name == "Tutor" + id + "(Clone)");
+    }
+
+    static void Forget(TutorialActivatorFromEvents events)
+    {
+        MethodInfo method = typeof(TutorialActivatorFromEvents).GetMethod("OnCompleteBuildScene", BindingFlags.Instance | BindingFlags.NonPublic);
+        LevelLoader.OnCompleteEnterToLevel -= (Action)method.CreateDelegate(typeof(Action), events);
+    }
+
+    [Fact]
+    public void I2_EachBattleTriggerShowsItsTutorialOnceAndSavesIt()
+    {
+        Battle();
+        var events = Host.TutorialsFromEvents();
+        try
+        {
+            Engine.Step(0.05f);
+            GameObject detail = BuilderFromResources.MakePrefabByType(TypeBehaviourItem.Detail, new Vector3(2, 0, 1));
+            var combo = new GameObject("Combo").AddComponent<ComboManager>();
+            combo.enabled = false;
+            var build = new GameObject("Build").AddComponent<SystemBuildMechanism>();
+            Engine.Step(0.05f);
+            combo.CurrentRage = 30;
+            Raise(typeof(EnergyManager), "OnEnergyLow");
+            Raise(typeof(UIBuildMechanisms), "OnEnter");
+            Raise(typeof(ManagerSelectFreeCellOnGrid), "OnChangePlace", Vector3.zero);
+            Assert.Equal(0, Shown(7));
+            Raise(typeof(ManagerSelectFreeCellOnGrid), "OnChangePlace", Vector3.zero);
+            Engine.Step(0.05f);
+
+            foreach (int id in new[] { 0, 1, 2, 6, 7, 9 })
+            {
+                Assert.Equal((id, 1), (id, Shown(id)));
+                Assert.True(GameDataManager.CheckFactCompleteTutorial(id));
+            }
+            Assert.Equal(detail.transform.position, Object.FindObjectsOfType<TutorialPointerToTarget>().First(t => t.name == "Tutor2(Clone)").transform.position);
+
+            combo.CurrentRage = 0;
+            combo.CurrentRage = 30;
+            Raise(typeof(UIBuildMechanisms), "OnEnter");
+            BuilderFromResources.MakePrefabByType(TypeBehaviourItem.Detail);
+            Engine.Step(0.05f);
+            Assert.Equal((1, 1, 1), (Shown(0), Shown(6), Shown(2)));
+            Assert.Empty(Engine.Exceptions);
+        }
+        finally
+        {
+            Forget(events);
+        }
+    }
+
+    [Fact]
+    public void I2_EnteringSetupAndShopPicksTheTutorialByMechanismsAndGivesCandiesOnce()
+    {
+        Host.Build();
+        Engine.LoadScene("MainMenu");
+        var events = Host.TutorialsFromEvents();
+        bool entered = false;
+        Action onEnter = () => entered = true;
+        LevelLoader.OnCompleteEnterToLevel += onEnter;
+        Action<Action, int> enter = (load, id) =>
+        {
+            entered = false;
+            load();
+            Assert.True(Engine.Run(() => entered, 5f, 0.1f));
+            Assert.True(id < 0 || Shown(id) == 1);
+        };
+        try
+        {
+            GameDataManager.CountCandys = 4;
+            enter(LevelLoader.LoadShopUnlocks, 5);
+            Assert.Equal(10, GameDataManager.CountCandys);
+            GameDataManager.CountCandys = 0;
+            enter(() => LevelLoader.LoadSetupForBattleLevel(0), 3);
+            GameDataManager.AddAvilableMechanism(TypeBehaviourMechanism.CandyElectroBomb);
+            enter(() => LevelLoader.LoadSetupForBattleLevel(0), 4);
+            GameDataManager.CountCandys = 10;
+            enter(() => LevelLoader.LoadSetupForBattleLevel(0), 10);
+            GameDataManager.GetPlayerProgress().SetUpgradeMechanism(TypeBehaviourMechanism.CandyElectroBomb, (byte)1);
+            enter(() => LevelLoader.LoadSetupForBattleLevel(0), 11);
+            GameDataManager.CountCandys = 0;
+            enter(LevelLoader.LoadShopUnlocks, -1);
+            Assert.Equal((0, 0), (Shown(5), GameDataManager.CountCandys));
+            Assert.Empty(Engine.Exceptions);
+        }
+        finally
+        {
+            LevelLoader.OnCompleteEnterToLevel -= onEnter;
+            Forget(events);
+        }
+    }
 }
