@@ -79,6 +79,14 @@ public static partial class Host
         }).ToArray();
     }
 
+    /// <summary>Jelly and factory colours red, yellow, blue for the current battle's options (for the battle's JellyColorSpawnList).</summary>
+    public static void TutorialJellyColors()
+    {
+        var colors = ScriptableObject.CreateInstance<JellyColorsOptions>();
+        colors.availableColorsJelly = colors.availableColorsFactory = new[] { JellyColor.red, JellyColor.yellow, JellyColor.blue };
+        Set(GameDataManager.GetBattleOptions(), "jellyColors", colors);
+    }
+
     /// <summary>The event tutorials kept across scenes: a prefab for each id the game shows (each with the tutorial pointer).</summary>
     public static TutorialActivatorFromEvents TutorialsFromEvents()
     {

@@ -202,4 +202,146 @@ public class TutorialsTests
             Forget(events);
         }
     }
+
+    bool? reported;
+
+    /// <summary>The step controller made from its prefab as the activator does, reporting into <see cref="reported"/>.</summary>
+    T Run<T>(T prefab) where T : TutorialController
+    {
+        reported = null;
+        T step = Object.Instantiate(prefab);
+        step.callBack = success => reported = success;
+        Engine.Step(0.05f);
+        return step;
+    }
+
+    static JellyBase[] Jellies()
+    {
+        return Object.FindObjectsOfType<JellyBase>();
+    }
+
+    [Fact]
+    public void I3_DragJellyPausesWhenItLandsAndFailsOnAShortDrag()
+    {
+        Battle();
+        FactoryItems[] factories = Host.TutorialJellyAndFactories();
+        var prefab = Host.TutorialStep<Tutorial_1_DragJelly>();
+        Host.TutorialPoint(prefab, "pointStartJelly", Vector3.zero);
+        Host.TutorialPoint(prefab, "pointEndJelly", new Vector3(5, 0, 0));
+        Run(prefab);
+        Assert.All(factories, f => Assert.False(f.gameObject.activeSelf));
+        JellyBase jelly = Jellies().Single();
+        Assert.Equal(JellyColor.red, jelly.Color);
+
+        jelly.State = JellyState.Idle;
+        Assert.True(PauseManager.IsPaused);
+        jelly.State = JellyState.Dragable;
+        Assert.False(PauseManager.IsPaused);
+        jelly.transform.position = new Vector3(1, 0, 0);
+        jelly.State = JellyState.Fly;
+        Engine.Step(0.05f);
+        Assert.Equal(false, reported);
+        Assert.Empty(Jellies());
+        Assert.All(factories, f => Assert.True(f.gameObject.activeSelf));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_JellyToFactorySucceedsWhenTheDraggedJellyEntersTheFactory()
+    {
+        Battle();
+        FactoryItems[] factories = Host.TutorialJellyAndFactories();
+        var prefab = Host.TutorialStep<Tutorial_2_JellyToFactory>();
+        Host.TutorialPoint(prefab, "pointStartJelly", Vector3.zero);
+        Host.TutorialPoint(prefab, "pointEndJelly", Vector3.zero);
+        Run(prefab);
+        Assert.False(factories[1].gameObject.activeSelf);
+        Assert.Equal(JellyColor.red, factories[0].Color);
+        JellyBase jelly = Jellies().Single();
+        jelly.State = JellyState.Idle;
+        jelly.State = JellyState.Dragable;
+        jelly.State = JellyState.InFactory;
+        Assert.Equal(true, reported);
+        Assert.True(factories[1].gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_TwoJelliesToFactoriesSucceedWhenBothFactoriesStartedAndWentEmpty()
+    {
+        Battle();
+        FactoryItems[] factories = Host.TutorialJellyAndFactories();
+        var prefab = Host.TutorialStep<Tutorial_3_JellyToFactory>();
+        foreach (string point in new[] { "pointFirstJelly", "pointSecondJelly", "pointFirstFactory", "pointSecondFactory" })
+        {
+            Host.TutorialPoint(prefab, point, Vector3.zero);
+        }
+        Run(prefab);
+        Assert.Equal((JellyColor.blue, JellyColor.red), (factories[0].Color, factories[1].Color));
+        foreach (JellyBase jelly in Jellies())
+        {
+            jelly.State = JellyState.Idle;
+        }
+        Assert.True(PauseManager.IsPaused);
+        factories[0].State = FactoryItems.FactoryState.StartingProcess;
+        factories[1].State = FactoryItems.FactoryState.StartingProcess;
+        factories[0].State = FactoryItems.FactoryState.Empty;
+        Engine.Step(0.05f);
+        Assert.Null(reported);
+        factories[1].State = FactoryItems.FactoryState.Empty;
+        Engine.Step(0.05f);
+        Assert.Equal(true, reported);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_FactoryChangeColorSucceedsAfterTheSecondJellyOfTheNewColourIsWorked()
+    {
+        Battle();
+        FactoryItems[] factories = Host.TutorialJellyAndFactories();
+        Host.TutorialJellyColors();
+        new GameObject("Battle").AddComponent<JellyColorSpawnList>();
+        var prefab = Host.TutorialStep<Tutorial_6_FactoryChangeColor>();
+        Host.TutorialPoint(prefab, "pointJelly", Vector3.zero);
+        Run(prefab);
+        FactoryItems right = factories[1];
+        Assert.False(factories[0].gameObject.activeSelf);
+        Assert.Equal(JellyColor.blue, right.Color);
+
+        right.State = FactoryItems.FactoryState.moveItem;
+        Assert.Equal(JellyColor.red, right.Color);
+        Assert.Equal(2, Jellies().Length);
+        right.State = FactoryItems.FactoryState.Empty;
+        right.State = FactoryItems.FactoryState.moveItem;
+        Engine.Step(0.05f);
+        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(true, reported);
+        Assert.True(factories[0].gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_MixJellySucceedsWhenTheTwoDraggedJelliesBecomeOne()
+    {
+        Battle();
+        FactoryItems[] factories = Host.TutorialJellyAndFactories();
+        new GameObject("Weapons").AddComponent<WeaponsManager>();
+        var prefab = Host.TutorialStep<Tutorial_26_MixJelly>();
+        Host.TutorialPoint(prefab, "pointFirstJelly", Vector3.zero);
+        Host.TutorialPoint(prefab, "pointSecondJelly", new Vector3(2, 0, 0));
+        Run(prefab);
+        JellyBase[] jellies = Jellies();
+        foreach (JellyBase jelly in jellies)
+        {
+            jelly.State = JellyState.Idle;
+        }
+        Assert.True(PauseManager.IsPaused);
+        jellies[0].State = JellyState.Dragable;
+        Assert.False(PauseManager.IsPaused);
+        Object.Destroy(jellies[1].gameObject);
+        Engine.Run(0.2f, 0.05f);
+        Assert.Equal(true, reported);
+        Assert.All(factories, f => Assert.True(f.gameObject.activeSelf));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
