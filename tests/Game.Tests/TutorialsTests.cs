@@ -344,4 +344,80 @@ public class TutorialsTests
         Assert.All(factories, f => Assert.True(f.gameObject.activeSelf));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void I3_TouchStepPausesAndEndsOnATwoFingerTapThenUnpausesAndOpensTheNextTutor()
+    {
+        Battle();
+        var prefab = Host.TutorialStep<TutorialTochs>();
+        Host.Set(prefab, "prefabNextTutor", Engine.CreatePrefab("NextTutor"));
+        Run(prefab);
+        Assert.True(PauseManager.IsPaused);
+        Engine.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began });
+        Engine.Step(0.05f);
+        Assert.Null(reported);
+        Engine.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began }, new Touch { fingerId = 1, phase = TouchPhase.Began });
+        Engine.Step(0.05f);
+        Engine.SetTouches();
+        Engine.Step(0.05f);
+        Assert.Equal(true, reported);
+        Assert.Null(Object.FindObjectOfType<TutorialTochs>());
+        Assert.False(PauseManager.IsPaused);
+        Assert.NotNull(GameObject.Find("NextTutor(Clone)"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_BuildStepsSucceedOnSelectingAMechanismAndAPlaceWhichBringsBackTheConfirmation()
+    {
+        Battle();
+        Run(Host.TutorialStep<Tutorial_11_SelectMechanism>());
+        Raise(typeof(UIBuildMechanisms), "OnSelectMechanism");
+        Assert.Equal(true, reported);
+
+        var confirm = new GameObject("Confirm").AddComponent<UIConfirmAction>();
+        Run(Host.TutorialStep<Tutorial_12_SelectPlace>());
+        Assert.False(confirm.gameObject.activeSelf);
+        Raise(typeof(ManagerSelectFreeCellOnGrid), "OnChangePlace", Vector3.zero);
+        Assert.Equal(true, reported);
+        Assert.True(confirm.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void I3_Activator8PointsItsStepAtTheDetailAndKillBoss1PausesUntilCompleted()
+    {
+        Battle();
+        new GameObject("Battle").AddComponent<BattleFunctionalGroups>();
+        GameObject detail = BuilderFromResources.MakePrefabByType(TypeBehaviourItem.Detail, new Vector3(3, 0, 2));
+        var activator = Host.TutorialActivator<TutorialActivator_8>(8, (Host.TutorialStep<TutorialStep9>(typeof(TutorialPointerToTarget)), null));
+        activator.gameObject.SetActive(true);
+        activator.Init();
+        Engine.Step(0.05f);
+        PressStart(Object.FindObjectOfType<UITutorialMessage>());
+        Assert.Equal(detail.transform.position, Object.FindObjectOfType<TutorialStep9>().transform.position);
+
+        PauseManager.IsPaused = false;
+        var boss = new GameObject("Tutorial").AddComponent<Tutorial_Kill_Boss_1>();
+        Engine.Step(0.05f);
+        Assert.True(PauseManager.IsPaused);
+        boss.CompleteTutorial();
+        Assert.False(PauseManager.IsPaused);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_ColorEffectTesterDarkensTheSceneThenReverts()
+    {
+        Battle();
+        var image = new GameObject("Image").AddComponent<Image>();
+        image.color = Color.white;
+        new GameObject("Tester").AddComponent<Tester_ColorEffect>();
+        Engine.Step(0.05f);
+        Assert.NotEqual(Color.white, image.color);
+        Engine.Run(4.8f, 0.1f);
+        Assert.NotEqual(Color.white, image.color);
+        Engine.Run(0.3f, 0.1f);
+        Assert.Equal(Color.white, image.color);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
