@@ -17,6 +17,7 @@ namespace UnityEngine
         public static float MoveTowards(float current, float target, float maxDelta) => Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
+        public static int Max(int a, int b) => a > b ? a : b;
 
         /// <summary>Rounds half to even, as Unity does.</summary>
         public static float Round(float f) => (float)Math.Round(f);

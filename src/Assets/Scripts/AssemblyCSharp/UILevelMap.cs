@@ -198,7 +198,7 @@ public class UILevelMap : UIWindowDialog
 
         Vector3[] points = path.PointsPath;
         var indexPoint = (int)(points.Length * progress.Progress);
-        Vector3 targetPoint = points[indexPoint - 1];
+        Vector3 targetPoint = points[Mathf.Max(indexPoint - 1, 0)];
         PlayerPosition = targetPoint;
     }
 
@@ -235,7 +235,7 @@ public class UILevelMap : UIWindowDialog
 
         Vector3[] points = path.PointsPath;
         var indexPoint = (int)(points.Length * progress.Progress);
-        Vector3 targetPoint = points[indexPoint - 1];
+        Vector3 targetPoint = points[Mathf.Max(indexPoint - 1, 0)];
         return targetPoint;
 
     }

@@ -58,7 +58,7 @@ public class AudioData : MonoBehaviour {
 
 	const string keySavePrefs = "CustomAudioSetting";
 
-	public static AudioCustumSetting audioCustumSetting;
+	public static AudioCustumSetting audioCustumSetting = new AudioCustumSetting();
     AudioCustumSetting previousAudioSetting = new AudioCustumSetting(false, false, 35, 56); 
 
     public static event System.Action OnChangeSetting;
