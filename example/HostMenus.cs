@@ -164,7 +164,7 @@ public static partial class Host
         new GameObject("ExitFromGame").AddComponent<ExitFromGameController>();
     }
 
-    /// <summary>The level map: six locations with five points each along x, the player marker, award icons, buttons.</summary>
+    /// <summary>The level map: six locations with five points each along x (from 1: a marker at 0 counts as never placed), the player marker, award icons, buttons.</summary>
     static void LevelMap()
     {
         new GameObject("GiveAwardOfLocation").AddComponent<GiveAwardOfLocationController>();
@@ -183,7 +183,7 @@ public static partial class Host
                 Set(location, "points", Enumerable.Range(0, 5).Select(j =>
                 {
                     Transform point = Child("Point " + j, location.transform).transform;
-                    point.position = new Vector3(i * 10 + j * 2, 0f, 0f);
+                    point.position = new Vector3(1 + i * 10 + j * 2, 0f, 0f);
                     return point;
                 }).ToArray());
                 locations[i] = location;
@@ -227,6 +227,11 @@ public static partial class Host
             var options = ScriptableObject.CreateInstance<BalanceMechanismsOptions>();
             options.mechanisms = ((TypeBehaviourMechanism[])Enum.GetValues(typeof(TypeBehaviourMechanism)))
                 .Select(type => new BalanceMechanism(type) { costCandys = 5 + 3 * Array.IndexOf(ShopSections.SelectMany(s => s).ToArray(), type) }).ToArray();
+            foreach (BalanceMechanism mechanism in options.mechanisms)
+            {
+                Set(mechanism, "neededParts", new DataParts { NPRC_Details = 2 });
+                Set(mechanism, "countDetailsUpgrade", new DataParts { NPRC_Details = 4 });
+            }
             Set(shop, "mechanismOption", options);
             Set(shop, "mediaPlayer", Child<MediaPlayer>("MediaPlayer", t));
             Set(shop, "videoTexture", Child("Video", t));
@@ -234,8 +239,9 @@ public static partial class Host
             Set(shop, "toogleUpgrade", Child<Toggle>("Upgrade", t));
             Set(shop, "iconUpgrade", Child("IconUpgrade", t));
             Set(shop, "icon_upgrade", Child("Icon_upgrade", t));
-            Set(shop, "UIDetailsCraft", Child<UIDetailsBase>("Details", t));
-            Set(shop.GetComponentInChildren<UIDetailsBase>(), "details", new UIDetailsBase.Detail { text = Child<Text>("Count", t) });
+            var details = Child<UIDetailsBase>("Details", t);
+            Set(details, "details", new UIDetailsBase.Detail { text = Child<Text>("Count", details.transform) });
+            Set(shop, "UIDetailsCraft", details);
             Set(shop, "prefabButtonContent", ContentButton());
             Set(shop, "button_CloseWindow", UIButton("Close", t));
             Set(shop, "buttonBuySelectionContent", UIButton("Buy", t));

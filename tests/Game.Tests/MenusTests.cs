@@ -1,0 +1,232 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class MenusTests
+{
+    static T Find<T>() where T : Object
+    {
+        return Object.FindObjectOfType<T>();
+    }
+
+    static void Press(object screen, string button)
+    {
+        ((Button)Host.Get(screen, button)).onClick.Invoke();
+    }
+
+    static void Open(string scene)
+    {
+        Engine.LoadScene(scene);
+        Engine.Step(0.1f);
+    }
+
+    static bool Reaches(string scene)
+    {
+        return Engine.Run(() => SceneManager.GetActiveScene().name == scene && !LevelLoader.isChangeActiveScene, 5f, 0.1f);
+    }
+
+    [Fact]
+    public void C1_MainMenuSettingsOpenAndCloseAndPlayStartsTheTutorialBattleThenTheMap()
+    {
+        Host.Build();
+        Open("MainMenu");
+        UIMainMenu menu = Find<UIMainMenu>();
+        Press(menu, "buttonOpenSetting");
+        Engine.Step(0.1f);
+        Assert.False(menu.Interactable);
+        Press(Find<UIWindowOptions>(), "buttonClose");
+        Engine.Run(0.2f, 0.1f);
+        Assert.Null(Find<UIWindowOptions>());
+        Assert.True(menu.Interactable);
+
+        Press(menu, "buttonPlay");
+        Assert.True(Reaches("1 PentHouse"));
+        GameDataManager.GetPlayerProgress().indexStepBasicTutorial = 1;
+        Open("MainMenu");
+        Press(Find<UIMainMenu>(), "buttonPlay");
+        Assert.True(Reaches("LevelMapNew"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void C2_LevelMapPlacesTheMarkerOnANewProfileThenMovesItAndGivesThePendingAwardAndItsButtonsLead()
+    {
+        Host.Build();
+        UILevelMap.ResetData();
+        Open("LevelMapNew");
+        Engine.Run(0.3f, 0.1f);
+        GameObject player = (GameObject)Host.Get(Find<UILevelMap>(), "player");
+        Assert.Equal(new Vector3(1, 0, 0), player.transform.position);
+        var icons = (GameObject[])Host.Get(Find<UILevelMap>(), "awardIcons");
+        Assert.All(icons, icon => Assert.True(icon.activeSelf));
+
+        GameDataManager.GetPlayerProgress().LevelPlayer = 6;
+        typeof(GiveAwardOfLocationController).GetField("lastAward", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Award { count = 3 });
+        Open("MainMenu");
+        Open("LevelMapNew");
+        Engine.Run(2.5f, 0.1f);
+        player = (GameObject)Host.Get(Find<UILevelMap>(), "player");
+        Assert.InRange(Vector3.Distance(new Vector3(5, 0, 0), player.transform.position), 0f, 0.11f);
+        Assert.True(Engine.Run(() => Find<UIShowAward>() != null, 3f, 0.1f));
+        icons = (GameObject[])Host.Get(Find<UILevelMap>(), "awardIcons");
+        Assert.True(icons[0].GetComponent<Animator>().GetBool("give present"));
+        Assert.False(GiveAwardOfLocationController.CheckAwardReceived());
+        Engine.PressKey(KeyCode.Space);
+        Engine.Run(0.3f, 0.1f);
+        Assert.Null(Find<UIShowAward>());
+        Assert.True(Find<UILevelMap>().Interactable);
+
+        Press(Find<UILevelMap>(), "buttonGameShop");
+        Assert.True(Reaches("ShopUnlocks"));
+        Open("LevelMapNew");
+        Engine.Run(0.3f, 0.1f);
+        Press(Find<UILevelMap>(), "buttonPlayGame");
+        Assert.True(Reaches("SetupForBattle"));
+        Open("LevelMapNew");
+        Engine.Run(0.3f, 0.1f);
+        Press(Find<UILevelMap>(), "buttonExit");
+        Assert.True(Reaches("MainMenu"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void C3_ShopListsMechanismsByCostShowsTheSelectionAndBuysOnlyWithEnoughCandies()
+    {
+        Host.Build();
+        Open("LevelMapNew");
+        GameDataManager.CountCandys = 20;
+        LevelLoader.LoadShopUnlocks();
+        Assert.True(Reaches("ShopUnlocks"));
+        UIMechanismShop shop = Find<UIMechanismShop>();
+        var media = (RenderHeads.Media.AVProVideo.MediaPlayer)Host.Get(shop, "mediaPlayer");
+        Assert.Equal(new[] { TypeBehaviourMechanism.TrapStun, TypeBehaviourMechanism.TrapSpring, TypeBehaviourMechanism.TrapCage },
+            shop.sectionData[0].contentData.Select(c => c.typeMechanism));
+        Assert.Equal("TrapStun", ((Text)Host.Get(shop, "textNameSelectedContent")).text);
+        Assert.Equal("5", ((Text)Host.Get(shop, "textCostSelectedContent")).text);
+        Assert.Equal("MechanismPreview/TrapStun.mp4", media.m_VideoPath);
+
+        shop.sectionData[0].contentData[2].button.onClick.Invoke();
+        Assert.Equal("TrapCage", ((Text)Host.Get(shop, "textNameSelectedContent")).text);
+        Press(shop, "buttonBuySelectionContent");
+        Assert.Equal(9, GameDataManager.CountCandys);
+        Assert.Contains(TypeBehaviourMechanism.TrapCage, GameDataManager.GetAvilableMechanism());
+        Assert.Contains(TypeBehaviourMechanism.TrapCage, new XMLSaverToPlayerPrefs<PlayerProgress>("KeySavePlayerData").Load().mechanisms.Select(m => m.type));
+        Assert.True(Engine.Run(() => Find<UIShowAward>() != null, 1f, 0.1f));
+        Engine.PressKey(KeyCode.Space);
+        Engine.Run(0.3f, 0.1f);
+
+        shop.sectionData[1].toggle.isOn = true;
+        Assert.Equal("TrapScarecrow", ((Text)Host.Get(shop, "textNameSelectedContent")).text);
+        shop.sectionData[1].contentData[1].button.onClick.Invoke();
+        Press(shop, "buttonBuySelectionContent");
+        Assert.Equal(9, GameDataManager.CountCandys);
+        Assert.DoesNotContain(TypeBehaviourMechanism.TrapAddForceMass, GameDataManager.GetAvilableMechanism());
+
+        Press(shop, "button_CloseWindow");
+        Assert.True(Reaches("LevelMapNew"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void C3_UpgradeOfAnOwnedMechanismTakesItsCostAndLeavesTheShop()
+    {
+        Host.Build();
+        Open("MainMenu");
+        GameDataManager.AddAvilableMechanism(TypeBehaviourMechanism.TrapStun);
+        GameDataManager.CountCandys = 20;
+        UIMechanismShop.selectionContent = TypeBehaviourMechanism.TrapStun;
+        Open("ShopUnlocks");
+        UIMechanismShop shop = Find<UIMechanismShop>();
+        Press(shop, "buttonBuySelectionContent");
+        Assert.Equal(10, GameDataManager.CountCandys);
+        Assert.Equal(1, GameDataManager.GetPlayerProgress().GetUpgradeMechanism(TypeBehaviourMechanism.TrapStun));
+        Assert.DoesNotContain(shop.sectionData[0].contentData, c => c.typeMechanism == TypeBehaviourMechanism.TrapStun);
+        Assert.Equal("TrapCage", ((Text)Host.Get(shop, "textNameSelectedContent")).text);
+        Engine.Run(0.2f, 0.1f);
+        Assert.NotNull(Find<UIShowAward>());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void C4_CountersShowTheValuesAndFollowTheirChanges()
+    {
+        Host.Build();
+        Open("LevelMapNew");
+        GameDataManager.CountCandys = 42;
+        GameDataManager.CountEnergy = 7;
+        GameDataManager.CountSpin = 3;
+        GameDataManager.AddCountDetail(5);
+        Engine.Step(0.1f);
+        string Count(string name) => GameObject.Find(name).GetComponentInChildren<Text>().text;
+        Assert.Equal(("42", "7", "3", "5"), (Count("Candys"), Count("Energy"), Count("Spins"), Count("Details")));
+        Assert.Equal(GameDataManager.LevelPlayer.ToString(), Count("PlayerLevel"));
+        Assert.Equal(GameDataManager.ProgressLocation, GameObject.Find("ProgressLocation").GetComponentInChildren<Image>().fillAmount, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SetupForBattle_ChosenOwnedMechanismsGoToTheBattleAndTheShopButtonLeadsToTheShop()
+    {
+        Host.Build();
+        Open("MainMenu");
+        GameDataManager.AddAvilableMechanism(TypeBehaviourMechanism.TrapStun);
+        GameDataManager.AddAvilableMechanism(TypeBehaviourMechanism.TrapCage);
+        LevelLoader.LoadSetupForBattleLevel(0);
+        Assert.True(Reaches("SetupForBattle"));
+        UIPreparingBattle screen = Find<UIPreparingBattle>();
+        Toggle[] toggles = ((Transform)Host.Get(screen, "parentToggles")).GetComponentsInChildren<Toggle>();
+        Assert.Equal(2, toggles.Length);
+        toggles[1].isOn = true;
+        Press(screen, "buttonPlay");
+        Assert.Equal(new[] { TypeBehaviourMechanism.TrapCage }, GameDataManager.SelectionTypesMechanisms);
+        Assert.True(Reaches("1 PentHouse"));
+
+        LevelLoader.LoadSetupForBattleLevel(0);
+        Assert.True(Reaches("SetupForBattle"));
+        Press(Find<UIPreparingBattle>(), "buttonShop");
+        Assert.True(Reaches("ShopUnlocks"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SetupForBattle_TutorModesDarkenAllButTheirObjectsCallBackAndRevert()
+    {
+        Host.Build();
+        Open("MainMenu");
+        GameDataManager.AddAvilableMechanism(TypeBehaviourMechanism.TrapStun);
+        Open("SetupForBattle");
+        UIPreparingBattle screen = Find<UIPreparingBattle>();
+        Button shop = (Button)Host.Get(screen, "buttonShop"), play = (Button)Host.Get(screen, "buttonPlay");
+        Toggle mechanism = ((Transform)Host.Get(screen, "parentToggles")).GetComponentInChildren<Toggle>();
+        int calls = 0;
+
+        UIPreparingBattle.Tutor8_Mod(new GameObject[0], () => calls++);
+        Assert.Equal(Color.white, shop.image.color);
+        Assert.NotEqual(Color.white, play.image.color);
+        shop.onClick.Invoke();
+        Assert.Equal(1, calls);
+        UIPreparingBattle.Tutor8_RevertMod();
+        Assert.Equal(Color.white, play.image.color);
+
+        UIPreparingBattle.Tutor10_Mod(new GameObject[0], () => calls++);
+        Assert.Equal(Color.white, mechanism.image.color);
+        mechanism.isOn = true;
+        UIPreparingBattle.Tutor10_RevertMod();
+        UIPreparingBattle.Tutor10_1_Mod(new GameObject[0], () => calls++);
+        Assert.NotEqual(Color.white, mechanism.image.color);
+        UIPreparingBattle.Tutor10_RevertMod();
+        UIPreparingBattle.Tutor10_RevertMod();
+        UIPreparingBattle.Tutor16_Mod(new[] { play.gameObject });
+        Assert.Equal((Color.white, Color.white), (mechanism.image.color, play.image.color));
+        Assert.NotEqual(Color.white, shop.image.color);
+        UIPreparingBattle.Tutor16_RevertMod();
+        Assert.Equal(Color.white, shop.image.color);
+        Assert.Equal(2, calls);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
