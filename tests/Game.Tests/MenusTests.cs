@@ -229,4 +229,93 @@ public class MenusTests
         Assert.Equal(2, calls);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void C7_TextsComeInTheProfilesLanguage()
+    {
+        Host.Build();
+        Open("MainMenu");
+        var data = Resources.Load<Torvalio.Localization.LocalizationData>("LocalizationData");
+        data.languages[0].texts = new[] { new Torvalio.Localization.TranslatableText { id = "play", translatabaleText = "Play" } };
+        data.languages[1].texts = new[] { new Torvalio.Localization.TranslatableText { id = "play", translatabaleText = "Играть" } };
+        Assert.Equal("Play", LocalizationFacade.GetTextById("play"));
+        GameDataManager.GetPlayerProgress().language = SystemLanguage.Russian;
+        var label = new GameObject("Label");
+        label.SetActive(false);
+        label.AddComponent<Torvalio.Localization.TranslatableUIText>();
+        label.GetComponent<Torvalio.Localization.TranslatableStringSelector>().textID = "play";
+        label.SetActive(true);
+        Assert.Equal("Играть", label.GetComponent<Text>().text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void C8_AudioSettingsAreSavedAndAppliedAndMusicCrossfadesToAnotherClip()
+    {
+        Host.Build();
+        Open("MainMenu");
+        AudioData.audioCustumSetting = new AudioData.AudioCustumSetting();
+        StaticSoundPlayer.Play(AudioClip.Create("click", 100, 1, 100, false));
+        new GameObject("Audio").AddComponent<AudioData>();
+        Assert.Contains("<volumeMusic>1</volumeMusic>", PlayerPrefs.GetString("CustomAudioSetting"));
+        var music = new GameObject("Music");
+        music.AddComponent<AudioSource>();
+        music.AddComponent<LoadVolume>().typeAudio = TypeAudio.music;
+        AudioData.audioCustumSetting.volumeMusic = 0.5f;
+        AudioData.audioCustumSetting.enableSound = false;
+        Engine.Step(0.1f);
+        Assert.Equal(0.5f, music.GetComponent<AudioSource>().volume);
+        Assert.Equal(0f, GameObject.Find("StaticSoundPlayer").GetComponent<AudioSource>().volume);
+
+        AudioData.audioCustumSetting = new AudioData.AudioCustumSetting();
+        Engine.AddResource("Musics/a", AudioClip.Create("a", 6000, 1, 100, false));
+        Engine.AddResource("Musics/b", AudioClip.Create("b", 6000, 1, 100, false));
+        var playerObject = new GameObject("MusicPlayer");
+        playerObject.SetActive(false);
+        playerObject.AddComponent<AudioSource>();
+        MusicPlayer player = playerObject.AddComponent<MusicPlayer>();
+        Host.Set(Host.Get(player, "menuClips"), "audioClips", new[] { "a", "b" });
+        playerObject.SetActive(true);
+        Engine.Step(0.1f);
+        Assert.Equal("b", player.activeClip.name);
+        player.Play();
+        Engine.Run(1f, 0.1f);
+        Assert.Equal("b", player.activeClip.name);
+        Engine.Run(6f, 0.1f);
+        Assert.Equal("a", player.activeClip.name);
+        Assert.True(playerObject.GetComponent<AudioSource>().isPlaying);
+
+        var sound = new GameObject("Sound");
+        sound.AddComponent<AudioSource>().clip = AudioClip.Create("step", 6000, 1, 100, false);
+        sound.GetComponent<AudioSource>().Play();
+        new GameObject("AudioController").AddComponent<AudioController>();
+        sound.AddComponent<AudioElement>();
+        Engine.Step(0.1f);
+        Assert.True(sound.GetComponent<AudioSource>().isPlaying);
+        AudioController.i.OnPauseTime();
+        Assert.False(sound.GetComponent<AudioSource>().isPlaying);
+        AudioController.i.OnPlayTime();
+        Assert.True(sound.GetComponent<AudioSource>().isPlaying);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void C9_EscapeAsksToQuitCancelClosesAndOkQuits()
+    {
+        Host.Build();
+        Open("MainMenu");
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Step(0.1f);
+        Engine.Step(0.1f);
+        Press(Find<UIConfirmAction>(), "_buttonCancel");
+        Engine.Run(0.2f, 0.1f);
+        Assert.Null(Find<UIConfirmAction>());
+        Assert.False(Engine.QuitRequested);
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Step(0.1f);
+        Engine.Step(0.1f);
+        Press(Find<UIConfirmAction>(), "_buttonOk");
+        Assert.True(Engine.QuitRequested);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
