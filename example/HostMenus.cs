@@ -16,7 +16,7 @@ public static partial class Host
         Engine.AddResource("UIConfirmDialog", ConfirmDialog());
         Engine.AddResource("UIWindowShowPurchasedMech", AwardDialog("UIWindowShowPurchasedMech"));
         Engine.AddResource("UIWindowShowPurchasedMechUp", AwardDialog("UIWindowShowPurchasedMechUp"));
-        Engine.AddResource("UIWindowTip", Dialog<UIWindowDialog>("UIWindowTip"));
+        Engine.AddResource("UIWindowTip", AwardDialog("UIWindowTip"));
         Engine.AddResource("UIBattleMenu", BattleMenuDialog());
         Engine.AddResource("UIDialogOfPersons", PersonsDialog());
         Engine.AddResource("UIDialogType/UIBattle", BattleHud());
@@ -291,5 +291,31 @@ public static partial class Host
             Set(screen, "prefabToggleMechanism", toggle.AddComponent<Toggle>());
             Set(screen, "parentToggles", Child("Mechanisms", t).transform);
         });
+    }
+
+    /// <summary>
+    /// What the battle HUD and pause menu stand on in a battle scene: the player's weapons (electricity on), the registry, the battle's
+    /// progress processes (their prefabs in the battle options) and the functional groups, as the battle's own builders make them.
+    /// </summary>
+    public static void BattleScreens()
+    {
+        Engine.AddResource("TypeWeaponsOfPlayer/Electrisity_PC", Engine.CreatePrefab("Electrisity_PC"));
+        Engine.AddResource("TypeWeaponsOfPlayer/Electrisity_Mobile", Engine.CreatePrefab("Electrisity_Mobile"));
+        BattleOptions options = GameDataManager.GetBattleOptions();
+        options.prefabGM = ProgressPrefab("GM");
+        options.prefabSpawnerJelly = ProgressPrefab("SpawnerJelly");
+        Screen<WeaponsManager>("WeaponsManager", (w, t) => Set(w, "Electrisity", true));
+        new GameObject("ObjectsOfScene").AddComponent<Torvalio.RegistrGameObjects.ObjectsOfScene>();
+        new GameObject("BattleProcessed").AddComponent<BattleProcessed>();
+        new GameObject("BattleScripts").AddComponent<BattleFunctionalGroups>();
+    }
+
+    static GameObject ProgressPrefab(string name)
+    {
+        GameObject prefab = Engine.CreatePrefab(name);
+        var progress = prefab.AddComponent<ProgressBar3D>();
+        Set(progress, "objectProgress", prefab.transform);
+        Set(progress, "maxPoint", prefab.transform);
+        return prefab;
     }
 }

@@ -318,4 +318,52 @@ public class MenusTests
         Assert.True(Engine.QuitRequested);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void C5_HudShowsProgressAndEnergyPauseMenuContinuesAndExitsAndTipsUnpauseOnClose()
+    {
+        Host.Build();
+        Open("MainMenu");
+        SceneManager.sceneLoaded += (scene, mode) => Host.BattleScreens();
+        LevelLoader.LoadSelectedBattle();
+        Assert.True(Reaches("1 PentHouse"));
+        Engine.Step(0.1f);
+        UIBattle hud = UIBattle.i;
+        Assert.True(hud.enabled);
+        Assert.True(((GameObject)Host.Get(hud, "energyProgressBar")).activeSelf);
+        BattleProcessed.i.processWorkGM.Progress.Progress = BattleProcessed.i.processSpawnJelly.Progress.Progress = 0.4f;
+        Engine.Step(0.1f);
+        Assert.Equal(0.4f, ((ProgressBar3D)Host.Get(hud, "sourceIProgressProgrammSpawnEnemy")).Progress);
+
+        hud.buttonTips.onClick.Invoke();
+        Assert.True(PauseManager.IsPaused);
+        Engine.Run(0.2f, 0.1f);
+        Engine.PressKey(KeyCode.Space);
+        Engine.Run(0.2f, 0.1f);
+        Assert.False(PauseManager.IsPaused);
+        Assert.True(hud.Interactable);
+
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Run(0.2f, 0.1f);
+        UIBattleMenu menu = Find<UIBattleMenu>();
+        Assert.True(PauseManager.IsPaused);
+        Assert.False(hud.buttonPause.GetComponent<Image>().enabled);
+        menu.buttonSetting.onClick.Invoke();
+        Engine.Step(0.1f);
+        Assert.False(menu.buttonExit.gameObject.activeSelf);
+        Press(Find<UIWindowOptions>(), "buttonClose");
+        Engine.Run(0.2f, 0.1f);
+        Assert.True(menu.buttonExit.gameObject.activeSelf);
+        menu.buttonContinue.onClick.Invoke();
+        Engine.Run(0.2f, 0.1f);
+        Assert.False(PauseManager.IsPaused);
+        Assert.Null(Find<UIBattleMenu>());
+        Assert.True(hud.Interactable && hud.buttonPause.GetComponent<Image>().enabled);
+
+        hud.buttonPause.onClick.Invoke();
+        Engine.Run(0.2f, 0.1f);
+        Find<UIBattleMenu>().buttonExit.onClick.Invoke();
+        Assert.True(Reaches("MainMenu"));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
