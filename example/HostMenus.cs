@@ -20,6 +20,8 @@ public static partial class Host
         Engine.AddResource("UIBattleMenu", BattleMenuDialog());
         Engine.AddResource("UIDialogOfPersons", PersonsDialog());
         Engine.AddResource("UIDialogType/UIBattle", BattleHud());
+        Engine.AddResource("UIDialogType/UIWindiwVictory", Engine.CreatePrefab("UIWindiwVictory"));
+        Engine.AddResource("DialogsOfStory", Story());
     }
 
     /// <summary>The screen objects of the menu scenes, made after the scene's camera and boot.</summary>
@@ -149,6 +151,17 @@ public static partial class Host
             hud.buttonTips = UIButton("Tips", t);
             hud.buttonPause = UIButton("Pause", t);
         });
+    }
+
+    /// <summary>The story dialog: two lines, left then right.</summary>
+    static DialogOptions Story()
+    {
+        var story = ScriptableObject.CreateInstance<DialogOptions>();
+        story.dialogs = new[] { new DialogOptions.dialogElement("Gnomes are coming!"), new DialogOptions.dialogElement("Save the candy.") };
+        object right = story.dialogs[1];
+        Set(right, "position", DialogOptions.PositionDialog.Right);
+        story.dialogs[1] = (DialogOptions.dialogElement)right;
+        return story;
     }
 
     // ---- scenes ----

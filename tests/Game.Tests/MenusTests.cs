@@ -366,4 +366,40 @@ public class MenusTests
         Assert.True(Reaches("MainMenu"));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void C6_StoryDialogPlaysItsLinesAfterVictoryIsSavedAsShownThenTheVictoryGoesOn()
+    {
+        Host.Build();
+        Open("MainMenu");
+        SceneManager.sceneLoaded += (scene, mode) => Host.BattleScreens();
+        LevelLoader.LoadSelectedBattle();
+        Assert.True(Reaches("1 PentHouse"));
+        new GameObject("BattleController").AddComponent<BattleControllerOveral>();
+        var activator = new GameObject("Story");
+        activator.SetActive(false);
+        Host.Set(activator.AddComponent<DialogOfPrsonsActivator>(), "id", (byte)3);
+        Host.Set(activator.GetComponent<DialogOfPrsonsActivator>(), "timeDeley", 0.2f);
+        activator.SetActive(true);
+        Engine.Run(0.5f, 0.1f);
+        BattleControllerBase.i.CallVictory();
+        Engine.Step(0.1f);
+        UIDialogOfPersons window = Find<UIDialogOfPersons>();
+        Text text = (Text)Host.Get(window, "textPeson");
+        Assert.Equal("Gnomes are coming!", text.text);
+        Assert.True(PauseManager.IsPaused);
+        Assert.False(UIBattle.i.buttonPause.GetComponent<Image>().enabled);
+        Engine.Run(2.4f, 0.1f);
+        Assert.Equal("Save the candy.", text.text);
+        Assert.True(((GameObject)Host.Get(window, "rightBG")).activeSelf);
+        Engine.Run(0.7f, 0.1f);
+        Assert.False(GameDataManager.CheackFactShownStoryDialog(3));
+
+        Engine.SetMouseButton(0, true);
+        Assert.True(Engine.Run(() => Find<UIDialogOfPersons>() == null, 0.4f, 0.1f));
+        Assert.False(PauseManager.IsPaused);
+        Assert.True(GameDataManager.CheackFactShownStoryDialog(3));
+        Assert.True(BattleFunctionalGroups.i.GetComponent<FunctionalGroupBattleVictory>().enabled);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
