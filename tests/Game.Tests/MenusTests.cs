@@ -402,4 +402,52 @@ public class MenusTests
         Assert.True(BattleFunctionalGroups.i.GetComponent<FunctionalGroupBattleVictory>().enabled);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void C10_AnimatorAndObjectsFollowTheStatePauseFreezesAnimatorsAndDarkeningReverts()
+    {
+        Host.Build();
+        Open("MainMenu");
+        var go = new GameObject("Factory");
+        go.SetActive(false);
+        AICannonJellyState state = go.AddComponent<AICannonJellyState>();
+        Animator animator = go.AddComponent<Animator>();
+        var anim = go.AddComponent<Torvalio.AnimatorsController.AnimationBySetInteger>();
+        Host.Set(anim, "sourceBehaviour", state);
+        Host.Set(anim, "animators", new[] { animator });
+        var active = go.AddComponent<ActiveFromChangeState>();
+        GameObject fx = Host.Child("Fx", go.transform);
+        var byState = new ActiveFromChangeState.SetActiveByState { states = new[] { (int)AICannonJellyState.FactoryState.Work } };
+        Host.Set(byState, "obj", fx);
+        Host.Set(active, "objects", new[] { byState });
+        Host.Set(active, "sourceBahaviuor", state);
+        go.SetActive(true);
+        new GameObject("Mediator").AddComponent<PauseManegerMediator>();
+
+        state.State = AICannonJellyState.FactoryState.Work;
+        Assert.Equal((int)AICannonJellyState.FactoryState.Work, animator.GetInteger("state"));
+        Assert.True(fx.activeSelf);
+        state.State = AICannonJellyState.FactoryState.Attack;
+        Assert.False(fx.activeSelf);
+
+        PauseManager.IsPaused = true;
+        Engine.Step(0.1f);
+        Assert.Equal(0f, animator.speed);
+        PauseManager.IsPaused = false;
+        Engine.Step(0.1f);
+        Assert.Equal(1f, animator.speed);
+
+        Image image = Host.Child<Image>("Image", go.transform);
+        var dark = new GameObject("Dark");
+        dark.SetActive(false);
+        Host.Set(dark.AddComponent<GUIColorEffcetActivator>(), "color", Color.black);
+        Host.Set(dark.GetComponent<GUIColorEffcetActivator>(), "mix", 0.5f);
+        dark.SetActive(true);
+        Engine.Step(0.1f);
+        Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), image.color);
+        Object.Destroy(dark);
+        Engine.Step(0.1f);
+        Assert.Equal(Color.white, image.color);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
