@@ -38,7 +38,7 @@ public static partial class Host
         return award;
     }
 
-    /// <summary>The victory window (stars, rewards) and the windows that show an award.</summary>
+    /// <summary>The victory window (stars, rewards) and the window that shows an award.</summary>
     static void AddAwardWindows()
     {
         GameObject victory = Engine.CreatePrefab("UIWindiwVictory");
@@ -56,17 +56,5 @@ public static partial class Host
         Set(give, "uiStars", uiStars);
         Engine.AddResource("UIDialogType/UIWindiwVictory", victory);
         Engine.AddResource("UIShowAward", AwardDialog("UIShowAward"));
-        Engine.AddResource("UIWindowShowPurchasedMech", AwardDialog("UIWindowShowPurchasedMech"));
-    }
-
-    static GameObject AwardDialog(string name)
-    {
-        GameObject prefab = Engine.CreatePrefab(name);
-        GameObject count = Engine.CreatePrefab("Count");
-        count.transform.SetParent(prefab.transform);
-        UIShowAward dialog = prefab.AddComponent<UIShowAward>();
-        Set(dialog, "iconAward", prefab.AddComponent<Image>());
-        Set(dialog, "textCount", count.AddComponent<Text>());
-        return prefab;
     }
 }

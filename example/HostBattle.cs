@@ -167,7 +167,6 @@ public static partial class Host
         Engine.AddResource("TypeParticleSystem/ShokWaveAtStun", fx);
 
         Engine.AddResource("UIDialogType/UIBattle", Dialog<UIWindowDialog>("UIBattle"));
-        Engine.AddResource("UIDialogType/UIWindiwVictory", Dialog<UIWindowVictory>("UIWindiwVictory"));
         Engine.AddResource("UIDialogType/UIWindiwFailed", Dialog<UIWindowFailed>("UIWindiwFailed"));
     }
 
