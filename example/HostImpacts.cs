@@ -1,0 +1,53 @@
+// The host's part for impacts, mechanisms, projectiles and electricity: the FX prefabs the game loads by
+// TypeParticleSystem, the registry of the scene, and objects built the way their prefabs are. No game logic lives here.
+using System;
+using Torvalio.RegistrGameObjects;
+using UnityEngine;
+
+public static partial class Host
+{
+    /// <summary>A scene for the battle's objects: the registry of the scene and the FX prefabs (an FxGroup under "TypeParticleSystem/&lt;value&gt;").</summary>
+    public static void BattleObjects()
+    {
+        new GameObject("ObjectsOfScene").AddComponent<ObjectsOfScene>();
+        foreach (TypeParticleSystem type in Enum.GetValues(typeof(TypeParticleSystem)))
+        {
+            GameObject fx = Engine.CreatePrefab(type.ToString());
+            FxGroup group = fx.AddComponent<FxGroup>();
+            Set(group, "fx", new ParticleSystem[0]);
+            Set(group, "componentsOfWorkFx", new Behaviour[0]);
+            Set(group, "audios", new AudioSource[0]);
+            Set(group, "renders", new Renderer[0]);
+            Set(group, "animators", new Animator[0]);
+            Engine.AddResource("TypeParticleSystem/" + type, fx);
+        }
+    }
+
+    /// <summary>An inactive object: add its components, set their fields, then SetActive(true) runs their Awake as a prefab's would.</summary>
+    public static GameObject Inactive(string name, Vector3 position)
+    {
+        var obj = new GameObject(name);
+        obj.SetActive(false);
+        obj.transform.position = position;
+        return obj;
+    }
+
+    /// <summary>Adds a component and sets its serialised fields (name, value pairs).</summary>
+    public static T Add<T>(GameObject obj, params object[] fields) where T : Component
+    {
+        T component = obj.AddComponent<T>();
+        for (int i = 0; i + 1 < fields.Length; i += 2)
+        {
+            Set(component, (string)fields[i], fields[i + 1]);
+        }
+        return component;
+    }
+
+    /// <summary>A search of the registry's gnomes around the object, as the towers and projectiles carry it.</summary>
+    public static SearchTargets.SearchByType SearchGnomes(GameObject obj, float maxDistance)
+    {
+        var search = Add<SearchTargets.SearchByType>(obj, "maxDistance", maxDistance, "filterByOutLocation", false, "filterByAngle", false);
+        search.typesTarget = new[] { TypeGameContent.GnomeEnemy };
+        return search;
+    }
+}
