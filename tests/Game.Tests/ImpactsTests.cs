@@ -69,4 +69,54 @@ public class ImpactsTests
         Assert.IsType<EffectElectroShok>(State(gnome));
         Assert.Empty(Engine.Exceptions);
     }
+
+    const int WallLayer = 8;
+
+    /// <summary>A tower as its prefab holds it: impact receivers, a look task, a search of gnomes, walls in its line of sight.</summary>
+    static AiTowerToEnemyRegion Tower(Behaviour weapon)
+    {
+        GameObject tower = Host.Inactive("Tower", Vector3.zero);
+        tower.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+        tower.AddComponent<ImpactReceived>();
+        tower.AddComponent<ReceivedImpactMechanism>();
+        var look = Host.Add<MoveTask>(tower, "speed", 0f, "valueCompletedAction", 100f);
+        var aiTower = Host.Add<AiTowerToEnemyRegion>(tower, "strategySearchTargets", Host.SearchGnomes(tower, 10f), "baseTransformBehaviour", look,
+            "maskRayLookTargets", (LayerMask)(1 << WallLayer), "enabledComponent", weapon, "timeAttack", 0.5f, "timeReload", 0.5f);
+        tower.SetActive(true);
+        return aiTower;
+    }
+
+    [Fact]
+    public void F2_TowerFindsAGnomeTurnsAttacksReloadsAndIsInjuredThenDestroyedByImpacts()
+    {
+        Battle();
+        Behaviour weapon = new GameObject("Weapon").AddComponent<DirectionSource>();
+        AiTowerToEnemyRegion tower = Tower(weapon);
+        var states = new List<int>();
+        tower.OnChange += states.Add;
+        Engine.Run(0.3f, 0.05f);
+        Assert.Empty(states);
+
+        GameObject gnome = Gnome(new Vector3(3, 0, 4));
+        Engine.Run(0.2f, 0.05f);
+        Assert.Equal(MechanismState.Attack, tower.State);
+        Assert.True(weapon.enabled);
+        Assert.True(Vector3.Angle(tower.transform.forward, new Vector3(3, 0, 4)) < 1f);
+        Engine.Run(1.1f, 0.05f);
+        Assert.Equal(new[] { 1, 2, 0, 1 }, states.GetRange(0, 4));
+        Assert.Equal(MechanismState.Attack, tower.State);
+
+        Assert.True(Source<SourceImpactsInjury>("time", 1f).ApplyImpactToTargets(new TargetInfo(tower.gameObject)));
+        Assert.Equal(MechanismState.Off, tower.State);
+        Assert.False(tower.enabled);
+        Engine.Run(0.9f, 0.05f);
+        Assert.Equal(MechanismState.Off, tower.State);
+        Assert.True(Engine.Run(() => tower.State == MechanismState.Reload, 0.5f, 0.05f));
+        Assert.True(tower.enabled);
+
+        Assert.True(Source<SourceImpactsDestroy>().ApplyImpactToTargets(new TargetInfo(tower.gameObject)));
+        Engine.Step(0.05f);
+        Assert.True(tower == null);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
