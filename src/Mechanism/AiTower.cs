@@ -59,7 +59,7 @@ namespace Mechanism
             // excute targets what target is behind from target in matix of physics
             currentObjectTarget = currentObjectTarget.Where (
                 a => Physics.Raycast(new Ray (PivotShot.position, a.transform.position - PivotShot.position), out hit, 
-                    Mathf.Infinity, maskRayLookTargets) == false
+                    Vector3.Distance(PivotShot.position, a.transform.position), maskRayLookTargets) == false
             ).ToArray (); 
             if (currentObjectTarget != null && currentObjectTarget.Length > 0)
             {
@@ -78,7 +78,7 @@ namespace Mechanism
         {
             RaycastHit hit;
             bool isTargetNotBehinObstiacle = target != null && Physics.Raycast(new Ray (PivotShot.position, target.transform.position - PivotShot.position), out hit, 
-                    Mathf.Infinity, maskRayLookTargets) == false;
+                    Vector3.Distance(PivotShot.position, target.transform.position), maskRayLookTargets) == false;
             return target != null && baseTransformBehaviour.conditionOnComplete && isTargetNotBehinObstiacle;
         }
         

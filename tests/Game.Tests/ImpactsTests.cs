@@ -119,4 +119,27 @@ public class ImpactsTests
         Assert.True(tower == null);
         Assert.Empty(Engine.Exceptions);
     }
+
+    static GameObject Wall(Vector3 position)
+    {
+        GameObject wall = new GameObject("Wall");
+        wall.layer = WallLayer;
+        wall.transform.position = position;
+        wall.AddComponent<BoxCollider>();
+        return wall;
+    }
+
+    [Theory]
+    [InlineData(6f, true)]
+    [InlineData(1.5f, false)]
+    public void F2_TowerShootsOverAWallBehindTheGnomeButNotThroughOneBefore(float wallAt, bool shoots)
+    {
+        Battle();
+        Behaviour weapon = new GameObject("Weapon").AddComponent<DirectionSource>();
+        AiTowerToEnemyRegion tower = Tower(weapon);
+        Wall(new Vector3(0, 0, wallAt));
+        Gnome(new Vector3(0.1f, 0, 3));
+        Engine.Run(0.3f, 0.05f);
+        Assert.Equal(shoots, tower.State == MechanismState.Attack);
+    }
 }
