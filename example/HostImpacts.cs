@@ -46,8 +46,30 @@ public static partial class Host
     /// <summary>A search of the registry's gnomes around the object, as the towers and projectiles carry it.</summary>
     public static SearchTargets.SearchByType SearchGnomes(GameObject obj, float maxDistance)
     {
-        var search = Add<SearchTargets.SearchByType>(obj, "maxDistance", maxDistance, "filterByOutLocation", false, "filterByAngle", false);
+        var search = Add<SearchTargets.SearchByType>(obj, "maxDistance", maxDistance, "filterByOutLocation", false, "filterByAngle", false, "powerByDistance", false);
         search.typesTarget = new[] { TypeGameContent.GnomeEnemy };
         return search;
+    }
+
+    /// <summary>A projectile prefab: its kind on a body with a collider, a damage impact and a search of gnomes near it; homing kinds move by MoveTask, a kinematic trigger.</summary>
+    public static T ProjectilePrefab<T>(float damage, params object[] fields) where T : Projectile
+    {
+        GameObject prefab = Engine.CreatePrefab(typeof(T).Name);
+        bool homing = typeof(ProjectileHoming).IsAssignableFrom(typeof(T));
+        var collider = prefab.AddComponent<SphereCollider>();
+        collider.radius = 0.2f;
+        collider.isTrigger = homing;
+        var body = prefab.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        body.isKinematic = homing;
+        Add<Impacts.SourceImpactsDamage>(prefab, "valueChangeHp", -damage);
+        T projectile = Add<T>(prefab, fields);
+        Set(projectile, "searchTargets", SearchGnomes(prefab, 1.5f));
+        if (homing)
+        {
+            Set(projectile, "moveBehaviour", Add<MoveTask>(prefab, "speed", 10f, "valueCompletedAction", 0.3f));
+            Set(projectile, "timerChekRelevantTarget", new TimeInitiatorAction());
+        }
+        return projectile;
     }
 }

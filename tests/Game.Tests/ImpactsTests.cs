@@ -142,4 +142,42 @@ public class ImpactsTests
         Engine.Run(0.3f, 0.05f);
         Assert.Equal(shoots, tower.State == MechanismState.Attack);
     }
+
+    static float Hp(GameObject gnome)
+    {
+        return gnome.GetComponent<DamageRecerver>().coeffHp * 10;
+    }
+
+    [Fact]
+    public void F3_ProjectileHitsAGnomeAppliesItsImpactToTheGnomesFoundAndIsDestroyed()
+    {
+        Battle();
+        GameObject gnome = Gnome(new Vector3(0, 0, 4)), near = Gnome(new Vector3(0.8f, 0, 4.2f)), far = Gnome(new Vector3(5, 0, 4));
+        Projectile projectile = Object.Instantiate(Host.ProjectilePrefab<Projectile>(3f), Vector3.zero, Quaternion.identity);
+        projectile.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
+
+        Engine.Run(0.5f, 0.02f);
+        Assert.True(projectile == null);
+        Assert.Equal((7f, 7f, 10f), (Hp(gnome), Hp(near), Hp(far)));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void F3_HomingChainFollowsItsTargetsHitsCountTargetsThenIsDestroyed()
+    {
+        Battle();
+        GameObject first = Gnome(new Vector3(4, 0, 0)), second = Gnome(new Vector3(4, 0, 5)), third = Gnome(new Vector3(-4, 0, 9));
+        GameObject prefab = Host.ProjectilePrefab<ProjectileHomingChain>(2f, "countTargets", 2).gameObject;
+        Host.Set(prefab.GetComponent<ProjectileHomingChain>(), "strategySearchTargets", Host.SearchGnomes(prefab, 8f));
+        var chain = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity).GetComponent<ProjectileHomingChain>();
+        chain.Setup(first);
+
+        Engine.Run(0.3f, 0.02f);
+        Assert.True(chain.transform.position.x > 2f);
+        first.transform.position = new Vector3(4, 0, -2);
+        Engine.Run(2f, 0.02f);
+        Assert.True(chain == null);
+        Assert.Equal((8f, 8f, 10f), (Hp(first), Hp(second), Hp(third)));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
