@@ -72,4 +72,30 @@ public static partial class Host
         }
         return projectile;
     }
+
+    /// <summary>
+    /// The drag electricity as its prefabs join it: ground seen from the main camera above, a path from the drag over
+    /// the ground handed on by PathToPath to a realistic electric line and drawn by PathToLineRender on a line.
+    /// </summary>
+    public static (PathFromDrag drag, RealisticElectrosity electro, LineRenderer line) DragElectricity(int groundLayer)
+    {
+        Camera.main.transform.position = new Vector3(0, 20, 0);
+        Camera.main.transform.rotation = Quaternion.Euler(90, 0, 0);
+        var ground = new GameObject("Ground");
+        ground.layer = groundLayer;
+        ground.AddComponent<BoxCollider>().size = new Vector3(40, 1, 40);
+        ground.transform.position = new Vector3(0, -0.5f, 0);
+
+        GameObject root = Inactive("ElectroDrag", Vector3.zero);
+        var drag = Add<PathFromDrag>(root, "mask", (LayerMask)(1 << groundLayer));
+        var timer = new TimeInitiatorAction();
+        Set(timer, "countActionsPerSecond", 30f);
+        var electro = Add<RealisticElectrosity>(Inactive("Electro", Vector3.zero), "timeInitiatorAction", timer, "mainPoints", new Vector3[0], "onLight", false);
+        Add<PathToPath>(root, "sourcePath", drag, "targetPaths", new MonoBehaviour[] { electro });
+        var line = new GameObject("Line").AddComponent<LineRenderer>();
+        Add<PathToLineRender>(root, "sourcePath", drag, "line", line);
+        electro.gameObject.SetActive(true);
+        root.SetActive(true);
+        return (drag, electro, line);
+    }
 }

@@ -143,6 +143,11 @@ public class ImpactsTests
         Assert.Equal(shoots, tower.State == MechanismState.Attack);
     }
 
+    static bool Near(Vector3 a, Vector3 b)
+    {
+        return Vector3.Distance(a, b) < 0.01f;
+    }
+
     static float Hp(GameObject gnome)
     {
         return gnome.GetComponent<DamageRecerver>().coeffHp * 10;
@@ -178,6 +183,33 @@ public class ImpactsTests
         Engine.Run(2f, 0.02f);
         Assert.True(chain == null);
         Assert.Equal((8f, 8f, 10f), (Hp(first), Hp(second), Hp(third)));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void F4_DragOverTheGroundMakesAPathThatTheElectricLineAndLineRendererFollow()
+    {
+        Battle();
+        var (drag, electro, line) = Host.DragElectricity(9);
+        Engine.Step(0.02f);
+        Engine.SetMouse(Engine.ScreenPointOf(new Vector3(0, 0, 0)), true);
+        Engine.Step(0.02f);
+        Engine.SetMouse(Engine.ScreenPointOf(new Vector3(3, 0, 0)), true);
+        Engine.Step(0.02f);
+        Engine.SetMouse(Engine.ScreenPointOf(new Vector3(3, 0, 4)), true);
+        Engine.Run(0.1f, 0.02f);
+
+        Vector3 from = new Vector3(0, 1, 0), to = new Vector3(3, 1, 4);
+        Assert.True(drag.PointsPath.Length == 2 && Near(drag.PointsPath[0], from) && Near(drag.PointsPath[1], to));
+        Assert.Equal(drag.PointsPath, electro.PointsPath);
+        Assert.True(line.positionCount == 2 && Near(line.GetPosition(1), to));
+        Vector3[] bolt = electro.GetPointsPathLines();
+        Assert.True(bolt.Length > 2 && Near(bolt[0], from) && Near(bolt[bolt.Length - 1], to));
+
+        Engine.SetMouse(Engine.ScreenPointOf(new Vector3(3, 0, 4)), false);
+        Engine.Run(0.1f, 0.02f);
+        Assert.Empty(drag.PointsPath);
+        Assert.Equal(0, line.positionCount);
         Assert.Empty(Engine.Exceptions);
     }
 }
