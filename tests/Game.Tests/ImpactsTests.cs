@@ -212,4 +212,39 @@ public class ImpactsTests
         Assert.Equal(0, line.positionCount);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void F1_ChagePowerByClickLengthensTimedEffectsWhileItLastsRetentionToo()
+    {
+        Battle();
+        GameObject gnome = Gnome(new Vector3(1, 0, 1)), other = Gnome(new Vector3(2, 0, 1));
+        var retention = Source<SourceImpactRetention>("time", 1f);
+        GameObject button = Host.Inactive("PowerButton", Vector3.zero);
+        var power = Host.Add<ChagePowerByClick>(button, "impact", retention, "time", 3f, "powerMod", 2f);
+        button.SetActive(true);
+
+        power.OnMouseUpAsButton();
+        Assert.Equal(101, power.GetState());
+        retention.ApplyImpactToTargets(new TargetInfo(gnome));
+        Engine.Run(1.5f, 0.05f);
+        Assert.Single(Timed(gnome));
+        Engine.Run(2f, 0.05f);
+        Assert.Equal(100, power.GetState());
+        Assert.Empty(Timed(gnome));
+        retention.ApplyImpactToTargets(new TargetInfo(other));
+        Engine.Run(1.2f, 0.05f);
+        Assert.Empty(Timed(other));
+    }
+
+    [Fact]
+    public void F1_TimedEffectsEndingInTheSameFrameAllEndThatFrame()
+    {
+        Battle();
+        GameObject gnome = Gnome(new Vector3(1, 0, 1));
+        Source<SourceImpactRetention>("time", 1f).ApplyImpactToTargets(new TargetInfo(gnome));
+        Source<SourceImpactsChageSpeed>("time", 1f).ApplyImpactToTargets(new TargetInfo(gnome));
+        Assert.Equal(2, Timed(gnome).Count);
+        Assert.True(Engine.Run(() => Timed(gnome).Count < 2, 2f, 0.05f));
+        Assert.Empty(Timed(gnome));
+    }
 }

@@ -166,7 +166,7 @@ namespace Impacts
             {
                 currentEffectState.Update();
             }
-            for (int i = 0; i < currentEffectsChangeParametrs.Count; i++)
+            for (int i = currentEffectsChangeParametrs.Count - 1; i >= 0; i--)
             {
                 currentEffectsChangeParametrs[i].Update();
             }

@@ -12,7 +12,7 @@ namespace Impacts
         {
             get
             {
-                return new EffectRetention(time, currentTarget.target);
+                return new EffectRetention(modificationTime, currentTarget.target);
             }
             set { base.effekt = value; }
         }
