@@ -1,0 +1,177 @@
+// The host's part for jelly, items and building: a small battle field (ground, location path, grid,
+// the scene registry) and the prefabs of jelly, items, the jelly factory and the workshop, built in
+// code from the game's own classes. No game logic lives here.
+using GameAction;
+using Mechanism;
+using SearchTargets;
+using Torvalio.Geometry;
+using Torvalio.RegistrGameObjects;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public static partial class Host
+{
+    /// <summary>The layer of the ground: the drag surfaces and the grid's clicks hit it.</summary>
+    public const int JellyGroundLayer = 8;
+
+    /// <summary>After Host.Build: boots in "MainMenu", then loads "JellyField", a battle field seen from above.</summary>
+    public static void JellyField()
+    {
+        JellyPrefabs();
+        Engine.AddScene("JellyField", JellyFieldScene);
+        Engine.LoadScene("MainMenu");
+        var colors = ScriptableObject.CreateInstance<JellyColorsOptions>();
+        colors.availableColorsJelly = new[] { JellyColor.red, JellyColor.yellow, JellyColor.blue };
+        colors.availableColorsFactory = new[] { JellyColor.red, JellyColor.yellow, JellyColor.blue };
+        colors.availableBasicMixColors = true;
+        BalanceOptions balance = GameDataManager.GetBalanceOptions();
+        Set(balance.defautBalanceOfBattle, "jellyColors", colors);
+        foreach (BattleOptions battle in balance.balancesOfTutorial)
+        {
+            Set(battle, "jellyColors", colors);
+        }
+        foreach (PlayerLevel level in balance.playerLevels)
+        {
+            Set(level.balanceOfBattle, "jellyColors", colors);
+        }
+        foreach (LocationOptions location in balance.locations)
+        {
+            Set(location.battleOptions, "jellyColors", colors);
+        }
+        Engine.LoadScene("JellyField");
+    }
+
+    static void JellyFieldScene()
+    {
+        var camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 20, 0);
+        camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+        camera.AddComponent<Camera>();
+        camera.AddComponent<PhysicsRaycaster>();
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+
+        var ground = new GameObject("Ground");
+        ground.layer = JellyGroundLayer;
+        ground.transform.position = new Vector3(0, -0.5f, 0);
+        ground.AddComponent<BoxCollider>().size = new Vector3(40, 1, 40);
+
+        var location = new GameObject("LocationPath");
+        location.SetActive(false);
+        var shape = location.AddComponent<ShapeAsCube>();
+        Set(shape, "size", new Vector3(30, 10, 30));
+        LocationPath path = location.AddComponent<LocationPath>();
+        Set(path, "pointsDoor", new[] { JellyPoint("Door", new Vector3(8, 0.5f, 0)) });
+        Set(path, "pointsInDarknes", new[] { JellyPoint("Darkness", new Vector3(12, 0.5f, 0)) });
+        Set(path, "shapeOfLocation", shape);
+        Set(path, "bestPointsForMechanism", new[] { JellyPoint("BestPlace", new Vector3(-2, 0, -2)) });
+        path.pivotCandy = JellyPoint("PivotCandy", new Vector3(0, 0, -6));
+        path.pivotWorkShop = JellyPoint("PivotWorkShop", new Vector3(-8, 0, 8));
+        location.SetActive(true);
+
+        var grid = new GameObject("GridSystem").AddComponent<GridSystem>();
+        Set(grid, "sizeGrid", 3);
+        Set(grid, "radiusCell", 2f);
+        Set(grid, "maskBlockedCell", (LayerMask)(1 << 9));
+        grid.CreteGridFromCells();
+
+        new GameObject("ObjectsOfScene").AddComponent<ObjectsOfScene>();
+        new GameObject("JellyColorSpawnList").AddComponent<JellyColorSpawnList>();
+    }
+
+    static Transform JellyPoint(string name, Vector3 position)
+    {
+        var point = new GameObject(name);
+        point.transform.position = position;
+        return point.transform;
+    }
+
+    static void JellyPrefabs()
+    {
+        Engine.AddResource("TypeBehaviourJelly/JellySmall", JellyNormalPrefab("JellySmall", TypeBehaviourJelly.JellySmall));
+        Engine.AddResource("TypeBehaviourJelly/JellyMedium", JellyNormalPrefab("JellyMedium", TypeBehaviourJelly.JellyMedium));
+        Engine.AddResource("TypeBehaviourJelly/JellyHardcore", JellyHardcorePrefab());
+        Engine.AddResource("TypeParticleSystem/FxMixJelly", JellyFx("FxMixJelly"));
+        Engine.AddResource("TypeBehaviourItem/Candy", JellyItemPrefab<Candy>("Candy", TypeBehaviourItem.Candy));
+        Engine.AddResource("TypeBehaviourItem/Detail", JellyItemPrefab<Detail>("Detail", TypeBehaviourItem.Detail));
+    }
+
+    static GameObject JellyNormalPrefab(string name, TypeBehaviourJelly type)
+    {
+        GameObject prefab = Engine.CreatePrefab(name);
+        prefab.tag = TypeTags.Item.ToString();
+        prefab.AddComponent<Rigidbody>();
+        prefab.AddComponent<SphereCollider>().radius = 0.5f;
+        MoveTask move = prefab.AddComponent<MoveTask>();
+        move.Speed = 4;
+        JellyNormal jelly = prefab.AddComponent<JellyNormal>();
+        Set(jelly, "transformBehaviour", move);
+        Set(jelly, "behaviourInMoveState", move);
+        Set(jelly, "_renderer", prefab.AddComponent<SpriteRenderer>());
+        Set(jelly, "maskDrag", (LayerMask)(1 << JellyGroundLayer));
+        Set(prefab.AddComponent<RegistryJelly>(), "type", type);
+        return prefab;
+    }
+
+    static GameObject JellyHardcorePrefab()
+    {
+        GameObject prefab = Engine.CreatePrefab("JellyHardcore");
+        prefab.AddComponent<Rigidbody>();
+        prefab.AddComponent<SphereCollider>().radius = 0.5f;
+        MoveTask move = prefab.AddComponent<MoveTask>();
+        move.Speed = 4;
+        move.valueCompletedAction = 0.6f;
+        SearchByType search = prefab.AddComponent<SearchByType>();
+        search.typesTarget = new[] { TypeGameContent.Item };
+        Set(search, "filterByAngle", false);
+        MoveTaskBase busy = prefab.AddComponent<MoveTaskBase>();
+        busy.enabled = false;
+        ActionEnabled action = prefab.AddComponent<ActionEnabled>();
+        action.enabled = false;
+        action.timeAction = 0.5f;
+        Set(action, "enabledComponent", busy);
+        EnemyFlyState fly = prefab.AddComponent<EnemyFlyState>();
+        fly.enabled = false;
+        JellyHardcore jelly = prefab.AddComponent<JellyHardcore>();
+        Set(jelly, "transformBehaviour", move);
+        Set(jelly, "behaviourInMoveState", move);
+        Set(jelly, "timeInitiatorAction", new TimeInitiatorAction());
+        Set(jelly, "strategySearchTargets", search);
+        Set(jelly, "action", action);
+        Set(jelly, "flyState", fly);
+        Set(prefab.AddComponent<RegistryJelly>(), "type", TypeBehaviourJelly.JellyHardcore);
+        return prefab;
+    }
+
+    /// <summary>An FX prefab: an FxGroup playing one particle system.</summary>
+    public static GameObject JellyFx(string name)
+    {
+        GameObject prefab = Engine.CreatePrefab(name);
+        FxGroup fx = prefab.AddComponent<FxGroup>();
+        Set(fx, "fx", new[] { prefab.AddComponent<ParticleSystem>() });
+        Set(fx, "componentsOfWorkFx", new Behaviour[0]);
+        Set(fx, "audios", new AudioSource[0]);
+        Set(fx, "renders", new Renderer[0]);
+        Set(fx, "animators", new Animator[0]);
+        return prefab;
+    }
+
+    static GameObject JellyItemPrefab<T>(string name, TypeBehaviourItem type) where T : Item
+    {
+        GameObject prefab = Engine.CreatePrefab(name);
+        prefab.tag = TypeTags.Item.ToString();
+        prefab.AddComponent<Rigidbody>();
+        prefab.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 0.6f);
+        prefab.AddComponent<MeshRenderer>();
+        MoveTask move = prefab.AddComponent<MoveTask>();
+        move.Speed = 8;
+        TextureOffset texture = prefab.AddComponent<TextureOffset>();
+        texture.uvTileX = 6;
+        texture.targetMat = new Material((Shader)null);
+        T item = prefab.AddComponent<T>();
+        Set(item, "moveBehaviour", move);
+        Set(item, "maskDrag", (LayerMask)(1 << JellyGroundLayer));
+        Set(prefab.AddComponent<RegistryItem>(), "type", type);
+        return prefab;
+    }
+}
