@@ -52,4 +52,28 @@ public class JellyTests
         Assert.Single(ObjectsOfScene.GetObjectsByType(TypeGameContent.Jelly, true));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void G1_PlayerDragsAJellyOntoAnotherAndTheTwoColoursMixIntoOne()
+    {
+        Host.Build();
+        Host.JellyField();
+        JellyNormal red = JellyBuilder.MakeByType(JellyColor.red, new Vector3(-4, 1, 4), Quaternion.identity).GetComponent<JellyNormal>();
+        Assert.True(Engine.Run(() => red.State == JellyState.MoveRight, 3f));
+        var states = new List<JellyState>();
+        red.OnChange += s => states.Add((JellyState)s);
+
+        Drag(red.transform.position, Vector3.zero);
+        Assert.Equal(new[] { JellyState.Dragable, JellyState.Fly }, states);
+        Assert.InRange(Vector3.Distance(new Vector3(0, 3, 0), red.transform.position), 0f, 0.1f);
+        JellyBuilder.MakeByType(JellyColor.blue, new Vector3(0, 6, 0), Quaternion.identity);
+        Assert.True(Engine.Run(() => red == null, 3f));
+        Engine.Step(0.02f);
+
+        JellyNormal mixed = Object.FindObjectsOfType<JellyNormal>().Single();
+        Assert.Equal(JellyColor.magenta, mixed.Color);
+        Assert.Equal(TypeBehaviourJelly.JellyMedium, ((JellyInfo)ObjectsOfScene.GetObjectsByType(TypeGameContent.Jelly).Single()).type);
+        Assert.True(Object.FindObjectOfType<FxGroup>().isPlayning());
+        Assert.Empty(Engine.Exceptions);
+    }
 }
