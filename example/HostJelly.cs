@@ -130,8 +130,11 @@ public static partial class Host
         action.enabled = false;
         action.timeAction = 0.5f;
         Set(action, "enabledComponent", busy);
-        EnemyFlyState fly = prefab.AddComponent<EnemyFlyState>();
+        var ragdoll = new GameObject("Ragdoll");
+        ragdoll.transform.SetParent(prefab.transform);
+        EnemyFlyState fly = ragdoll.AddComponent<EnemyFlyState>();
         fly.enabled = false;
+        Set(fly, "targetObject", prefab);
         JellyHardcore jelly = prefab.AddComponent<JellyHardcore>();
         Set(jelly, "transformBehaviour", move);
         Set(jelly, "behaviourInMoveState", move);

@@ -76,4 +76,53 @@ public class JellyTests
         Assert.True(Object.FindObjectOfType<FxGroup>().isPlayning());
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void G1_HardcoreJellyGoesToTheItemItFindsAndActsOnIt()
+    {
+        Host.Build();
+        Host.JellyField();
+        GameObject candy = BuilderFromResources.MakePrefabByType(TypeBehaviourItem.Candy, new Vector3(4, 0.3f, 0));
+        JellyBase hardcore = JellyBuilder.MakeByType(JellyColor.black, new Vector3(0, 1, 0), Quaternion.identity).GetComponent<JellyBase>();
+        Assert.IsType<JellyHardcore>(hardcore);
+
+        MoveTaskBase busy = hardcore.GetComponents<MoveTaskBase>().Single(m => m.GetType() == typeof(MoveTaskBase));
+        Assert.True(Engine.Run(() => hardcore.State == JellyState.ActionAtTarget, 5f));
+        Assert.InRange(Vector3.Distance(hardcore.transform.position, candy.transform.position), 0f, 1.2f);
+        Assert.Empty(Engine.Exceptions);
+        Assert.True(busy.enabled);
+        Assert.True(Engine.Run(() => hardcore.State != JellyState.ActionAtTarget, 2f));
+        Assert.False(busy.enabled);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void G1_StunAndShockHoldAJellyOnTheGroundOnlyAndDestroyRemovesIt()
+    {
+        Host.Build();
+        Host.JellyField();
+        JellyBase jelly = JellyBuilder.MakeByType(JellyColor.yellow, new Vector3(0, 1, 0), Quaternion.identity).GetComponent<JellyBase>();
+        jelly.ApplyStun(1);
+        Assert.Equal(JellyState.Fly, jelly.State);
+        Assert.True(Engine.Run(() => jelly.State == JellyState.MoveRight, 3f));
+
+        jelly.ApplyStun(1);
+        jelly.ApplyStun(2);
+        jelly.ApplyStun(3);
+        Vector3 held = jelly.transform.position;
+        Engine.Run(0.5f);
+        Assert.Equal((JellyState.ExitStun, held), (jelly.State, jelly.transform.position));
+        jelly.ApplyStun(4);
+        Engine.Run(0.3f);
+        Assert.True(jelly.transform.position.x > held.x + 0.5f);
+
+        jelly.ApplyElectroShock(1);
+        Assert.Equal(JellyState.electroShok, jelly.State);
+        jelly.ApplyElectroShock(4);
+        Assert.Equal(JellyState.MoveLeft, jelly.State);
+        jelly.ApplyDestroy();
+        Engine.Step(0.02f);
+        Assert.True(jelly == null);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
