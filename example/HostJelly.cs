@@ -177,4 +177,63 @@ public static partial class Host
         Set(prefab.AddComponent<RegistryItem>(), "type", type);
         return prefab;
     }
+
+    /// <summary>A jelly factory on the field: it takes jelly in through a trigger at its input and shoots at gnomes.</summary>
+    public static AiCannonJelly JellyFactory(Vector3 position)
+    {
+        var root = new GameObject("FactoryJelly");
+        root.SetActive(false);
+        root.transform.position = position;
+        var input = new GameObject("Input");
+        input.transform.SetParent(root.transform);
+        input.transform.localPosition = new Vector3(0, 1, 0);
+        BoxCollider trigger = input.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(2, 2, 2);
+        InitiativeSourceCollider source = input.AddComponent<InitiativeSourceCollider>();
+        Set(source, "targetTag", TypeTags.Item);
+
+        root.AddComponent<Impacts.ImpactReceived>();
+        MoveTaskBase aim = root.AddComponent<MoveTaskBase>();
+        aim.ControlTransform = input.transform;
+        aim.Speed = 0;
+        aim.valueCompletedAction = 100;
+        SearchByType search = root.AddComponent<SearchByType>();
+        search.typesTarget = new[] { TypeGameContent.GnomeEnemy };
+        Set(search, "filterByAngle", false);
+        FactoryItems state = root.AddComponent<FactoryItems>();
+        AiCannonJelly factory = root.AddComponent<AiCannonJelly>();
+        Set(factory, "stateOfFactory", state);
+        Set(factory, "collisionEventHandler", source);
+        Set(factory, "pointInputJelly", input.transform);
+        Set(factory, "_audioSource", root.AddComponent<AudioSource>());
+        Set(factory, "soundBanStartWork", Resources.Load<AudioClip>("FactoryBan"));
+        Set(factory, "projectilePrefab", JellyProjectile());
+        Set(factory, "strategySearchTargets", search);
+        Set(factory, "baseTransformBehaviour", aim);
+        root.SetActive(true);
+        return factory;
+    }
+
+    static Projectile JellyProjectile()
+    {
+        GameObject prefab = Engine.CreatePrefab("ProjectileJelly");
+        prefab.AddComponent<Rigidbody>();
+        prefab.AddComponent<SphereCollider>().radius = 0.2f;
+        SearchByType search = prefab.AddComponent<SearchByType>();
+        search.typesTarget = new[] { TypeGameContent.GnomeEnemy };
+        Projectile projectile = prefab.AddComponent<Projectile>();
+        Set(projectile, "searchTargets", search);
+        return projectile;
+    }
+
+    /// <summary>A gnome as the registry and the searches see it: a collider registered as an enemy.</summary>
+    public static GameObject JellyGnomeMark(Vector3 position)
+    {
+        var gnome = new GameObject("Gnome");
+        gnome.transform.position = position;
+        gnome.AddComponent<BoxCollider>();
+        gnome.AddComponent<RegistryEnemy>();
+        return gnome;
+    }
 }

@@ -46,6 +46,12 @@ namespace Mechanism
 			collisionEventHandler.OnActionObject += OnCollisionJelly; 
 		}
 
+		protected override void Start()
+		{
+			base.Start();
+			ApplyDefautState();
+		}
+
 		protected override void ApplyDefautState()
 		{
 			base.ApplyDefautState();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Mechanism;
 using Torvalio.RegistrGameObjects;
 using UnityEngine;
 using Xunit;
@@ -124,5 +125,39 @@ public class JellyTests
         Engine.Step(0.02f);
         Assert.True(jelly == null);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void G2_FactoryTakesInADraggedJellyWorksFiresAndRefusesWhileBusy()
+    {
+        Host.Build();
+        Host.JellyField();
+        AiCannonJelly factory = Host.JellyFactory(new Vector3(-5, 0, -5));
+        FactoryItems state = factory.GetComponent<FactoryItems>();
+        var states = new List<AICannonJellyState.FactoryState>();
+        state.OnChange += s => states.Add((AICannonJellyState.FactoryState)s);
+        JellyNormal first = JellyBuilder.MakeByType(JellyColor.red, new Vector3(-2, 1, 0), Quaternion.identity).GetComponent<JellyNormal>();
+        Assert.True(Engine.Run(() => first.State == JellyState.MoveRight, 3f));
+        Assert.Equal(FactoryItems.FactoryState.Empty, state.GetState());
+
+        Drag(first.transform.position, new Vector3(-5, 0, -5));
+        Assert.True(Engine.Run(() => first.State == JellyState.InFactory, 2f));
+        Assert.Equal(FactoryItems.FactoryState.StartingProcess, state.GetState());
+        JellyNormal second = JellyBuilder.MakeByType(JellyColor.blue, new Vector3(-5, 1, -2), Quaternion.identity).GetComponent<JellyNormal>();
+        Assert.True(Engine.Run(() => second.State == JellyState.MoveRight, 3f));
+        Drag(second.transform.position, new Vector3(-5, 0, -5));
+        Assert.True(Engine.Run(() => second.State != JellyState.Fly, 2f));
+        Assert.NotEqual(JellyState.InFactory, second.State);
+        Assert.True(factory.GetComponent<AudioSource>().isPlaying);
+
+        Assert.True(Engine.Run(() => first == null && state.State == AICannonJellyState.FactoryState.ReadyForAttack, 5f));
+        Projectile loaded = factory.GetComponentInChildren<Projectile>();
+        Host.JellyGnomeMark(new Vector3(5, 0.5f, 5));
+        Assert.True(Engine.Run(() => loaded.transform.parent == null, 1f));
+        Engine.Step(0.02f);
+        Assert.NotEqual(Vector3.zero, loaded.GetComponent<Rigidbody>().velocity);
+        Assert.Empty(Engine.Exceptions);
+        Assert.True(Engine.Run(() => state.GetState() == FactoryItems.FactoryState.Empty, 3f));
+        Assert.Contains(FactoryItems.FactoryState.moveItem, states);
     }
 }
