@@ -8,6 +8,8 @@ using Torvalio.Geometry;
 using Torvalio.RegistrGameObjects;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 public static partial class Host
 {
@@ -235,5 +237,74 @@ public static partial class Host
         gnome.AddComponent<BoxCollider>();
         gnome.AddComponent<RegistryEnemy>();
         return gnome;
+    }
+
+    /// <summary>The layer of the workshop's 3D buttons.</summary>
+    public const int JellyWorkshopLayer = 10;
+
+    /// <summary>
+    /// The battle HUD the workshop hides, the confirm dialog, and the workshop prefab (UIDialogType/MechanismBuildController)
+    /// offering <paramref name="types"/> in its slots; each built mechanism is a prefab under TypeBehaviourMechanism/.
+    /// </summary>
+    public static void JellyWorkshop(params TypeBehaviourMechanism[] types)
+    {
+        var hud = new GameObject("UIBattle");
+        hud.SetActive(false);
+        hud.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+        UIBattle battle = hud.AddComponent<UIBattle>();
+        battle.buttonTips = new GameObject("Tips").AddComponent<Button>();
+        battle.buttonPause = new GameObject("Pause").AddComponent<Button>();
+        Set(battle, "sourceIProgressProgrammSpawnEnemy", hud.AddComponent<ProgressBarMat>());
+        hud.SetActive(true);
+
+        GameObject confirm = Dialog<UIConfirmAction>("UIConfirmAction");
+        UIConfirmAction dialog = confirm.GetComponent<UIConfirmAction>();
+        dialog._buttonOk = JellyButton(confirm, "Ok");
+        Set(dialog, "_buttonCancel", JellyButton(confirm, "Cancel"));
+        Engine.AddResource("UIConfirmAction", confirm);
+
+        GameObject content = Engine.CreatePrefab("WorkshopContent");
+        content.layer = JellyWorkshopLayer;
+        content.AddComponent<BoxCollider>().size = new Vector3(2, 1, 2);
+        UIButton3D button = content.AddComponent<UIButton3D>();
+        button.onClick = new UnityEvent();
+        Set(button, "mask", (LayerMask)(1 << JellyWorkshopLayer));
+        content.AddComponent<UIWorkshopContent>().buttonActivate = button;
+        GameObject system = Engine.CreatePrefab("SystemBuildMechanism");
+        SystemBuildMechanism build = system.AddComponent<SystemBuildMechanism>();
+        GameObject mark = Engine.CreatePrefab("MarkPlace");
+
+        var craft = ScriptableObject.CreateInstance<CraftOptions>();
+        craft.mechanisms = new DataMechanismOfWorkshopInstanceScene[types.Length];
+        GameObject workshop = Engine.CreatePrefab("MechanismBuildController");
+        var slots = new Transform[types.Length];
+        for (int i = 0; i < types.Length; i++)
+        {
+            var data = (DataMechanismOfWorkshopInstanceScene)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(DataMechanismOfWorkshopInstanceScene));
+            data.typeMechanism = types[i];
+            data.prefabContentWorkshop = content.GetComponent<UIWorkshopContent>();
+            data.prefabTemporaryMesh = mark;
+            Set(data, "defautBuildOnGRidSystemPrefab", build);
+            craft.mechanisms[i] = data;
+            slots[i] = new GameObject("Slot" + i).transform;
+            slots[i].SetParent(workshop.transform);
+            slots[i].position = new Vector3(-6 + 4 * i, 2, 8);
+            GameObject mechanism = Engine.CreatePrefab(types[i].ToString());
+            mechanism.AddComponent<BoxCollider>();
+            mechanism.AddComponent<MechanismBase>();
+            Engine.AddResource("TypeBehaviourMechanism/" + types[i], mechanism);
+        }
+        UIBuildMechanisms ui = workshop.AddComponent<UIBuildMechanisms>();
+        Set(ui, "craftOptions", Object.Instantiate(craft));
+        Set(ui, "mechanismOptions", GameDataManager.GetBattleOptions().mechanismsOptions);
+        Set(ui, "slotsPosition", slots);
+        Engine.AddResource("UIDialogType/MechanismBuildController", workshop);
+    }
+
+    static Button JellyButton(GameObject parent, string name)
+    {
+        var button = new GameObject(name);
+        button.transform.SetParent(parent.transform);
+        return button.AddComponent<Button>();
     }
 }

@@ -160,4 +160,41 @@ public class JellyTests
         Assert.True(Engine.Run(() => state.GetState() == FactoryItems.FactoryState.Empty, 3f));
         Assert.Contains(FactoryItems.FactoryState.moveItem, states);
     }
+
+    [Fact]
+    public void G4_PlayerChoosesAMechanismMarksAFreeCellConfirmsAndItStandsThereAsTheGameGoesOn()
+    {
+        Host.Build();
+        Host.JellyField();
+        GameDataManager.SelectionTypesMechanisms = new[] { TypeBehaviourMechanism.TowerStunProjectile };
+        Host.JellyWorkshop(TypeBehaviourMechanism.TowerStunProjectile);
+        try
+        {
+            BuilderFromResources.MakePrefabByType(UIDialogType.MechanismBuildController);
+            Engine.Step(0.02f);
+            Assert.True(PauseManager.IsPaused);
+            Click(new Vector3(-6, 2.5f, 8));
+            Engine.Step(0.02f);
+            UIConfirmAction confirm = Object.FindObjectOfType<UIConfirmAction>();
+            Transform mark = GameObject.Find("MarkPlace(Clone)").transform;
+            Assert.Equal(new Vector3(-2, 0, -2), mark.position);
+
+            Click(new Vector3(2.5f, 0, 1.5f));
+            Assert.Equal(new Vector3(2, 0, 2), mark.position);
+            confirm._buttonOk.onClick.Invoke();
+            Engine.Run(0.1f);
+
+            Cell cell = GridSystem.i.GetNearestCellByPosition(new Vector3(2, 0, 2));
+            Assert.False(cell.isFree);
+            Assert.Equal(new Vector3(2, 0, 2), cell.Obj.transform.position);
+            Assert.NotNull(cell.Obj.GetComponent<Mechanism.MechanismBase>());
+            Assert.True(UIBuildMechanisms.singeToneObject == null);
+            Assert.False(PauseManager.IsPaused);
+            Assert.Empty(Engine.Exceptions);
+        }
+        finally
+        {
+            GameDataManager.SelectionTypesMechanisms = new TypeBehaviourMechanism[0];
+        }
+    }
 }
