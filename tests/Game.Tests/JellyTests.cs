@@ -197,4 +197,40 @@ public class JellyTests
             GameDataManager.SelectionTypesMechanisms = new TypeBehaviourMechanism[0];
         }
     }
+
+    [Fact]
+    public void G3_TappedDetailFliesToTheWorkshopAndCountsWhileACandyIsDraggedAndLiesOnTheLocation()
+    {
+        Host.Build();
+        Host.JellyField();
+        GameObject spawned = null;
+        System.Action<GameObject> onSpawn = d => spawned = d;
+        Detail.OnSpawnPartMechanism += onSpawn;
+        try
+        {
+            new GameObject("ProxyPartMechanism").AddComponent<ProxyPartMechanism>().transform.position = new Vector3(3, 0.3f, -3);
+            Candy candy = BuilderFromResources.MakePrefabByType(TypeBehaviourItem.Candy, new Vector3(-3, 0.3f, -3)).GetComponent<Candy>();
+            Engine.Run(0.2f);
+            Detail detail = spawned.GetComponent<Detail>();
+            int details = GameDataManager.GetPlayerProgress().GetCountDetails();
+
+            Click(detail.transform.position);
+            Assert.Equal(StateItem.fly, detail.StateItem);
+            Assert.True(Engine.Run(() => detail.StateItem == StateItem.inWorkShop, 5f));
+            Assert.InRange(Vector3.Distance(detail.transform.position, LocationPath.i.pivotWorkShop.position), 0f, 0.2f);
+            Assert.Equal(details + 1, GameDataManager.GetPlayerProgress().GetCountDetails());
+            Assert.False(detail.GetComponent<Renderer>().enabled);
+
+            Drag(candy.transform.position, new Vector3(0, 0, 4));
+            Assert.Equal(StateItem.onLocation, candy.StateItem);
+            Engine.Run(1f);
+            Assert.InRange(Vector3.Distance(candy.transform.position, new Vector3(0, 0.3f, 4)), 0f, 0.3f);
+            Assert.Single(ObjectsOfScene.GetObjectsByType(TypeGameContent.Item, new[] { TypeBehaviourItem.Candy }));
+            Assert.Empty(Engine.Exceptions);
+        }
+        finally
+        {
+            Detail.OnSpawnPartMechanism -= onSpawn;
+        }
+    }
 }
