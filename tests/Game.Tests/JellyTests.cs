@@ -233,4 +233,34 @@ public class JellyTests
             Detail.OnSpawnPartMechanism -= onSpawn;
         }
     }
+
+    [Fact]
+    public void G5_SearchesFindRegisteredTargetsInRangeAndInsideTheLocationNearestFirst()
+    {
+        Host.Build();
+        Host.JellyField();
+        GameObject near = BuilderFromResources.MakePrefabByType(TypeBehaviourItem.Candy, new Vector3(2, 0.3f, 0));
+        GameObject far = BuilderFromResources.MakePrefabByType(TypeBehaviourItem.Detail, new Vector3(-6, 0.3f, 0));
+        GameObject outside = BuilderFromResources.MakePrefabByType(TypeBehaviourItem.Candy, new Vector3(0, 0.3f, 16));
+        var pivot = new GameObject("Searcher");
+        pivot.SetActive(false);
+        var byType = pivot.AddComponent<SearchTargets.SearchByType>();
+        byType.typesTarget = new[] { TypeGameContent.Item };
+        Host.Set(byType, "filterByAngle", false);
+        Host.Set(byType, "maxDistance", 20f);
+        var byTag = pivot.AddComponent<SearchTargets.SearchByTag>();
+        Host.Set(byTag, "tags", new[] { TypeTags.Item });
+        Host.Set(byTag, "filterByAngle", false);
+        Host.Set(byTag, "maxDistance", 5f);
+        pivot.SetActive(true);
+        Engine.Step(0.02f);
+
+        Assert.Equal(new[] { near, far }, byType.Find().Select(t => t.target));
+        Assert.Equal(new[] { near }, byTag.Find().Select(t => t.target));
+        Object.Destroy(near);
+        Engine.Step(0.02f);
+        Assert.Equal(new[] { far }, byType.Find().Select(t => t.target));
+        Assert.Single(ObjectsOfScene.GetObjectsByType(TypeGameContent.Item, true));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
