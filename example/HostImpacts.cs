@@ -7,7 +7,7 @@ using UnityEngine;
 public static partial class Host
 {
     /// <summary>A scene for the battle's objects: the registry of the scene and the FX prefabs (an FxGroup under "TypeParticleSystem/&lt;value&gt;").</summary>
-    public static void BattleObjects()
+    public static void ImpactObjects()
     {
         new GameObject("ObjectsOfScene").AddComponent<ObjectsOfScene>();
         foreach (TypeParticleSystem type in Enum.GetValues(typeof(TypeParticleSystem)))

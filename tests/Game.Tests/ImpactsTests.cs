@@ -11,7 +11,7 @@ public class ImpactsTests
     {
         Host.Build();
         Engine.LoadScene("MainMenu");
-        Host.BattleObjects();
+        Host.ImpactObjects();
         Engine.Step(0.02f);
     }
 
