@@ -107,9 +107,14 @@ public static partial class Host
         Set(fear, "mover", move);
         fear.enabled = false;
         Set(gnome, "fearState", fear);
+        var fly = Child(prefab, "Ragdoll").AddComponent<EnemyFlyState>();
+        Set(fly, "targetObject", prefab);
+        Set(fly, "tagGround", TypeTags.Mechanism);
+        fly.enabled = false;
+        Set(gnome, "FlyState", fly);
         var drag = prefab.AddComponent<DragableGnome>();
         Set(drag, "maskGround", (LayerMask)1);
-        Set(drag, "stateFlyComponent", fear);
+        Set(drag, "stateFlyComponent", fly);
 
         var damage = prefab.GetComponent<DamageRecerver>();
         Engine.AddPersistentListener((UnityEngine.Events.UnityEventBase)Get(damage, "OnDeath"), gnome, "OnDeath");

@@ -5,11 +5,16 @@ using Xunit;
 
 public class GnomesTests
 {
-    static GameObject Spawn(float x)
+    static Candy candy;
+
+    /// <summary>The location with a candy lying on it, then a thief spawned at x.</summary>
+    static GameObject Spawn(float x, Vector3 candyAt)
     {
         Host.Build();
         Engine.LoadScene("1 PentHouse");
         Host.GnomeLocation();
+        candy = Host.CandyAt(candyAt);
+        Engine.Step(0.02f);
         GameObject prefab = Host.GnomeThiefPrefab();
         Engine.AddResource("TypeBehaviourGnomes/Gnome_Simple_Normal", prefab);
         return BuilderFromResources.MakePrefabByType(TypeBehaviourGnomes.Gnome_Simple_Normal, new Vector3(x, 0, 0), Quaternion.identity);
@@ -18,10 +23,8 @@ public class GnomesTests
     [Fact]
     public void E1_GnomeEntersByDoorTakesCandyLeavesIntoDarknessAndIsDestroyed_AnimatorFollowsState()
     {
-        GameObject gnome = Spawn(8);
+        GameObject gnome = Spawn(8, new Vector3(1, 0.25f, 2));
         var states = new List<GnomeState>();
-        Candy candy = Host.CandyAt(new Vector3(1, 0.25f, 2));
-
         var brain = gnome.GetComponent<GnomeWithInventory>();
         brain.OnChange += s => states.Add((GnomeState)s);
         Animator animator = gnome.GetComponentInChildren<Animator>();
@@ -34,6 +37,44 @@ public class GnomesTests
         Assert.Contains(GnomeState.Move, states);
         Assert.Contains(GnomeState.Action, states);
         Assert.Equal(1, ObjectsOfScene.GetCountDestroyedCandys());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void E4_StunShockAndPlayerDragDropTheCandyAndTheGnomeRecoversAfter()
+    {
+        GameObject gnome = Spawn(2, new Vector3(0, 0.25f, 0));
+        var brain = gnome.GetComponent<GnomeWithInventory>();
+        var impacts = gnome.GetComponent<Impacts.ImpactReceived>();
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+
+        impacts.ApplyImpacts(new Impacts.EffectsStun(1f, gnome));
+        Assert.Equal(GnomeState.StartStun, brain.State);
+        Assert.Equal(StateItem.onLocation, candy.StateItem);
+        Assert.True(Engine.Run(() => brain.State == GnomeState.LoopStun, 0.5f));
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+
+        brain.ApplyElectroShock(1);
+        Assert.Equal(StateItem.onLocation, candy.StateItem);
+        Assert.False(gnome.transform.Find("Mesh").gameObject.activeSelf);
+        brain.ApplyElectroShock(4);
+        Assert.True(gnome.transform.Find("Mesh").gameObject.activeSelf);
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+
+        Vector2 screen = Engine.ScreenPointOf(gnome.transform.position + Vector3.up);
+        Engine.SetMouse(screen, true);
+        Engine.Step(0.05f);
+        for (int i = 1; i <= 6; i++)
+        {
+            Engine.SetMouse(new Vector2(screen.x, screen.y + 10 * i), true);
+            Engine.Step(0.05f);
+        }
+        Assert.Equal(GnomeState.Dragable, brain.State);
+        Assert.Equal(StateItem.onLocation, candy.StateItem);
+        Engine.SetMouse(screen, false);
+        Engine.Step(0.05f);
+        Assert.Equal(GnomeState.Fly, brain.State);
+        Assert.True(Engine.Run(() => brain.State == GnomeState.MoveWithCandy, 6f));
         Assert.Empty(Engine.Exceptions);
     }
 }
