@@ -126,6 +126,26 @@ public static partial class Host
         return prefab;
     }
 
+    /// <summary>What the thief does after its death: the death FX by its state (FX prefabs handed in under "TypeParticleSystem/...").</summary>
+    public static void GnomeDeathFx(GameObject prefab)
+    {
+        foreach (TypeParticleSystem type in new[] { TypeParticleSystem.FxBubbleDeath, TypeParticleSystem.FxSmokeDeath, TypeParticleSystem.CaramelExplosionBase })
+        {
+            GameObject fx = Engine.CreatePrefab(type.ToString());
+            fx.AddComponent<FxGroup>();
+            Engine.AddResource("TypeParticleSystem/" + type, fx);
+        }
+        GameObject afterDeath = Child(prefab, "AfterDeath");
+        var byState = afterDeath.AddComponent<SomeAction.InstanceFxByState>();
+        Set(byState, "characterEnemy", prefab.GetComponent<GnomeWithInventory>());
+        Set(byState, "impacts", prefab.GetComponent<Impacts.ImpactReceived>());
+        var group = afterDeath.AddComponent<SomeAction.GroupActions>();
+        Set(group, "actions", new SomeAction.SomeActionBase[] { byState });
+        var excute = afterDeath.AddComponent<ExcuteSomeActionAfterDeath>();
+        Set(excute, "someAction", group);
+        Set(excute, "sourceEvent", prefab.GetComponent<GnomeWithInventory>());
+    }
+
     static GameObject Child(GameObject parent, string name)
     {
         GameObject child = Engine.CreatePrefab(name);

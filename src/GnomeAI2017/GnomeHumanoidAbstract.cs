@@ -98,13 +98,13 @@ public abstract class GnomeHumanoidAbstract : GnomeBase, I_StateOfBehaviour, ICo
 
         protected override void DestroyMeAfterDeath()
         {
+            if (OnExit != null)
+                OnExit();
             if (timeDeath > 0)
             {
                 State = GnomeState.Death;
                 GetComponent<Impacts.ImpactReceivedBase>().enabled = false;
             }
-            if (OnExit != null)
-                OnExit();
 
             base.DestroyMeAfterDeath();
         }

@@ -8,7 +8,7 @@ public class GnomesTests
     static Candy candy;
 
     /// <summary>The location with a candy lying on it, then a thief spawned at x.</summary>
-    static GameObject Spawn(float x, Vector3 candyAt)
+    static GameObject Spawn(float x, Vector3 candyAt, bool deathFx = false)
     {
         Host.Build();
         Engine.LoadScene("1 PentHouse");
@@ -16,6 +16,10 @@ public class GnomesTests
         candy = Host.CandyAt(candyAt);
         Engine.Step(0.02f);
         GameObject prefab = Host.GnomeThiefPrefab();
+        if (deathFx)
+        {
+            Host.GnomeDeathFx(prefab);
+        }
         Engine.AddResource("TypeBehaviourGnomes/Gnome_Simple_Normal", prefab);
         return BuilderFromResources.MakePrefabByType(TypeBehaviourGnomes.Gnome_Simple_Normal, new Vector3(x, 0, 0), Quaternion.identity);
     }
@@ -75,6 +79,29 @@ public class GnomesTests
         Engine.Step(0.05f);
         Assert.Equal(GnomeState.Fly, brain.State);
         Assert.True(Engine.Run(() => brain.State == GnomeState.MoveWithCandy, 6f));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void E5_LethalHitKillsOnceDropsCandyPlaysTheDeathFxOfTheShockStateAndDestroysTheGnome()
+    {
+        GameObject gnome = Spawn(2, new Vector3(0, 0.25f, 0), true);
+        var brain = gnome.GetComponent<GnomeWithInventory>();
+        var damage = gnome.GetComponent<DamageRecerver>();
+        int exits = 0;
+        damage.OnExit += () => exits++;
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+        brain.ApplyElectroShock(1);
+
+        damage.ApplyChangeHp(-20);
+        damage.ApplyChangeHp(-20);
+
+        Assert.Equal(1, exits);
+        Assert.Equal(GnomeState.Death, brain.State);
+        Assert.Equal(StateItem.onLocation, candy.StateItem);
+        Assert.NotNull(GameObject.Find("FxSmokeDeath(Clone)"));
+        Assert.Null(GameObject.Find("FxBubbleDeath(Clone)"));
+        Assert.True(Engine.Run(() => gnome == null, 1.5f));
         Assert.Empty(Engine.Exceptions);
     }
 }

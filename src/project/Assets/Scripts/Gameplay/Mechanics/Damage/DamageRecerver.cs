@@ -34,7 +34,10 @@ public class DamageRecerver : MonoBehaviour, IProgress,IExtensibleBehaviour
             if (currentHP !=value)
             {   
                 if (currentHP > 0 && value <= 0)
+                {
+                    currentHP = value;
                     TryDeath();
+                }
                 else
                 {
                     currentHP = value;
