@@ -104,4 +104,40 @@ public class GnomesTests
         Assert.True(Engine.Run(() => gnome == null, 1.5f));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void E3_TakeAndEatDoTheirEffectAndCallBackOnce_FarOrSnatchedTargetFails()
+    {
+        Object.Destroy(Spawn(-8, new Vector3(0, 0.25f, 1)));
+        Candy far = Host.CandyAt(new Vector3(4, 0.25f, 0)), snatched = Host.CandyAt(new Vector3(1, 0.25f, 0)), eaten = Host.CandyAt(new Vector3(-1, 0.25f, 0));
+        var actor = new GameObject("Actor");
+        actor.SetActive(false);
+        var inventory = actor.AddComponent<Character3DInventory>();
+        Host.Set(inventory, "pointsSlotForItem", new[] { actor.transform, actor.transform });
+        var take = actor.AddComponent<GameAction.TakeItem>();
+        take.character3DInventory = inventory;
+        var eat = actor.AddComponent<GameAction.EatItem>();
+        Host.Set(eat, "animationController", actor.AddComponent<Animator>());
+        Host.Set(eat, "pointTakeItem", actor.transform);
+        take.enabled = eat.enabled = false;
+        actor.SetActive(true);
+        var results = new List<bool>();
+
+        take.StartAction(candy.gameObject, results.Add);
+        Engine.Run(1.2f);
+        take.StartAction(far.gameObject, results.Add);
+        Engine.Run(1.2f);
+        Assert.Equal(new[] { true, false }, results);
+        Assert.Equal((StateItem.inEnemy, 1), (candy.StateItem, inventory.countItems));
+
+        eat.StartAction(snatched.gameObject, results.Add);
+        Engine.Run(0.3f);
+        snatched.StateItem = StateItem.dragablePlayer;
+        Engine.Run(1.2f);
+        eat.StartAction(eaten.gameObject, results.Add);
+        Engine.Run(1.2f);
+        Assert.Equal(new[] { true, false, false, true }, results);
+        Assert.True(eaten == null);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

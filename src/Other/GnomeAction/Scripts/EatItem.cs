@@ -46,12 +46,8 @@ namespace GameAction
 
         protected override void OnTargetCriticalChanges()
         {
+            TryRemoveListenerTargetChanges();
             base.OnTargetCriticalChanges();
-            if (targetItem.StateItem != StateItem.inEnemy)
-            {
-                TryDetachItem();
-                ReturnFailedAction();
-            }
         }
 
         protected override void ReturnSuccessAction()
