@@ -64,6 +64,12 @@ public static partial class Host
     /// </summary>
     public static GameObject GnomeThiefPrefab()
     {
+        return GnomeThiefPrefab<GnomeWithInventory>();
+    }
+
+    /// <summary>The thief's prefab with <typeparamref name="T"/> as its brain (a kind of candy thief).</summary>
+    public static GameObject GnomeThiefPrefab<T>() where T : GnomeWithInventory
+    {
         GameObject prefab = Engine.CreatePrefab("Gnome_Simple_Normal");
         var body = prefab.AddComponent<CapsuleCollider>();
         body.center = new Vector3(0, 1.05f, 0);
@@ -90,7 +96,7 @@ public static partial class Host
         take.character3DInventory = inventory;
 
         var impacts = prefab.AddComponent<Impacts.ImpactReceived>();
-        var gnome = prefab.AddComponent<GnomeWithInventory>();
+        var gnome = prefab.AddComponent<T>();
         Set(gnome, "TransformBehaviour", move);
         Set(gnome, "strategySearchTargets", search);
         Set(gnome, "characterAction", take);
@@ -137,13 +143,13 @@ public static partial class Host
         }
         GameObject afterDeath = Child(prefab, "AfterDeath");
         var byState = afterDeath.AddComponent<SomeAction.InstanceFxByState>();
-        Set(byState, "characterEnemy", prefab.GetComponent<GnomeWithInventory>());
+        Set(byState, "characterEnemy", prefab.GetComponent<GnomeHumanoidAbstract>());
         Set(byState, "impacts", prefab.GetComponent<Impacts.ImpactReceived>());
         var group = afterDeath.AddComponent<SomeAction.GroupActions>();
         Set(group, "actions", new SomeAction.SomeActionBase[] { byState });
         var excute = afterDeath.AddComponent<ExcuteSomeActionAfterDeath>();
         Set(excute, "someAction", group);
-        Set(excute, "sourceEvent", prefab.GetComponent<GnomeWithInventory>());
+        Set(excute, "sourceEvent", prefab.GetComponent<GnomeHumanoidAbstract>());
     }
 
     static GameObject Child(GameObject parent, string name)

@@ -8,14 +8,14 @@ public class GnomesTests
     static Candy candy;
 
     /// <summary>The location with a candy lying on it, then a thief spawned at x.</summary>
-    static GameObject Spawn(float x, Vector3 candyAt, bool deathFx = false)
+    static GameObject Spawn(float x, Vector3 candyAt, bool deathFx = false, System.Func<GameObject> make = null)
     {
         Host.Build();
         Engine.LoadScene("1 PentHouse");
         Host.GnomeLocation();
         candy = Host.CandyAt(candyAt);
         Engine.Step(0.02f);
-        GameObject prefab = Host.GnomeThiefPrefab();
+        GameObject prefab = make != null ? make() : Host.GnomeThiefPrefab();
         if (deathFx)
         {
             Host.GnomeDeathFx(prefab);
@@ -139,5 +139,44 @@ public class GnomesTests
         Assert.Equal(new[] { true, false, false, true }, results);
         Assert.True(eaten == null);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void E2_DefenderStopsToRaiseItsShieldThenStealsOnAndTheShieldReloads()
+    {
+        GameObject gnome = Spawn(3, new Vector3(0, 0.25f, 0), false, Defender);
+        var brain = gnome.GetComponent<GnomeDefender>();
+        var shield = gnome.GetComponentInChildren<DefenderShield>();
+
+        Assert.True(Engine.Run(() => brain.State == GnomeState.Action, 1f));
+        Assert.True(Engine.Run(() => shield.State == DefenderShieldState.Enabled, 1.5f));
+        Assert.True(shield.GetComponent<SphereCollider>().enabled);
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 2f));
+        Assert.False(gnome.GetComponent<DragableGnome>().enabled);
+        Assert.True(Engine.Run(() => shield.State == DefenderShieldState.Reload, 2f));
+        Assert.True(gnome.GetComponent<DragableGnome>().enabled);
+        Assert.False(shield.GetComponent<SphereCollider>().enabled);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static GameObject Defender()
+    {
+        GameObject prefab = Host.GnomeThiefPrefab<GnomeDefender>();
+        GameObject shieldObject = Engine.CreatePrefab("Shield");
+        shieldObject.transform.SetParent(prefab.transform, false);
+        var shieldCollider = shieldObject.AddComponent<SphereCollider>();
+        shieldCollider.enabled = false;
+        var renderer = shieldObject.AddComponent<MeshRenderer>();
+        renderer.enabled = false;
+        var shield = shieldObject.AddComponent<DefenderShield>();
+        Host.Set(shield, "_collider", shieldCollider);
+        Host.Set(shield, "_render", renderer);
+        Host.Set(shield, "timeActive", 2f);
+        Host.Set(shield, "timeReload", 2f);
+        shield.enabled = false;
+        Host.Set(prefab.GetComponent<GnomeDefender>(), "defenderShield", shield);
+        Host.Set(prefab.GetComponent<GnomeDefender>(), "disabledComponent", prefab.GetComponent<DragableGnome>());
+        prefab.GetComponent<DragableGnome>().enabled = false;
+        return prefab;
     }
 }
