@@ -173,10 +173,11 @@ public static partial class Host
         grid.CreteGridFromCells();
     }
 
-    /// <summary>The battle's functional groups (HUD, menu, victory and failed windows).</summary>
+    /// <summary>The battle's functional groups (HUD, menu, victory and failed windows) and the player's weapons the HUD reads.</summary>
     static void BattleFunctional()
     {
         new GameObject("BattleFunctionalGroups").AddComponent<BattleFunctionalGroups>();
+        new GameObject("WeaponsManager").AddComponent<WeaponsManager>();
     }
 
     /// <summary>An animator fed with the state of <paramref name="source"/>.</summary>
