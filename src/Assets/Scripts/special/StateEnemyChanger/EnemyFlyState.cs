@@ -67,7 +67,7 @@ public class EnemyFlyState : MonoBehaviour
         if (behaviourDisabled != null) behaviourDisabled.enabled = false;
         Invoke("EnableColliderRaggdoll", deleyEnabledRagdollCollider);
         rigidbodyGnome.drag = 0.1f;
-        rigidbodyGnome.constraints = RigidbodyConstraints.FreezePosition;
+        rigidbodyGnome.constraints = RigidbodyConstraints.FreezeRotation;
         rigidbodyGnome.AddForce(velocity);
         StopCoroutine(ProgrammWaitMaxTimeState());
         StartCoroutine(ProgrammWaitMaxTimeState());

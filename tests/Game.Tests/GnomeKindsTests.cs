@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using Impacts;
+using UnityEngine;
+using Xunit;
+
+public class GnomeKindsTests
+{
+    [Fact]
+    public void E4_FreezePigFearRetentionFanFlyAndConvert_DropTheCandyAndTheGnomeRecovers()
+    {
+        Candy candy = Host.GnomeKindsScene(new Vector3(0, 0.25f, 0));
+        GameObject gnome = Host.SpawnGnome(Host.GnomeThiefWithStates(), new Vector3(2, 0, 0));
+        var brain = gnome.GetComponent<GnomeWithInventory>();
+        var impacts = gnome.GetComponent<ImpactReceived>();
+        var move = gnome.GetComponent<MoveTask>();
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+        Assert.True(Engine.Run(() => brain.State == GnomeState.MoveWithCandy, 1f));
+        Assert.Equal(2f, move.Speed);
+
+        impacts.ApplyImpacts(new EffectCaramellFreez(0.5f, gnome));
+        Assert.Equal((GnomeState.CaramelFreez, StateItem.onLocation), (brain.State, candy.StateItem));
+        Assert.False(gnome.transform.Find("Mesh").gameObject.activeSelf);
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+        Assert.True(gnome.transform.Find("Mesh").gameObject.activeSelf);
+
+        impacts.ApplyImpacts(new EffectConvertToPig(0.5f, gnome));
+        Assert.Equal((GnomeState.ConvertedInPig, StateItem.onLocation), (brain.State, candy.StateItem));
+        Assert.NotNull(GameObject.Find("Pig(Clone)"));
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+        Assert.Null(GameObject.Find("Pig(Clone)"));
+
+        impacts.ApplyImpacts(new EffectRetention(0.5f, gnome));
+        Assert.Equal((GnomeState.Retention, StateItem.onLocation), (brain.State, candy.StateItem));
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+
+        var source = new GameObject("Fear");
+        source.transform.position = gnome.transform.position + Vector3.left;
+        impacts.ApplyImpacts(new EffectFear(source, 3f, gnome));
+        Assert.Equal((GnomeState.Fear, StateItem.onLocation), (brain.State, candy.StateItem));
+        Assert.True(Engine.Run(() => brain.enabled, 3f));
+        Assert.True(Vector3.Distance(gnome.transform.position, source.transform.position) >= 3f);
+
+        Vector3 before = gnome.transform.position;
+        impacts.ApplyImpacts(new EffectWindReplace(gnome, Vector3.forward));
+        Assert.Equal(before + Vector3.forward, gnome.transform.position);
+
+        impacts.ApplyImpacts(new EffectFly(gnome, new Vector3(0, 300, 0)));
+        Assert.Equal(GnomeState.Fly, brain.State);
+        Assert.True(Engine.Run(() => gnome.transform.position.y > 1f, 1f));
+        Assert.True(Engine.Run(() => brain.enabled && brain.State != GnomeState.Fly && brain.State != GnomeState.TouchGroundFromFly, 4f));
+
+        Host.CandyAt(Vector3.zero).gameObject.SetActive(false);
+        Engine.AddResource("TypeBehaviourItem/Candy", Host.CandyAt(Vector3.zero).gameObject);
+        impacts.ApplyImpacts(new EffectConvertToAnother(TypeBehaviourItem.Candy, gnome));
+        Engine.Step(0.02f);
+        Assert.True(gnome == null);
+        Assert.NotNull(GameObject.Find("Candy(Clone)"));
+        Assert.Empty(Engine.Exceptions);
+    }
+}
