@@ -52,4 +52,59 @@ public static partial class Host
         Add<CharacterSpeedFromState>(prefab, "move", Get(gnome, "TransformBehaviour"), "enemy", gnome, "speedNormal", 4f, "speedWithItem", 2f);
         return prefab;
     }
+
+    /// <summary>
+    /// What the gnome does after its death, as a group of SomeAction kinds on its "AfterDeath" child: rage, details, an FX,
+    /// the camera's shake, a component enabled, impacts to <paramref name="impactTarget"/>, lying candy replaced to
+    /// <paramref name="replaceTo"/>, a candy spawned at <paramref name="spawnAt"/>.
+    /// </summary>
+    public static void GnomeDeathActions(GameObject prefab, Behaviour enabledOnDeath, GameObject impactTarget, Transform replaceTo, Vector3 spawnAt)
+    {
+        GameObject after = Child(prefab, "AfterDeath");
+        var details = new SomeAction.InstanceDetails.DropDetailConfig(2, 100, 0);
+        Set(details, "maxCount", 3);
+        var search = SearchGnomes(after, 50);
+        search.typesTarget = new[] { TypeGameContent.Item };
+        search.typesBehaviourItem = new[] { TypeBehaviourItem.Candy };
+        search.itemsStates = new[] { StateItem.onLocation };
+        var points = ScriptableObject.CreateInstance<PointsVector3>();
+        points._points = new[] { spawnAt };
+        var selector = after.AddComponent<SelectorGameContent>();
+        selector.typeContent = TypeGameContent.Item;
+        selector.selectedType = (int)TypeBehaviourItem.Candy;
+        var actions = new SomeAction.SomeActionBase[]
+        {
+            Add<SomeAction.AddScore>(after, "rage", 50f),
+            Add<SomeAction.InstanceDetails>(after, "dropDetailsConfig", details),
+            Add<SomeAction.InstanceFx>(after, "fx", TypeParticleSystem.FxSmokeDeath),
+            Add<SomeAction.CamShake>(after, "power", TypePowerShake.Big),
+            Add<SomeAction.EnabledComponent>(after, "_component", enabledOnDeath),
+            Add<SomeAction.ApplyImpacts>(after, "searchTargets", Add<CustomTargets>(after, "objects", new[] { impactTarget }), "impact", Add<Impacts.SourceImpactsDamage>(after, "valueChangeHp", -4f)),
+            Add<SomeAction.Replace>(after, "targetPoint", replaceTo, "searchObjects", search),
+            Add<SomeAction.SpawnContent>(after, "points", points, "selectTypeContent", selector),
+        };
+        Add<ExcuteSomeActionAfterDeath>(after, "someAction", Add<SomeAction.GroupActions>(after, "actions", actions), "sourceEvent", prefab.GetComponent<GnomeHumanoidAbstract>());
+    }
+
+    /// <summary>The player's rage as a scene holds it: the ComboManager with its bar; the camera shakes by CameraShake.</summary>
+    public static void RageAndCameraShake()
+    {
+        var player = new GameObject("Player");
+        player.SetActive(false);
+        player.AddComponent<ComboManager>().sourceIProgress = Bar("RageBar");
+        player.SetActive(true);
+        Camera.main.gameObject.AddComponent<CameraShake>();
+    }
+
+    /// <summary>Lines of the slow effect drawn from the ground to the points of a body.</summary>
+    public static SlowFxByLinesRender SlowLines(Transform body)
+    {
+        GameObject line = Engine.CreatePrefab("SlowLine");
+        line.AddComponent<GenerateLinePathToTarget>();
+        GameObject obj = Inactive("SlowFx", body.position);
+        var slow = Add<SlowFxByLinesRender>(obj, "prefabLine", line, "pointsOfBody", new[] { body }, "lifeTimeFx", 0.5f, "lifeTimeLine", 0.5f, "countLinesPerSecond", 4);
+        slow.enabled = false;
+        obj.SetActive(true);
+        return slow;
+    }
 }

@@ -57,4 +57,42 @@ public class GnomeKindsTests
         Assert.NotNull(GameObject.Find("Candy(Clone)"));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void E5_DeathRunsItsSomeActions_RageDetailsFxShakeEnabledImpactsReplaceAndSpawn()
+    {
+        Candy candy = Host.GnomeKindsScene(new Vector3(0, 0.25f, 0));
+        Host.TutorialItems();
+        Host.RageAndCameraShake();
+        Candy lying = Host.CandyAt(new Vector3(-3, 0.25f, 3));
+        GameObject other = Host.Inactive("Other", new Vector3(-3, 0, -3));
+        other.AddComponent<BoxCollider>();
+        other.AddComponent<ImpactReceived>();
+        Host.Add<DamageRecerver>(other, "HP", 10, "OnGetHeal", new UnityEngine.Events.UnityEvent(), "OnGetHit", new UnityEngine.Events.UnityEvent(), "OnDeath", new UnityEngine.Events.UnityEvent());
+        other.SetActive(true);
+        SlowFxByLinesRender slow = Host.SlowLines(other.transform);
+        var replaceTo = new GameObject("ReplaceTo").transform;
+        replaceTo.position = new Vector3(0, 0.25f, -4);
+        GameObject prefab = Host.GnomeThiefPrefab();
+        Host.GnomeDeathActions(prefab, slow, other, replaceTo, new Vector3(3, 0, -3));
+        GameObject gnome = Host.SpawnGnome(prefab, new Vector3(2, 0, 0));
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+        Vector3 camera = Camera.main.transform.position;
+
+        gnome.GetComponent<DamageRecerver>().ApplyChangeHp(-20);
+        Engine.Step(0.02f);
+
+        Assert.Equal(3, ComboManager.i.LevelCombo);
+        Assert.Equal(2, Object.FindObjectsOfType<Detail>().Length);
+        Assert.NotNull(GameObject.Find("FxSmokeDeath(Clone)"));
+        Assert.NotEqual(camera, Camera.main.transform.position);
+        Assert.Equal(0.6f, other.GetComponent<DamageRecerver>().coeffHp, 3);
+        Assert.Equal(replaceTo.position, lying.transform.position);
+        Assert.Contains(Object.FindObjectsOfType<Candy>(), c => c.transform.position == new Vector3(3, 0, -3));
+        Assert.True(slow.enabled);
+        Assert.NotNull(GameObject.Find("SlowLine(Clone)"));
+        Assert.True(Engine.Run(() => !slow.enabled, 2f));
+        Assert.Null(GameObject.Find("SlowLine(Clone)"));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
