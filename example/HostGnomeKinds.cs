@@ -107,4 +107,47 @@ public static partial class Host
         obj.SetActive(true);
         return slow;
     }
+
+    /// <summary>
+    /// The gnome with a cart: candy and carts found by SearchUneversal, taken, put into a cart or the cart taken by
+    /// TakeOrPut (TakeItem, PutItem, TakeCart; the cart is turned to by a MoveTask done at once).
+    /// </summary>
+    public static GameObject GnomeWithCartPrefab()
+    {
+        GameObject prefab = GnomeThiefPrefab<GnomeWithCart>();
+        var gnome = prefab.GetComponent<GnomeWithCart>();
+        var inventory = prefab.GetComponentInChildren<Character3DInventory>();
+        Set(gnome, "placeForCart", Child(prefab, "PlaceForCart").transform);
+        var search = Add<SearchTargets.SearchUneversal>(prefab, "gnomeInventory", inventory, "strategySearchTargets", Get(gnome, "strategySearchTargets"));
+        Set(gnome, "strategySearchTargets", search);
+        var rotate = Add<MoveTask>(prefab, "speed", 0f, "valueCompletedAction", 100f);
+        rotate.enabled = false;
+        var put = Add<GameAction.PutItem>(prefab, "inventory", inventory, "timeAction", 0.3f);
+        var takeCart = Add<GameAction.TakeCart>(prefab, "gnome", gnome, "rotateTask", rotate, "timeAction", 0.3f);
+        var takeOrPut = Add<GameAction.TakeOrPut>(prefab, "actionPutItemToStorage", put, "actionTakeItem", Get(gnome, "characterAction"), "actionTakeCart", takeCart, "inventory", inventory, "timeAction", 0f);
+        put.enabled = takeCart.enabled = takeOrPut.enabled = false;
+        Set(gnome, "characterAction", takeOrPut);
+        return prefab;
+    }
+
+    /// <summary>A cart of gnomes with <paramref name="slots"/> slots standing on the location.</summary>
+    public static CartOfGnome CartAt(Vector3 position, int slots)
+    {
+        GameObject cart = Inactive("Cart", position);
+        cart.AddComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
+        cart.AddComponent<Rigidbody>();
+        var inventory = cart.AddComponent<Character3DInventory>();
+        var points = new Transform[slots];
+        for (int i = 0; i < slots; i++)
+        {
+            points[i] = new GameObject("Slot").transform;
+            points[i].SetParent(cart.transform, false);
+        }
+        Set(inventory, "pointsSlotForItem", points);
+        var result = Add<CartOfGnome>(cart, "impactReceived", cart.AddComponent<Impacts.ImpactReceived>());
+        result.inventory = inventory;
+        result.enabled = false;
+        cart.SetActive(true);
+        return result;
+    }
 }

@@ -95,4 +95,25 @@ public class GnomeKindsTests
         Assert.Null(GameObject.Find("SlowLine(Clone)"));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void E2_E3_GnomeWithCartTakesCandyPutsItIntoTheCartTakesTheFullCartAndLeavesWithIt()
+    {
+        Candy candy = Host.GnomeKindsScene(new Vector3(0, 0.25f, 0));
+        Host.CandyAt(new Vector3(3.5f, 0.25f, 3.5f));
+        CartOfGnome cart = Host.CartAt(new Vector3(0, 0, -2), 1);
+        GameObject gnome = Host.SpawnGnome(Host.GnomeWithCartPrefab(), new Vector3(2, 0, 0));
+        var brain = gnome.GetComponent<GnomeWithCart>();
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+        Assert.Null(cart.transform.parent);
+
+        Assert.True(Engine.Run(() => cart.inventory.countItems == 1, 3f));
+        Assert.Equal(cart.transform, candy.transform.parent.parent);
+        Assert.True(Engine.Run(() => cart.enabled, 3f));
+        Assert.Equal((CartOfGnome.CartState.Move, "PlaceForCart"), (cart.State, cart.transform.parent.name));
+        Assert.True(Engine.Run(() => brain.State == GnomeState.MoveWithCart, 1f));
+        Assert.Empty(RegistrCarts.GetAllReadyCarts());
+        Assert.True(Engine.Run(() => gnome == null && cart == null, 6f));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
