@@ -18,7 +18,7 @@ public static partial class Host
             Set(group, "fx", new ParticleSystem[0]);
             Set(group, "componentsOfWorkFx", new Behaviour[0]);
             Set(group, "audios", new AudioSource[0]);
-            Set(group, "renders", new Renderer[0]);
+            Set(group, "renders", new Renderer[] { fx.AddComponent<MeshRenderer>() });
             Set(group, "animators", new Animator[0]);
             Engine.AddResource("TypeParticleSystem/" + type, fx);
         }
@@ -27,11 +27,10 @@ public static partial class Host
         return candy;
     }
 
-    /// <summary>Spawns <paramref name="prefab"/> as the game spawns a gnome (Resources "TypeBehaviourGnomes/Gnome_Simple_Normal").</summary>
+    /// <summary>Spawns an instance of the gnome's <paramref name="prefab"/> as a spawner places it.</summary>
     public static GameObject SpawnGnome(GameObject prefab, Vector3 position)
     {
-        Engine.AddResource("TypeBehaviourGnomes/Gnome_Simple_Normal", prefab);
-        return BuilderFromResources.MakePrefabByType(TypeBehaviourGnomes.Gnome_Simple_Normal, position, Quaternion.identity);
+        return UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
     }
 
     /// <summary>The thief with its effect states: caramel as a replaced mesh, a pig, speeds by its state.</summary>
@@ -149,5 +148,36 @@ public static partial class Host
         result.enabled = false;
         cart.SetActive(true);
         return result;
+    }
+
+    /// <summary>
+    /// A shadow thief: its run FX (FxInjury) and run-with-candy FX (FxMixJelly) follow its state; the phoenix has its
+    /// rebirth hp, death FX (FxBubbleDeath) and rebirth FX (ShokWaveAtStun); the invisible one hides its mesh's renderer.
+    /// </summary>
+    public static GameObject GnomeShadowPrefab<T>() where T : GnomeWithInventory
+    {
+        GameObject prefab = GnomeThiefPrefab<T>();
+        GameObject mesh = prefab.transform.Find("Mesh").gameObject;
+        var gnome = prefab.GetComponent<T>();
+        if (gnome is GnomeInVisable)
+        {
+            mesh.AddComponent<MeshRenderer>();
+            Set(gnome, "currentMesh", mesh);
+            return prefab;
+        }
+        Set(gnome, "fxMeshRun", TypeParticleSystem.FxInjury);
+        Set(gnome, "fxMeshRunWithItem", TypeParticleSystem.FxMixJelly);
+        Set(gnome, "pivotFxMesh", mesh.transform);
+        if (gnome is GnomeShadowPhoenix)
+        {
+            UnityEngine.Object.DestroyImmediate(prefab.GetComponent<DamageRecerver>());
+            var damage = Add<DamageReceiverPhoenix>(prefab, "timeReloadAbility", 10f);
+            Engine.AddPersistentListener((UnityEngine.Events.UnityEventBase)Get(damage, "OnDeath"), gnome, "OnDeath");
+            Set(gnome, "damageReceived", damage);
+            Set(gnome, "impactReceiver", prefab.GetComponent<Impacts.ImpactReceived>());
+            Set(gnome, "fxMeshDeath", TypeParticleSystem.FxBubbleDeath);
+            Set(gnome, "fxMeshReborn", TypeParticleSystem.ShokWaveAtStun);
+        }
+        return prefab;
     }
 }

@@ -116,4 +116,63 @@ public class GnomeKindsTests
         Assert.True(Engine.Run(() => gnome == null && cart == null, 6f));
         Assert.Empty(Engine.Exceptions);
     }
+
+    static bool Shown(string fx)
+    {
+        return GameObject.Find(fx + "(Clone)").GetComponent<MeshRenderer>().enabled;
+    }
+
+    [Fact]
+    public void E2_ShadowFxFollowItsState_SelfDestructionDiesAfterItsAction_InvisibleShowsOnlyInShock()
+    {
+        Candy candy = Host.GnomeKindsScene(new Vector3(0, 0.25f, 0));
+        GameObject shadow = Host.SpawnGnome(Host.GnomeShadowPrefab<GnomeShadow>(), new Vector3(2, 0, 0));
+        Engine.Step(0.02f);
+        Assert.True(Shown("FxInjury") && !Shown("FxMixJelly"));
+        Assert.True(Engine.Run(() => shadow.GetComponent<GnomeShadow>().State == GnomeState.MoveWithCandy, 3f));
+        Assert.True(!Shown("FxInjury") && Shown("FxMixJelly"));
+        Object.Destroy(shadow);
+
+        candy = Host.CandyAt(new Vector3(0, 0.25f, 0));
+        GameObject self = Host.SpawnGnome(Host.GnomeShadowPrefab<ShadowSelfDestruction>(), new Vector3(2, 0, 0));
+        var selfBrain = self.GetComponent<ShadowSelfDestruction>();
+        Assert.True(Engine.Run(() => selfBrain.State == GnomeState.Death, 3f));
+        Assert.Equal(StateItem.onLocation, candy.StateItem);
+        Assert.True(Engine.Run(() => self == null, 1.5f));
+
+        GameObject invisible = Host.SpawnGnome(Host.GnomeShadowPrefab<GnomeInVisable>(), new Vector3(2, 0, 0));
+        var brain = invisible.GetComponent<GnomeInVisable>();
+        var render = invisible.GetComponentInChildren<MeshRenderer>();
+        Engine.Step(0.02f);
+        Assert.False(render.enabled);
+        brain.ApplyElectroShock(1);
+        Assert.True(render.enabled);
+        brain.ApplyElectroShock(3);
+        brain.ApplyElectroShock(4);
+        Assert.False(render.enabled);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void E2_E5_PhoenixIsRebornOnceThenDies()
+    {
+        Candy candy = Host.GnomeKindsScene(new Vector3(0, 0.25f, 0));
+        GameObject gnome = Host.SpawnGnome(Host.GnomeShadowPrefab<GnomeShadowPhoenix>(), new Vector3(2, 0, 0));
+        var brain = gnome.GetComponent<GnomeShadowPhoenix>();
+        var damage = gnome.GetComponent<DamageRecerver>();
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+
+        damage.ApplyChangeHp(-20);
+        Assert.Equal((GnomeState.Reborn, StateItem.onLocation), (brain.State, candy.StateItem));
+        Assert.False(gnome.GetComponent<ImpactReceived>().enabled);
+        Assert.True(Shown("FxBubbleDeath"));
+        Assert.True(Engine.Run(() => GameObject.Find("ShokWaveAtStun(Clone)") != null, 2f));
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 4f));
+        Assert.Equal(0.8f, damage.coeffHp, 3);
+
+        damage.ApplyChangeHp(-20);
+        Assert.Equal(GnomeState.Death, brain.State);
+        Assert.True(Engine.Run(() => gnome == null, 1.5f));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
