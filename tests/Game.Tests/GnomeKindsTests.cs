@@ -175,4 +175,45 @@ public class GnomeKindsTests
         Assert.True(Engine.Run(() => gnome == null, 1.5f));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void E3_ApplyImpactRandomActionEnabledExcuteSomeActionAndTheApplyActionController()
+    {
+        Host.GnomeKindsScene(new Vector3(0, 0.25f, 3));
+        GameObject target = Host.Inactive("Target", new Vector3(1, 0, 0));
+        target.AddComponent<BoxCollider>();
+        target.AddComponent<ImpactReceived>();
+        var hp = Host.Add<DamageRecerver>(target, "HP", 10, "OnGetHeal", new UnityEngine.Events.UnityEvent(), "OnGetHit", new UnityEngine.Events.UnityEvent(), "OnDeath", new UnityEngine.Events.UnityEvent());
+        target.SetActive(true);
+        GameObject actor = Host.Inactive("Actor", Vector3.zero);
+        var apply = Host.Add<GameAction.ApplyImpact>(actor, "sourceImpact", Host.Add<SourceImpactsDamage>(actor, "valueChangeHp", -1f), "timeAction", 0.2f);
+        var random = Host.Add<GameAction.Random>(actor, "actions", new GameAction.ToTarget[] { apply }, "timeAction", 0.2f);
+        var moved = actor.AddComponent<MoveTask>();
+        var enabled = Host.Add<GameAction.ActionEnabled>(actor, "enabledComponent", moved, "timeAction", 0.2f);
+        var excute = Host.Add<GameAction.ExcuteSomeAction>(actor, "someAction", Host.Add<SomeAction.InstanceFx>(actor, "fx", TypeParticleSystem.FxInjury), "timeAction", 0.2f);
+        var generator = Host.Add<InitiativeSourceGenerator>(actor, "actionsPerSecond", 2f);
+        var controller = Host.Add<ApplyActionController>(actor, "initiative", generator, "strategySearchTargets", Host.Add<CustomTargets>(actor, "objects", new[] { target }), "action", apply);
+        apply.enabled = random.enabled = moved.enabled = enabled.enabled = excute.enabled = controller.enabled = false;
+        actor.SetActive(true);
+        var results = new List<bool>();
+
+        random.StartAction(target, results.Add);
+        Engine.Run(0.5f);
+        Assert.Equal(new[] { true }, results);
+        Assert.Equal(0.9f, hp.coeffHp, 3);
+
+        enabled.StartAction(results.Add);
+        Assert.True(moved.enabled);
+        Engine.Run(0.5f);
+        Assert.False(moved.enabled);
+        excute.StartAction(results.Add);
+        Assert.NotNull(GameObject.Find("FxInjury(Clone)"));
+        Engine.Run(0.5f);
+        Assert.Equal(new[] { true, true, true }, results);
+
+        controller.enabled = true;
+        Engine.Run(1.1f);
+        Assert.Equal(0.7f, hp.coeffHp, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

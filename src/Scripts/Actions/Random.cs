@@ -11,7 +11,6 @@ namespace GameAction
 		public override void StartAction(GameObject _target, Action<bool> _callBack)
 		{
 			Target = _target;
-			base.StartAction(_target, _callBack);
 			int chooseAction = UnityEngine.Random.Range(0, actions.Length);
 			ToTarget action = actions[chooseAction];
 			action.StartAction(_target, _callBack);
