@@ -420,4 +420,114 @@ public class TutorialsTests
         Assert.Equal(Color.white, image.color);
         Assert.Empty(Engine.Exceptions);
     }
+
+    /// <summary>The battle setup screen with one owned mechanism, as the game opens it.</summary>
+    static UIPreparingBattle Setup()
+    {
+        Host.Build();
+        Engine.LoadScene("MainMenu");
+        GameDataManager.AddAvilableMechanism(TypeBehaviourMechanism.TrapStun);
+        Engine.LoadScene("SetupForBattle");
+        Engine.Step(0.05f);
+        return Object.FindObjectOfType<UIPreparingBattle>();
+    }
+
+    static Button Button(object screen, string name)
+    {
+        return (Button)Host.Get(screen, name);
+    }
+
+    [Fact]
+    public void I3_ToMechShopSucceedsOnTheShopButtonWhilePlayIsLocked()
+    {
+        UIPreparingBattle screen = Setup();
+        Run(Host.TutorialStep<Tutorial_8_ToMechShop>());
+        Assert.False(Button(screen, "buttonPlay").interactable);
+        Button(screen, "buttonShop").onClick.Invoke();
+        Assert.Equal(true, reported);
+        Engine.Step(0.05f);
+        Assert.True(Button(screen, "buttonPlay").interactable);
+        Assert.True(Engine.Run(() => LevelLoader.isShopUnlocks && !LevelLoader.isChangeActiveScene, 5f, 0.1f));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_SelectMechanismOnSetupSucceedsOnTheFirstMechanismThenPlay()
+    {
+        UIPreparingBattle screen = Setup();
+        var prefab = Host.TutorialStep<Tutorial_10_SelectMechanism>();
+        Run(prefab);
+        Assert.False(Button(screen, "buttonShop").interactable || Button(screen, "buttonPlay").interactable);
+        ((Transform)Host.Get(screen, "parentToggles")).GetComponentInChildren<Toggle>().isOn = true;
+        Engine.Run(1.1f, 0.05f);
+        Assert.True(Button(screen, "buttonPlay").interactable);
+        Assert.Null(reported);
+        Button(screen, "buttonPlay").onClick.Invoke();
+        Assert.Equal(true, reported);
+        Assert.True(Engine.Run(() => LevelLoader.isBattleLevel && !LevelLoader.isChangeActiveScene, 5f, 0.1f));
+        TypeBehaviourMechanism[] selected = GameDataManager.SelectionTypesMechanisms;
+        GameDataManager.SelectionTypesMechanisms = new TypeBehaviourMechanism[0];
+        Assert.Equal(new[] { TypeBehaviourMechanism.TrapStun }, selected);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_InfoAboutUpgradeLocksSetupUntilATwoFingerTap()
+    {
+        UIPreparingBattle screen = Setup();
+        Run(Host.TutorialStep<Tutorial_16_InfoAboutUpgrade>());
+        Assert.False(Button(screen, "buttonPlay").interactable);
+        Engine.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began }, new Touch { fingerId = 1, phase = TouchPhase.Began });
+        Engine.Step(0.05f);
+        Engine.SetTouches();
+        Assert.Equal(true, reported);
+        Assert.True(Button(screen, "buttonPlay").interactable);
+        Assert.False(PauseManager.IsPaused);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static UIMechanismShop Shop(int candys, params TypeBehaviourMechanism[] owned)
+    {
+        Host.Build();
+        Engine.LoadScene("MainMenu");
+        Engine.Step(0.05f);
+        GameDataManager.CountCandys = candys;
+        foreach (TypeBehaviourMechanism type in owned)
+        {
+            GameDataManager.AddAvilableMechanism(type);
+        }
+        Engine.LoadScene("ShopUnlocks");
+        Engine.Step(0.05f);
+        return Object.FindObjectOfType<UIMechanismShop>();
+    }
+
+    [Fact]
+    public void I3_BuyMechanismSucceedsOnBuyingTheFirstMechanismWithTheRestOfTheShopLocked()
+    {
+        UIMechanismShop shop = Shop(20);
+        shop.sectionData[0].contentData[2].button.onClick.Invoke();
+        Run(Host.TutorialStep<Tutorial_9_BuyMechanism>());
+        Assert.False(Button(shop, "button_CloseWindow").interactable);
+        Assert.Equal("TrapStun", ((Text)Host.Get(shop, "textNameSelectedContent")).text);
+        Button(shop, "buttonBuySelectionContent").onClick.Invoke();
+        Assert.Equal(true, reported);
+        Assert.Contains(TypeBehaviourMechanism.TrapStun, GameDataManager.GetAvilableMechanism());
+        Engine.Step(0.05f);
+        Assert.True(Button(shop, "button_CloseWindow").interactable);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_UpgradeMechanismSelectsAnOwnedAffordableMechanismAndSucceedsOnItsUpgrade()
+    {
+        UIMechanismShop shop = Shop(20, TypeBehaviourMechanism.TrapCage);
+        Run(Host.TutorialStep<Tutorial_17_UpgradeMechanism>());
+        Assert.False(Button(shop, "button_CloseWindow").interactable);
+        Button(shop, "buttonBuySelectionContent").onClick.Invoke();
+        Assert.Equal(true, reported);
+        Assert.Equal((1, false), (GameDataManager.GetPlayerProgress().GetUpgradeMechanism(TypeBehaviourMechanism.TrapCage), GameDataManager.GetAvilableMechanism().Contains(TypeBehaviourMechanism.TrapStun)));
+        Engine.Step(0.05f);
+        Assert.True(Button(shop, "button_CloseWindow").interactable);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

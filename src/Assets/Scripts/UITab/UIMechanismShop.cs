@@ -341,6 +341,8 @@ public class UIMechanismShop : MonoBehaviour
         
         ContentDataGameStore selected = currentContent;
         sectionData[lastIndexSelectionSection].contentData.Remove(selected);
+        SectionData section = sectionData[lastIndexSelectionSection];           // выбранный убран из списка: индекс не дальше последнего
+        section.indexSelectedContent = Mathf.Max(0, Mathf.Min(section.indexSelectedContent, section.contentData.Count - 1));
         Destroy(selected.Root.gameObject);
         ToFirstAvailableSection();
         UpdateUI();
