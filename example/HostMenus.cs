@@ -146,6 +146,7 @@ public static partial class Host
             Set(progress.GetComponent<ProgressBar3D>(), "maxPoint", Child("Max", progress.transform).transform);
             Set(hud, "sourceIProgressProgrammSpawnEnemy", progress.GetComponent<ProgressBar3D>());
             Set(hud, "energyProgressBar", Child("EnergyBar", t));
+            hud.objectsProgressEnergyGroup = new[] { Child<Image>("EnergyGroup", t).gameObject };
             Set(hud, "animProgressIcon", Child<Animator>("ProgressIcon", t));
             hud.buttonTips = UIButton("Tips", t);
             hud.buttonPause = UIButton("Pause", t);

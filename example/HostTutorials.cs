@@ -103,4 +103,47 @@ public static partial class Host
         go.SetActive(true);
         return events;
     }
+
+    /// <summary>
+    /// What the battle's energy and input steps stand on beside the HUD: the energy manager with its bar, a wall the player's
+    /// rays hit (layer 0), the tap weapon and the electric line drawn by dragging (the PC's electricity).
+    /// </summary>
+    public static void TutorialBattleInput()
+    {
+        var energy = new GameObject("EnergyManager");
+        energy.SetActive(false);
+        Set(energy.AddComponent<EnergyManager>(), "sourceProgress", Bar("EnergyBar"));
+        energy.SetActive(true);
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        var wall = new GameObject("Wall");
+        wall.transform.position = new Vector3(0, 0, 10);
+        wall.AddComponent<BoxCollider>().size = new Vector3(40, 40, 1);
+        var tap = new GameObject("StunWeapon");
+        tap.AddComponent<Impacts.SourceImpactStun>();
+        Set(tap.AddComponent<TapWeapon>(), "mask", (LayerMask)1);
+        Set(new GameObject("Electrisity_PC").AddComponent<PathFromDrag>(), "mask", (LayerMask)1);
+    }
+
+    /// <summary>
+    /// The tap steps' gnome and candy: the candy thief at Resources "TypeBehaviourGnomes/Gnome_Simple_Normal" and a candy lying on the
+    /// location (registered) at "TypeBehaviourItem/Candy", on the gnomes' location; the player's tap weapon and energy.
+    /// </summary>
+    public static void TutorialGnomes()
+    {
+        GnomeLocation();
+        BattleScenes();
+        Engine.AddResource("TypeBehaviourGnomes/Gnome_Simple_Normal", GnomeThiefPrefab());
+        GameObject candy = Engine.CreatePrefab("Candy");
+        candy.AddComponent<SphereCollider>().radius = 0.25f;
+        candy.AddComponent<Rigidbody>();
+        candy.AddComponent<Candy>();
+        Set(candy.AddComponent<Torvalio.RegistrGameObjects.RegistryItem>(), "type", TypeBehaviourItem.Candy);
+        Engine.AddResource("TypeBehaviourItem/Candy", candy);
+        var player = new GameObject("Player");
+        player.SetActive(false);
+        Set(player.AddComponent<WeaponsManager>(), "Stun", true);
+        Set(player.AddComponent<EnergyManager>(), "sourceProgress", Bar("EnergyBar"));
+        player.SetActive(true);
+    }
 }
+

@@ -530,4 +530,62 @@ public class TutorialsTests
         Assert.True(Button(shop, "button_CloseWindow").interactable);
         Assert.Empty(Engine.Exceptions);
     }
+
+    /// <summary>A battle entered from the menu with its HUD, then the energy and the player's input.</summary>
+    static UIBattle Hud()
+    {
+        Host.Build();
+        Engine.LoadScene("MainMenu");
+        Engine.Step(0.05f);
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Host.BattleScreens();
+        LevelLoader.LoadSelectedBattle();
+        Assert.True(Engine.Run(() => UIBattle.i != null && UIBattle.i.enabled, 5f, 0.1f));
+        Host.TutorialBattleInput();
+        Engine.Step(0.05f);
+        return UIBattle.i;
+    }
+
+    static void TwoFingers()
+    {
+        Engine.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began }, new Touch { fingerId = 1, phase = TouchPhase.Began });
+        Engine.Step(0.05f);
+        Engine.SetTouches();
+        Engine.Step(0.05f);
+    }
+
+    [Fact]
+    public void I3_EnergyBarHidesTheOtherUiAndPlaysTheBarUntilATwoFingerTap()
+    {
+        UIBattle hud = Hud();
+        Image energy = hud.objectsProgressEnergyGroup[0].GetComponent<Image>(), pause = hud.buttonPause.GetComponent<Image>();
+        Run(Host.TutorialStep<Tutorial_14_EnergyBar>());
+        Engine.Run(1f, 0.05f);
+        Assert.True(PauseManager.IsPaused);
+        Assert.True(energy.enabled && !pause.enabled);
+        Assert.NotEqual(Color.white, pause.color);
+        Assert.InRange(((ProgressBar3D)Host.Get(EnergyManager.i, "sourceProgress")).Progress, 0.3f, 0.99f);
+        TwoFingers();
+        Assert.Equal(true, reported);
+        Assert.True(pause.enabled);
+        Assert.Equal(Color.white, pause.color);
+        Assert.False(PauseManager.IsPaused);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_ElectricityOnPcSucceedsOnceALineIsDrawnWithTheHudAndTapOffMeanwhile()
+    {
+        UIBattle hud = Hud();
+        Run(Host.TutorialStep<TutorialStep5_PC>());
+        TapWeapon tap = Object.FindObjectOfType<TapWeapon>();
+        Assert.False(hud.enabled || tap.enabled);
+        Engine.SetMouse(Engine.ScreenPointOf(new Vector3(-2, 0, 9.5f)), true);
+        Engine.Step(0.05f);
+        Assert.Null(reported);
+        Engine.SetMouse(Engine.ScreenPointOf(new Vector3(2, 0, 9.5f)), true);
+        Engine.Run(0.1f, 0.05f);
+        Assert.Equal(true, reported);
+        Assert.True(hud.enabled && tap.enabled);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -33,4 +33,13 @@ public class TutorialStep5_PC: TutorialController
         FindObjectOfType<UIBattle>().enabled = true;
         FindObjectOfType<TapWeapon>().enabled = true;
     }
+
+    protected override void Update()
+    {
+        base.Update();
+        if (isSuccessComplete)
+        {
+            OnCompleteTutorial(true);
+        }
+    }
 }
