@@ -126,12 +126,11 @@ public static partial class Host
 
     /// <summary>
     /// The tap steps' gnome and candy: the candy thief at Resources "TypeBehaviourGnomes/Gnome_Simple_Normal" and a candy lying on the
-    /// location (registered) at "TypeBehaviourItem/Candy", on the gnomes' location; the player's tap weapon and energy.
+    /// location (registered) at "TypeBehaviourItem/Candy", on the gnomes' location; the player's tap weapon (the battle's) and energy.
     /// </summary>
     public static void TutorialGnomes()
     {
         GnomeLocation();
-        BattleScenes();
         Engine.AddResource("TypeBehaviourGnomes/Gnome_Simple_Normal", GnomeThiefPrefab());
         GameObject candy = Engine.CreatePrefab("Candy");
         candy.AddComponent<SphereCollider>().radius = 0.25f;
@@ -139,6 +138,7 @@ public static partial class Host
         candy.AddComponent<Candy>();
         Set(candy.AddComponent<Torvalio.RegistrGameObjects.RegistryItem>(), "type", TypeBehaviourItem.Candy);
         Engine.AddResource("TypeBehaviourItem/Candy", candy);
+        BattleScenes();
         var player = new GameObject("Player");
         player.SetActive(false);
         Set(player.AddComponent<WeaponsManager>(), "Stun", true);

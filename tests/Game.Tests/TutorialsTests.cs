@@ -588,4 +588,80 @@ public class TutorialsTests
         Assert.True(hud.enabled && tap.enabled);
         Assert.Empty(Engine.Exceptions);
     }
+
+    /// <summary>The gnomes' location with a candy lying on it, the candy thief and the player's tap weapon and energy.</summary>
+    static Candy GnomeField()
+    {
+        Host.Build();
+        Engine.LoadScene("1 PentHouse");
+        Host.TutorialGnomes();
+        Candy lying = Host.CandyAt(new Vector3(-3, 0.25f, 3));
+        Engine.Step(0.05f);
+        return lying;
+    }
+
+    static GnomeWithInventory[] Gnomes()
+    {
+        return Object.FindObjectsOfType<GnomeWithInventory>();
+    }
+
+    [Fact]
+    public void I3_TapToGnomeFailsWhenTheGnomeTakesTheCandyAndSucceedsWhenTheTappedGnomeDies()
+    {
+        Candy lying = GnomeField();
+        var prefab = Host.TutorialStep<Tutorial_4_TapToGnome>();
+        Host.TutorialPoint(prefab, "pointGnomeSpawn", new Vector3(8, 0, 0));
+        Host.TutorialPoint(prefab, "pointCandySpawn", new Vector3(0, 0.25f, 0));
+        var step = Run(prefab);
+        Assert.False(lying.gameObject.activeSelf);
+        int failures = 0;
+        step.callBack = success => failures += success ? 0 : 1;
+        Assert.True(Engine.Run(() => failures > 0, 8f));
+        Engine.Step(0.05f);
+        Assert.Equal(1, failures);
+        Assert.Empty(Gnomes());
+        Assert.True(lying.gameObject.activeSelf);
+        Assert.Equal(3f, lying.transform.position.z, 3);
+
+        Object.Destroy(step.gameObject);
+        Run(prefab);
+        GnomeWithInventory gnome = Gnomes().Single();
+        Engine.SetMouse(Engine.ScreenPointOf(gnome.transform.position + Vector3.up), true);
+        Engine.Step(0.05f);
+        Engine.SetMouse(Engine.ScreenPointOf(gnome.transform.position + Vector3.up), false);
+        Engine.Step(0.05f);
+        Assert.Equal(GnomeState.StartStun, gnome.State);
+        gnome.GetComponent<DamageRecerver>().ApplyChangeHp(-20);
+        Assert.Equal(true, reported);
+        Engine.Step(0.05f);
+        Assert.Single(Object.FindObjectsOfType<Candy>());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_ElectroToGnomeSucceedsWhenAllItsGnomesDieWithInfiniteEnergyAndNoTapMeanwhile()
+    {
+        GnomeField();
+        var prefab = Host.TutorialStep<Tutorial_5_ElectroToGnome>();
+        Host.TutorialPoint(prefab, "pointCandySpawn", new Vector3(0, 0.25f, 0));
+        Host.Set(prefab, "pointGnomeSpawn", new[] { -8f, 8f }.Select(x =>
+        {
+            GameObject point = Engine.CreatePrefab("Point");
+            point.transform.SetParent(prefab.transform);
+            point.transform.position = new Vector3(x, 0, 0);
+            return point.transform;
+        }).ToArray());
+        Run(prefab);
+        Assert.True((bool)Host.Get(EnergyManager.i, "isInfiniteEnergy"));
+        Assert.False(WeaponsManager.i.dictCreatedWeapons.ContainsKey(TypeWeaponsOfPlayer.StunWeapon));
+        GnomeWithInventory[] gnomes = Gnomes();
+        Assert.Equal(2, gnomes.Length);
+        gnomes[0].GetComponent<DamageRecerver>().ApplyChangeHp(-20);
+        Assert.Null(reported);
+        gnomes[1].GetComponent<DamageRecerver>().ApplyChangeHp(-20);
+        Assert.Equal(true, reported);
+        Assert.False((bool)Host.Get(EnergyManager.i, "isInfiniteEnergy"));
+        Assert.True(WeaponsManager.i.dictCreatedWeapons.ContainsKey(TypeWeaponsOfPlayer.StunWeapon));
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -71,6 +71,7 @@ public class Tutorial_4_TapToGnome : TutorialController
         if (currentState == StateItem.inEnemy)
         {
             item.OnChangeState -= OnChangeStateItem;
+            gnome.OnChange -= Gnome_OnChangeState;                  // провал сообщается один раз
 
             Destroy(gnome.gameObject);
             Destroy(item.gameObject);
