@@ -370,17 +370,39 @@ public class TutorialsTests
     [Fact]
     public void I3_BuildStepsSucceedOnSelectingAMechanismAndAPlaceWhichBringsBackTheConfirmation()
     {
-        Battle();
-        Run(Host.TutorialStep<Tutorial_11_SelectMechanism>());
-        Raise(typeof(UIBuildMechanisms), "OnSelectMechanism");
-        Assert.Equal(true, reported);
+        Host.Build();
+        Host.JellyField();
+        GameDataManager.SelectionTypesMechanisms = new[] { TypeBehaviourMechanism.TowerStunProjectile };
+        Host.JellyWorkshop(TypeBehaviourMechanism.TowerStunProjectile);
+        try
+        {
+            BuilderFromResources.MakePrefabByType(UIDialogType.MechanismBuildController);
+            Engine.Step(0.02f);
+            Run(Host.TutorialStep<Tutorial_11_SelectMechanism>());
+            Click(new Vector3(-6, 2.5f, 8));
+            Assert.Equal(true, reported);
 
-        var confirm = new GameObject("Confirm").AddComponent<UIConfirmAction>();
-        Run(Host.TutorialStep<Tutorial_12_SelectPlace>());
-        Assert.False(confirm.gameObject.activeSelf);
-        Raise(typeof(ManagerSelectFreeCellOnGrid), "OnChangePlace", Vector3.zero);
-        Assert.Equal(true, reported);
-        Assert.True(confirm.gameObject.activeSelf);
+            GameObject confirm = Object.FindObjectOfType<UIConfirmAction>().gameObject;
+            Run(Host.TutorialStep<Tutorial_12_SelectPlace>());
+            Assert.False(confirm.activeSelf);
+            Click(new Vector3(2.5f, 0, 1.5f));
+            Assert.Equal(true, reported);
+            Assert.True(confirm.activeSelf);
+            Assert.Empty(Engine.Exceptions);
+        }
+        finally
+        {
+            GameDataManager.SelectionTypesMechanisms = new TypeBehaviourMechanism[0];
+        }
+    }
+
+    static void Click(Vector3 at)
+    {
+        Vector2 point = Engine.ScreenPointOf(at);
+        Engine.SetMouse(point, true);
+        Engine.Step(0.02f);
+        Engine.SetMouse(point, false);
+        Engine.Step(0.02f);
     }
 
     [Fact]
@@ -662,6 +684,25 @@ public class TutorialsTests
         Assert.Equal(true, reported);
         Assert.False((bool)Host.Get(EnergyManager.i, "isInfiniteEnergy"));
         Assert.True(WeaponsManager.i.dictCreatedWeapons.ContainsKey(TypeWeaponsOfPlayer.StunWeapon));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I1_OffWeaponTakesThePlayersWeaponsWhileTheTutorialIsOnAndOffPauseUnpausesAtOnce()
+    {
+        GnomeField();
+        PauseManager.IsPaused = true;
+        var activator = Host.TutorialActivator<TutorialActivator_5>(5);
+        Host.Set(activator, "offWeapon", true);
+        Host.Set(activator, "offPause", true);
+        activator.gameObject.SetActive(true);
+        Assert.False(PauseManager.IsPaused);
+        Assert.False(WeaponsManager.i.enabled);
+        Assert.Empty(WeaponsManager.i.dictCreatedWeapons);
+        Object.Destroy(activator.gameObject);
+        Engine.Step(0.05f);
+        Assert.True(WeaponsManager.i.enabled);
+        Assert.NotNull(WeaponsManager.i.dictCreatedWeapons[TypeWeaponsOfPlayer.StunWeapon]);
         Assert.Empty(Engine.Exceptions);
     }
 }
