@@ -370,17 +370,39 @@ public class TutorialsTests
     [Fact]
     public void I3_BuildStepsSucceedOnSelectingAMechanismAndAPlaceWhichBringsBackTheConfirmation()
     {
-        Battle();
-        Run(Host.TutorialStep<Tutorial_11_SelectMechanism>());
-        Raise(typeof(UIBuildMechanisms), "OnSelectMechanism");
-        Assert.Equal(true, reported);
+        Host.Build();
+        Host.JellyField();
+        GameDataManager.SelectionTypesMechanisms = new[] { TypeBehaviourMechanism.TowerStunProjectile };
+        Host.JellyWorkshop(TypeBehaviourMechanism.TowerStunProjectile);
+        try
+        {
+            BuilderFromResources.MakePrefabByType(UIDialogType.MechanismBuildController);
+            Engine.Step(0.02f);
+            Run(Host.TutorialStep<Tutorial_11_SelectMechanism>());
+            Click(new Vector3(-6, 2.5f, 8));
+            Assert.Equal(true, reported);
 
-        var confirm = new GameObject("Confirm").AddComponent<UIConfirmAction>();
-        Run(Host.TutorialStep<Tutorial_12_SelectPlace>());
-        Assert.False(confirm.gameObject.activeSelf);
-        Raise(typeof(ManagerSelectFreeCellOnGrid), "OnChangePlace", Vector3.zero);
-        Assert.Equal(true, reported);
-        Assert.True(confirm.gameObject.activeSelf);
+            GameObject confirm = Object.FindObjectOfType<UIConfirmAction>().gameObject;
+            Run(Host.TutorialStep<Tutorial_12_SelectPlace>());
+            Assert.False(confirm.activeSelf);
+            Click(new Vector3(2.5f, 0, 1.5f));
+            Assert.Equal(true, reported);
+            Assert.True(confirm.activeSelf);
+            Assert.Empty(Engine.Exceptions);
+        }
+        finally
+        {
+            GameDataManager.SelectionTypesMechanisms = new TypeBehaviourMechanism[0];
+        }
+    }
+
+    static void Click(Vector3 at)
+    {
+        Vector2 point = Engine.ScreenPointOf(at);
+        Engine.SetMouse(point, true);
+        Engine.Step(0.02f);
+        Engine.SetMouse(point, false);
+        Engine.Step(0.02f);
     }
 
     [Fact]
@@ -418,6 +440,269 @@ public class TutorialsTests
         Assert.NotEqual(Color.white, image.color);
         Engine.Run(0.3f, 0.1f);
         Assert.Equal(Color.white, image.color);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>The battle setup screen with one owned mechanism, as the game opens it.</summary>
+    static UIPreparingBattle Setup()
+    {
+        Host.Build();
+        Engine.LoadScene("MainMenu");
+        GameDataManager.AddAvilableMechanism(TypeBehaviourMechanism.TrapStun);
+        Engine.LoadScene("SetupForBattle");
+        Engine.Step(0.05f);
+        return Object.FindObjectOfType<UIPreparingBattle>();
+    }
+
+    static Button Button(object screen, string name)
+    {
+        return (Button)Host.Get(screen, name);
+    }
+
+    [Fact]
+    public void I3_ToMechShopSucceedsOnTheShopButtonWhilePlayIsLocked()
+    {
+        UIPreparingBattle screen = Setup();
+        Run(Host.TutorialStep<Tutorial_8_ToMechShop>());
+        Assert.False(Button(screen, "buttonPlay").interactable);
+        Button(screen, "buttonShop").onClick.Invoke();
+        Assert.Equal(true, reported);
+        Engine.Step(0.05f);
+        Assert.True(Button(screen, "buttonPlay").interactable);
+        Assert.True(Engine.Run(() => LevelLoader.isShopUnlocks && !LevelLoader.isChangeActiveScene, 5f, 0.1f));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_SelectMechanismOnSetupSucceedsOnTheFirstMechanismThenPlay()
+    {
+        UIPreparingBattle screen = Setup();
+        var prefab = Host.TutorialStep<Tutorial_10_SelectMechanism>();
+        Run(prefab);
+        Assert.False(Button(screen, "buttonShop").interactable || Button(screen, "buttonPlay").interactable);
+        ((Transform)Host.Get(screen, "parentToggles")).GetComponentInChildren<Toggle>().isOn = true;
+        Engine.Run(1.1f, 0.05f);
+        Assert.True(Button(screen, "buttonPlay").interactable);
+        Assert.Null(reported);
+        Button(screen, "buttonPlay").onClick.Invoke();
+        Assert.Equal(true, reported);
+        Assert.True(Engine.Run(() => LevelLoader.isBattleLevel && !LevelLoader.isChangeActiveScene, 5f, 0.1f));
+        TypeBehaviourMechanism[] selected = GameDataManager.SelectionTypesMechanisms;
+        GameDataManager.SelectionTypesMechanisms = new TypeBehaviourMechanism[0];
+        Assert.Equal(new[] { TypeBehaviourMechanism.TrapStun }, selected);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_InfoAboutUpgradeLocksSetupUntilATwoFingerTap()
+    {
+        UIPreparingBattle screen = Setup();
+        Run(Host.TutorialStep<Tutorial_16_InfoAboutUpgrade>());
+        Assert.False(Button(screen, "buttonPlay").interactable);
+        Engine.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began }, new Touch { fingerId = 1, phase = TouchPhase.Began });
+        Engine.Step(0.05f);
+        Engine.SetTouches();
+        Assert.Equal(true, reported);
+        Assert.True(Button(screen, "buttonPlay").interactable);
+        Assert.False(PauseManager.IsPaused);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static UIMechanismShop Shop(int candys, params TypeBehaviourMechanism[] owned)
+    {
+        Host.Build();
+        Engine.LoadScene("MainMenu");
+        Engine.Step(0.05f);
+        GameDataManager.CountCandys = candys;
+        foreach (TypeBehaviourMechanism type in owned)
+        {
+            GameDataManager.AddAvilableMechanism(type);
+        }
+        Engine.LoadScene("ShopUnlocks");
+        Engine.Step(0.05f);
+        return Object.FindObjectOfType<UIMechanismShop>();
+    }
+
+    [Fact]
+    public void I3_BuyMechanismSucceedsOnBuyingTheFirstMechanismWithTheRestOfTheShopLocked()
+    {
+        UIMechanismShop shop = Shop(20);
+        shop.sectionData[0].contentData[2].button.onClick.Invoke();
+        Run(Host.TutorialStep<Tutorial_9_BuyMechanism>());
+        Assert.False(Button(shop, "button_CloseWindow").interactable);
+        Assert.Equal("TrapStun", ((Text)Host.Get(shop, "textNameSelectedContent")).text);
+        Button(shop, "buttonBuySelectionContent").onClick.Invoke();
+        Assert.Equal(true, reported);
+        Assert.Contains(TypeBehaviourMechanism.TrapStun, GameDataManager.GetAvilableMechanism());
+        Engine.Step(0.05f);
+        Assert.True(Button(shop, "button_CloseWindow").interactable);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_UpgradeMechanismSelectsAnOwnedAffordableMechanismAndSucceedsOnItsUpgrade()
+    {
+        UIMechanismShop shop = Shop(20, TypeBehaviourMechanism.TrapCage);
+        Run(Host.TutorialStep<Tutorial_17_UpgradeMechanism>());
+        Assert.False(Button(shop, "button_CloseWindow").interactable);
+        Button(shop, "buttonBuySelectionContent").onClick.Invoke();
+        Assert.Equal(true, reported);
+        Assert.Equal((1, false), (GameDataManager.GetPlayerProgress().GetUpgradeMechanism(TypeBehaviourMechanism.TrapCage), GameDataManager.GetAvilableMechanism().Contains(TypeBehaviourMechanism.TrapStun)));
+        Engine.Step(0.05f);
+        Assert.True(Button(shop, "button_CloseWindow").interactable);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>A battle entered from the menu with its HUD, then the energy and the player's input.</summary>
+    static UIBattle Hud()
+    {
+        Host.Build();
+        Engine.LoadScene("MainMenu");
+        Engine.Step(0.05f);
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Host.BattleScreens();
+        LevelLoader.LoadSelectedBattle();
+        Assert.True(Engine.Run(() => UIBattle.i != null && UIBattle.i.enabled, 5f, 0.1f));
+        Host.TutorialBattleInput();
+        Engine.Step(0.05f);
+        return UIBattle.i;
+    }
+
+    static void TwoFingers()
+    {
+        Engine.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began }, new Touch { fingerId = 1, phase = TouchPhase.Began });
+        Engine.Step(0.05f);
+        Engine.SetTouches();
+        Engine.Step(0.05f);
+    }
+
+    [Fact]
+    public void I3_EnergyBarHidesTheOtherUiAndPlaysTheBarUntilATwoFingerTap()
+    {
+        UIBattle hud = Hud();
+        Image energy = hud.objectsProgressEnergyGroup[0].GetComponent<Image>(), pause = hud.buttonPause.GetComponent<Image>();
+        Run(Host.TutorialStep<Tutorial_14_EnergyBar>());
+        Engine.Run(1f, 0.05f);
+        Assert.True(PauseManager.IsPaused);
+        Assert.True(energy.enabled && !pause.enabled);
+        Assert.NotEqual(Color.white, pause.color);
+        Assert.InRange(((ProgressBar3D)Host.Get(EnergyManager.i, "sourceProgress")).Progress, 0.3f, 0.99f);
+        TwoFingers();
+        Assert.Equal(true, reported);
+        Assert.True(pause.enabled);
+        Assert.Equal(Color.white, pause.color);
+        Assert.False(PauseManager.IsPaused);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_ElectricityOnPcSucceedsOnceALineIsDrawnWithTheHudAndTapOffMeanwhile()
+    {
+        UIBattle hud = Hud();
+        Run(Host.TutorialStep<TutorialStep5_PC>());
+        TapWeapon tap = Object.FindObjectOfType<TapWeapon>();
+        Assert.False(hud.enabled || tap.enabled);
+        Engine.SetMouse(Engine.ScreenPointOf(new Vector3(-2, 0, 9.5f)), true);
+        Engine.Step(0.05f);
+        Assert.Null(reported);
+        Engine.SetMouse(Engine.ScreenPointOf(new Vector3(2, 0, 9.5f)), true);
+        Engine.Run(0.1f, 0.05f);
+        Assert.Equal(true, reported);
+        Assert.True(hud.enabled && tap.enabled);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>The gnomes' location with a candy lying on it, the candy thief and the player's tap weapon and energy.</summary>
+    static Candy GnomeField()
+    {
+        Host.Build();
+        Engine.LoadScene("1 PentHouse");
+        Host.TutorialGnomes();
+        Candy lying = Host.CandyAt(new Vector3(-3, 0.25f, 3));
+        Engine.Step(0.05f);
+        return lying;
+    }
+
+    static GnomeWithInventory[] Gnomes()
+    {
+        return Object.FindObjectsOfType<GnomeWithInventory>();
+    }
+
+    [Fact]
+    public void I3_TapToGnomeFailsWhenTheGnomeTakesTheCandyAndSucceedsWhenTheTappedGnomeDies()
+    {
+        Candy lying = GnomeField();
+        var prefab = Host.TutorialStep<Tutorial_4_TapToGnome>();
+        Host.TutorialPoint(prefab, "pointGnomeSpawn", new Vector3(8, 0, 0));
+        Host.TutorialPoint(prefab, "pointCandySpawn", new Vector3(0, 0.25f, 0));
+        var step = Run(prefab);
+        Assert.False(lying.gameObject.activeSelf);
+        int failures = 0;
+        step.callBack = success => failures += success ? 0 : 1;
+        Assert.True(Engine.Run(() => failures > 0, 8f));
+        Engine.Step(0.05f);
+        Assert.Equal(1, failures);
+        Assert.Empty(Gnomes());
+        Assert.True(lying.gameObject.activeSelf);
+        Assert.Equal(3f, lying.transform.position.z, 3);
+
+        Object.Destroy(step.gameObject);
+        Run(prefab);
+        GnomeWithInventory gnome = Gnomes().Single();
+        Engine.SetMouse(Engine.ScreenPointOf(gnome.transform.position + Vector3.up), true);
+        Engine.Step(0.05f);
+        Engine.SetMouse(Engine.ScreenPointOf(gnome.transform.position + Vector3.up), false);
+        Engine.Step(0.05f);
+        Assert.Equal(GnomeState.StartStun, gnome.State);
+        gnome.GetComponent<DamageRecerver>().ApplyChangeHp(-20);
+        Assert.Equal(true, reported);
+        Engine.Step(0.05f);
+        Assert.Single(Object.FindObjectsOfType<Candy>());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I3_ElectroToGnomeSucceedsWhenAllItsGnomesDieWithInfiniteEnergyAndNoTapMeanwhile()
+    {
+        GnomeField();
+        var prefab = Host.TutorialStep<Tutorial_5_ElectroToGnome>();
+        Host.TutorialPoint(prefab, "pointCandySpawn", new Vector3(0, 0.25f, 0));
+        Host.Set(prefab, "pointGnomeSpawn", new[] { -8f, 8f }.Select(x =>
+        {
+            GameObject point = Engine.CreatePrefab("Point");
+            point.transform.SetParent(prefab.transform);
+            point.transform.position = new Vector3(x, 0, 0);
+            return point.transform;
+        }).ToArray());
+        Run(prefab);
+        Assert.True((bool)Host.Get(EnergyManager.i, "isInfiniteEnergy"));
+        Assert.False(WeaponsManager.i.dictCreatedWeapons.ContainsKey(TypeWeaponsOfPlayer.StunWeapon));
+        GnomeWithInventory[] gnomes = Gnomes();
+        Assert.Equal(2, gnomes.Length);
+        gnomes[0].GetComponent<DamageRecerver>().ApplyChangeHp(-20);
+        Assert.Null(reported);
+        gnomes[1].GetComponent<DamageRecerver>().ApplyChangeHp(-20);
+        Assert.Equal(true, reported);
+        Assert.False((bool)Host.Get(EnergyManager.i, "isInfiniteEnergy"));
+        Assert.True(WeaponsManager.i.dictCreatedWeapons.ContainsKey(TypeWeaponsOfPlayer.StunWeapon));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void I1_OffWeaponTakesThePlayersWeaponsWhileTheTutorialIsOnAndOffPauseUnpausesAtOnce()
+    {
+        GnomeField();
+        PauseManager.IsPaused = true;
+        var activator = Host.TutorialActivator<TutorialActivator_5>(5);
+        Host.Set(activator, "offWeapon", true);
+        Host.Set(activator, "offPause", true);
+        activator.gameObject.SetActive(true);
+        Assert.False(PauseManager.IsPaused);
+        Assert.False(WeaponsManager.i.enabled);
+        Assert.Empty(WeaponsManager.i.dictCreatedWeapons);
+        Object.Destroy(activator.gameObject);
+        Engine.Step(0.05f);
+        Assert.True(WeaponsManager.i.enabled);
+        Assert.NotNull(WeaponsManager.i.dictCreatedWeapons[TypeWeaponsOfPlayer.StunWeapon]);
         Assert.Empty(Engine.Exceptions);
     }
 }
