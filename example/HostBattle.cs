@@ -137,7 +137,7 @@ public static partial class Host
         GameObject items = Engine.CreatePrefab("Items");
         for (int i = 0; i < 3; i++)
         {
-            Item(items, TypeBehaviourItem.Candy, new Vector3(i - 6, 0, 5));
+            Item(items, TypeBehaviourItem.Candy, new Vector3(i - 1, 0.26f, 2));
         }
         Item(items, TypeBehaviourItem.Detail, new Vector3(-6, 0, 6));
         Engine.AddResource("Location/Items", items);
@@ -191,6 +191,11 @@ public static partial class Host
         if (type == TypeBehaviourItem.Detail)
         {
             item.AddComponent<Detail>();
+        }
+        else
+        {
+            item.AddComponent<SphereCollider>().radius = 0.25f;
+            item.AddComponent<Candy>();
         }
         Set(item.AddComponent<RegistryItem>(), "type", type);
     }

@@ -11,17 +11,22 @@ public static partial class Host
     /// <summary>A location in the active scene: ground, a 10 x 10 shape, doors at x = ±4 and darkness at x = ±8.</summary>
     public static LocationPath GnomeLocation()
     {
-        var ground = new GameObject("Ground");
-        ground.tag = "Untagged";
-        ground.transform.position = new Vector3(0, -0.5f, 0);
-        ground.AddComponent<BoxCollider>().size = new Vector3(40, 1, 40);
         new GameObject("ObjectsOfScene").AddComponent<ObjectsOfScene>();
         var camera = Camera.main.gameObject;
         camera.transform.position = new Vector3(0, 10, -10);
         camera.transform.rotation = Quaternion.LookRotation(new Vector3(0, -10, 10));
         camera.AddComponent<PhysicsRaycaster>();
         new GameObject("EventSystem").AddComponent<EventSystem>();
+        return Location();
+    }
 
+    /// <summary>The location itself: ground, a 10 x 10 shape, doors at x = ±4, darkness at x = ±8, the candy pivot at the centre.</summary>
+    public static LocationPath Location()
+    {
+        var ground = new GameObject("Ground");
+        ground.tag = "Untagged";
+        ground.transform.position = new Vector3(0, -0.5f, 0);
+        ground.AddComponent<BoxCollider>().size = new Vector3(40, 1, 40);
         var location = new GameObject("LocationPath");
         location.SetActive(false);
         var shape = location.AddComponent<ShapeAsCube>();

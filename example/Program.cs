@@ -1,31 +1,182 @@
-// The start: plays the host's part and runs the game's flow from the main menu.
+// The start: plays the host's and the player's part (scenes, prefabs, frames, taps, button presses) and runs the game's
+// main flow twice, the second run from the profile the first one saved.
 using System;
 using System.IO;
+using System.Linq;
+using Torvalio.RegistrGameObjects;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
     public static int Main(string[] args)
     {
         string prefs = Path.Combine(Path.GetTempPath(), "gnomes-playerprefs.json");
-        Host.Build(prefs);
-        SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("scene: " + to.name);
-        bool entered = false;
-        LevelLoader.OnCompleteEnterToLevel += () => entered = true;
+        File.Delete(prefs);
+        for (int run = 1; run <= 2; run++)
+        {
+            Console.WriteLine($"== run {run} ==");
+            if (!Play(prefs))
+            {
+                return 1;
+            }
+        }
+        return 0;
+    }
 
+    static bool Play(string prefs)
+    {
+        Host.Flow(prefs);
         Console.WriteLine(PlayerPrefs.HasKey("KeySavePlayerData") ? "profile: read back from " + prefs : "profile: new");
         Engine.LoadScene("MainMenu");
-        Engine.Run(1f);
-        LevelLoader.LoadLevelsMap();
-        if (!Engine.Run(() => entered, 10f))
+        Engine.Step(0.1f);
+        Profile();
+        Press(UnityEngine.Object.FindObjectOfType<UIMainMenu>(), "buttonPlay", "MainMenu: Play");
+        if (Entered() == "LevelMapNew")
         {
-            Console.WriteLine("the level map was not entered");
-            return 1;
+            Press(UnityEngine.Object.FindObjectOfType<UILevelMap>(), "buttonPlayGame", "LevelMapNew: Play");
+            Entered();
+            UIPreparingBattle setup = UnityEngine.Object.FindObjectOfType<UIPreparingBattle>();
+            Toggle mechanism = ((Transform)Host.Get(setup, "parentToggles")).GetComponentInChildren<Toggle>();
+            if (mechanism != null)
+            {
+                mechanism.isOn = true;
+                Console.WriteLine("SetupForBattle: chosen " + string.Join(", ", GameDataManager.SelectionTypesMechanisms));
+            }
+            Press(setup, "buttonPlay", "SetupForBattle: Play");
+            Entered();
         }
-        PlayerProgress progress = GameDataManager.GetPlayerProgress();
-        Console.WriteLine($"profile: candies {progress.countCandys}, level {progress.LevelPlayer}, language {progress.language}");
+        bool victory = Battle();
+        if (victory)
+        {
+            Reward();
+        }
+        LevelLoader.LoadLevelsMap();
+        Entered();
+        Press(UnityEngine.Object.FindObjectOfType<UILevelMap>(), "buttonGameShop", "LevelMapNew: Shop");
+        Entered();
+        UIMechanismShop shop = UnityEngine.Object.FindObjectOfType<UIMechanismShop>();
+        Console.WriteLine($"shop: {((Text)Host.Get(shop, "textNameSelectedContent")).text} for {((Text)Host.Get(shop, "textCostSelectedContent")).text} candies, {GameDataManager.CountCandys} in hand");
+        Press(shop, "buttonBuySelectionContent", "shop: Buy");
+        Console.WriteLine("shop: owned " + string.Join(", ", GameDataManager.GetAvilableMechanism()));
+        Engine.Run(1f, 0.1f);
+        Engine.PressKey(KeyCode.Space);
+        Engine.Run(0.3f, 0.1f);
+        Press(shop, "button_CloseWindow", "shop: Close");
+        Entered();
+        Press(UnityEngine.Object.FindObjectOfType<UILevelMap>(), "buttonExit", "LevelMapNew: Exit");
+        Entered();
+        Profile();
         Engine.Stop();
-        return Engine.Exceptions.Count == 0 ? 0 : 1;
+        if (Engine.Exceptions.Count > 0)
+        {
+            Console.WriteLine("exceptions: " + string.Join("\n", Engine.Exceptions));
+            return false;
+        }
+        return true;
+    }
+
+    /// <summary>The battle: the workshop places the chosen mechanism, the player taps every other gnome, until the battle's controller decides.</summary>
+    static bool Battle()
+    {
+        Console.WriteLine($"battle: {BattleControllerBase.i.GetType().Name}, {ObjectsOfScene.GetCountCandyOnLocation()} candies on the location");
+        if (UIBuildMechanisms.singeToneObject != null)
+        {
+            Transform slot = ((Transform[])Host.Get(UIBuildMechanisms.singeToneObject, "slotsPosition"))[0];
+            Click(slot.position + new Vector3(0, 0.5f, 0));
+            Engine.Step(0.02f);
+            UnityEngine.Object.FindObjectOfType<UIConfirmAction>()._buttonOk.onClick.Invoke();
+            Engine.Run(0.1f);
+            Mechanism.MechanismBase built = UnityEngine.Object.FindObjectOfType<Mechanism.MechanismBase>();
+            Console.WriteLine($"workshop: {built.name} stands at {built.transform.position}");
+        }
+        var seen = new System.Collections.Generic.HashSet<GameObject>();
+        var toTap = new System.Collections.Generic.List<GameObject>();
+        UITutorialMessage started = null;
+        for (float time = 0; time < 60f && UIBattleComplete.i == null; time += 0.05f)
+        {
+            UITutorialMessage message = UnityEngine.Object.FindObjectOfType<UITutorialMessage>();
+            if (message != null && message != started)
+            {
+                started = message;
+                Press(message, "buttonStart", "tutorial: its message, Start");
+            }
+            foreach (ObjectInfo gnome in ObjectsOfScene.GetObjectsByType(TypeGameContent.GnomeEnemy))
+            {
+                if (seen.Add(gnome.obj))
+                {
+                    Console.WriteLine($"battle: a gnome comes at {gnome.obj.transform.position}");
+                    if (seen.Count % 2 == 1)
+                    {
+                        toTap.Add(gnome.obj);
+                    }
+                }
+            }
+            foreach (GameObject gnome in toTap.Where(g => g != null && Vector3.Distance(g.transform.position, Vector3.zero) < 4.5f).ToArray())
+            {
+                toTap.Remove(gnome);
+                Tap(gnome.transform.position + Vector3.up);
+                Console.WriteLine($"battle: tapped a gnome at {gnome.transform.position}, {(gnome.GetComponent<DamageRecerver>().coeffHp <= 0 ? "it dies" : "it lives")}");
+            }
+            Engine.Step(0.05f);
+        }
+        bool done = UIBattleComplete.i != null;
+        Console.WriteLine($"battle: {(done ? UIBattleComplete.i.GetType().Name : "not decided")}, {seen.Count} gnomes came, {ObjectsOfScene.GetCountDestroyedCandys()} candies stolen, {ObjectsOfScene.GetCountCandyOnLocation()} left");
+        return done && UIBattleComplete.i is UIWindowVictory;
+    }
+
+    static void Reward()
+    {
+        bool shown = Engine.Run(() => UnityEngine.Object.FindObjectOfType<UIShowAward>() != null, 5f, 0.1f);
+        int stars = UIBattleComplete.i.GetComponentsInChildren<Toggle>().Count(star => star.isOn);
+        Console.WriteLine($"victory: {stars} stars, award shown {shown}, candies {GameDataManager.CountCandys}");
+        Engine.PressKey(KeyCode.Space);
+        Engine.Run(() => UIBattleComplete.i.Interactable, 5f, 0.1f);
+        Profile();
+    }
+
+    static void Press(object screen, string button, string what)
+    {
+        Console.WriteLine(what);
+        ((Button)Host.Get(screen, button)).onClick.Invoke();
+    }
+
+    /// <summary>Waits for the scene change and the loading screen, then names the scene entered.</summary>
+    static string Entered()
+    {
+        Engine.Run(() => !LevelLoader.isChangeActiveScene, 10f, 0.1f);
+        string scene = SceneManager.GetActiveScene().name;
+        Console.WriteLine("scene: " + scene);
+        return scene;
+    }
+
+    static void Click(Vector3 at)
+    {
+        Vector2 point = Engine.ScreenPointOf(at);
+        Engine.SetMouse(point, true);
+        Engine.Step(0.02f);
+        Engine.SetMouse(point, false);
+        Engine.Step(0.02f);
+    }
+
+    /// <summary>A finger on the device (Android): its touch, and the mouse Unity simulates from it.</summary>
+    static void Tap(Vector3 at)
+    {
+        Vector3 point = Engine.ScreenPointOf(at);
+        Engine.SetTouches(new Touch { position = point, phase = TouchPhase.Began });
+        Engine.SetMouse(point, true);
+        Engine.Step(0.05f);
+        Engine.SetTouches(new Touch { position = point, phase = TouchPhase.Ended });
+        Engine.SetMouse(point, false);
+        Engine.Step(0.05f);
+        Engine.SetTouches();
+    }
+
+    static void Profile()
+    {
+        PlayerProgress p = GameDataManager.GetPlayerProgress();
+        Console.WriteLine($"profile: candies {p.countCandys}, mechanisms [{string.Join(", ", GameDataManager.GetAvilableMechanism())}], level {p.LevelPlayer}, "
+            + $"experience {p.Experience}, basic tutorial step {p.indexStepBasicTutorial}, results {string.Join(" ", p.countStarsResults)}");
     }
 }
