@@ -43,19 +43,19 @@ public static partial class Host
                     Engine.AddResource("TypeBehaviourMechanism/" + type, Tower(type));
                 }
                 JellyWorkshop(chosen);
+                Object.DestroyImmediate(UIBattle.i.gameObject);                   // the battle brings its own HUD (UIDialogType/UIBattle)
             }
         };
     }
 
-    /// <summary>The basic tutorial of the battle: after half a second, one step "tap the gnome" (a thief and its candy), the game going on.</summary>
+    /// <summary>The basic tutorial of the battle: after half a second, one step "touch the screen to go on", the game paused until then.</summary>
     static void BasicTutorial()
     {
         TutorialMessage();
         TutorialItems();
-        var tap = TutorialStep<Tutorial_4_TapToGnome>();
-        TutorialPoint(tap, "pointGnomeSpawn", new Vector3(8, 0, 0));
-        TutorialPoint(tap, "pointCandySpawn", new Vector3(2, 0.26f, 0));
-        var activator = TutorialActivator<TutorialActivatorForLevel>(0, (tap, Engine.CreatePrefab("TapToGnome")));
+        var touch = TutorialStep<TutorialTochs>();
+        Set(touch, "neededCountTochForExit", 1);
+        var activator = TutorialActivator<TutorialActivatorForLevel>(0, (touch, Engine.CreatePrefab("TouchToGoOn")));
         Set(activator, "isBasicTutorial", true);
         Set(activator, "timeWaitActivation", 0.5f);
         Set(activator, "pauseControl", false);

@@ -33,27 +33,56 @@ public static class Program
         Engine.Step(0.1f);
         Profile();
         Press(UnityEngine.Object.FindObjectOfType<UIMainMenu>(), "buttonPlay", "MainMenu: Play");
-        if (Entered() == "LevelMapNew")
+        if (Entered() != "LevelMapNew")
         {
-            Press(UnityEngine.Object.FindObjectOfType<UILevelMap>(), "buttonPlayGame", "LevelMapNew: Play");
+            Battle();
+            Console.WriteLine("result window: no class in src leads from it to the map; LevelLoader.LoadLevelsMap() stands for the prefab's button");
+            LevelLoader.LoadLevelsMap();
             Entered();
-            UIPreparingBattle setup = UnityEngine.Object.FindObjectOfType<UIPreparingBattle>();
-            Toggle mechanism = ((Transform)Host.Get(setup, "parentToggles")).GetComponentInChildren<Toggle>();
-            if (mechanism != null)
-            {
-                mechanism.isOn = true;
-                Console.WriteLine("SetupForBattle: chosen " + string.Join(", ", GameDataManager.SelectionTypesMechanisms));
-            }
-            Press(setup, "buttonPlay", "SetupForBattle: Play");
-            Entered();
+            Profile();
         }
-        bool victory = Battle();
-        if (victory)
+        if (GameDataManager.GetAvilableMechanism().Count() == 0)
+        {
+            Shop();
+        }
+        Press(UnityEngine.Object.FindObjectOfType<UILevelMap>(), "buttonPlayGame", "LevelMapNew: Play");
+        if (Entered() != "SetupForBattle")
+        {
+            return false;
+        }
+        UIPreparingBattle setup = UnityEngine.Object.FindObjectOfType<UIPreparingBattle>();
+        Toggle mechanism = ((Transform)Host.Get(setup, "parentToggles")).GetComponentInChildren<Toggle>();
+        if (mechanism != null)
+        {
+            mechanism.isOn = true;
+            Console.WriteLine("SetupForBattle: chosen " + string.Join(", ", GameDataManager.SelectionTypesMechanisms));
+        }
+        Press(setup, "buttonPlay", "SetupForBattle: Play");
+        Entered();
+        bool? victory = Battle();
+        if (victory == true)
         {
             Reward();
         }
+        Console.WriteLine("result window: no class in src leads from it to the map; LevelLoader.LoadLevelsMap() stands for the prefab's button");
         LevelLoader.LoadLevelsMap();
         Entered();
+        Shop();
+        Press(UnityEngine.Object.FindObjectOfType<UILevelMap>(), "buttonExit", "LevelMapNew: Exit");
+        Entered();
+        Profile();
+        Engine.Stop();
+        if (Engine.Exceptions.Count > 0)
+        {
+            Console.WriteLine("exceptions: " + string.Join("\n", Engine.Exceptions));
+            return false;
+        }
+        return victory != null;
+    }
+
+    /// <summary>From the level map to the shop: buys the offered mechanism when the candies allow, back to the map.</summary>
+    static void Shop()
+    {
         Press(UnityEngine.Object.FindObjectOfType<UILevelMap>(), "buttonGameShop", "LevelMapNew: Shop");
         Entered();
         UIMechanismShop shop = UnityEngine.Object.FindObjectOfType<UIMechanismShop>();
@@ -65,27 +94,16 @@ public static class Program
         Engine.Run(0.3f, 0.1f);
         Press(shop, "button_CloseWindow", "shop: Close");
         Entered();
-        Press(UnityEngine.Object.FindObjectOfType<UILevelMap>(), "buttonExit", "LevelMapNew: Exit");
-        Entered();
-        Profile();
-        Engine.Stop();
-        if (Engine.Exceptions.Count > 0)
-        {
-            Console.WriteLine("exceptions: " + string.Join("\n", Engine.Exceptions));
-            return false;
-        }
-        return true;
     }
 
     /// <summary>The battle: the workshop places the chosen mechanism, the player taps every other gnome, until the battle's controller decides.</summary>
-    static bool Battle()
+    static bool? Battle()
     {
         Console.WriteLine($"battle: {BattleControllerBase.i.GetType().Name}, {ObjectsOfScene.GetCountCandyOnLocation()} candies on the location");
         if (UIBuildMechanisms.singeToneObject != null)
         {
             Transform slot = ((Transform[])Host.Get(UIBuildMechanisms.singeToneObject, "slotsPosition"))[0];
-            Click(slot.position + new Vector3(0, 0.5f, 0));
-            Engine.Step(0.02f);
+            Tap(slot.position + new Vector3(0, 0.5f, 0));
             UnityEngine.Object.FindObjectOfType<UIConfirmAction>()._buttonOk.onClick.Invoke();
             Engine.Run(0.1f);
             Mechanism.MechanismBase built = UnityEngine.Object.FindObjectOfType<Mechanism.MechanismBase>();
@@ -97,10 +115,16 @@ public static class Program
         for (float time = 0; time < 60f && UIBattleComplete.i == null; time += 0.05f)
         {
             UITutorialMessage message = UnityEngine.Object.FindObjectOfType<UITutorialMessage>();
-            if (message != null && message != started)
+            if (message != null && message != started && message.Interactable)
             {
                 started = message;
                 Press(message, "buttonStart", "tutorial: its message, Start");
+                Engine.Step(0.05f);
+            }
+            if (UnityEngine.Object.FindObjectOfType<TutorialTochs>() != null)
+            {
+                Tap(new Vector3(0, 0, -6));
+                Console.WriteLine($"tutorial: touched the screen, {(UnityEngine.Object.FindObjectOfType<TutorialTochs>() == null ? "step done" : "step goes on")}, basic tutorial step {GameDataManager.GetIndexBasicTutorial()}");
             }
             foreach (ObjectInfo gnome in ObjectsOfScene.GetObjectsByType(TypeGameContent.GnomeEnemy))
             {
@@ -123,7 +147,8 @@ public static class Program
         }
         bool done = UIBattleComplete.i != null;
         Console.WriteLine($"battle: {(done ? UIBattleComplete.i.GetType().Name : "not decided")}, {seen.Count} gnomes came, {ObjectsOfScene.GetCountDestroyedCandys()} candies stolen, {ObjectsOfScene.GetCountCandyOnLocation()} left");
-        return done && UIBattleComplete.i is UIWindowVictory;
+        Console.WriteLine(done ? $"battle: ended by {BattleControllerBase.i.GetType().Name}'s {(UIBattleComplete.i is UIWindowVictory ? "victory" : "failed")} rule" : "battle: not decided in 60 s");
+        return done ? UIBattleComplete.i is UIWindowVictory : (bool?)null;
     }
 
     static void Reward()
@@ -149,15 +174,6 @@ public static class Program
         string scene = SceneManager.GetActiveScene().name;
         Console.WriteLine("scene: " + scene);
         return scene;
-    }
-
-    static void Click(Vector3 at)
-    {
-        Vector2 point = Engine.ScreenPointOf(at);
-        Engine.SetMouse(point, true);
-        Engine.Step(0.02f);
-        Engine.SetMouse(point, false);
-        Engine.Step(0.02f);
     }
 
     /// <summary>A finger on the device (Android): its touch, and the mouse Unity simulates from it.</summary>
