@@ -17,7 +17,7 @@ public static partial class Host
         Engine.AddResource("TypeBehaviourGnomes/Gnome_Simple_Normal", thief);
 
         GameObject tap = Engine.CreatePrefab("StunWeapon");
-        Add<SourceImpactsDamage>(tap, "valueChangeHp", -10f);
+        Add<SourceImpactsDamage>(tap, "valueChangeHp", -10f, "typeFxAfterApplyImpact", TypeParticleSystem.ShokWaveAtStun);
         Set(tap.AddComponent<TapWeapon>(), "mask", (LayerMask)1);
         Engine.AddResource("TypeWeaponsOfPlayer/StunWeapon", tap);
         BattleScenes();
@@ -30,6 +30,7 @@ public static partial class Host
             }
             Location();
             BasicTutorial();
+            StarAwards();
             var grid = new GameObject("GridSystem").AddComponent<GridSystem>();
             Set(grid, "sizeGrid", 3);
             Set(grid, "radiusCell", 2f);
@@ -70,8 +71,22 @@ public static partial class Host
         tower.AddComponent<ImpactReceived>();
         tower.AddComponent<ReceivedImpactMechanism>();
         var look = Add<MoveTask>(tower, "speed", 0f, "valueCompletedAction", 100f);
+        ProjectileHoming projectile = ProjectilePrefab<ProjectileHoming>(10f);
+        Set(projectile.GetComponent<SourceImpactsDamage>(), "typeFxAfterApplyImpact", TypeParticleSystem.ShokWaveAtStun);
         Add<AiTowerToEnemyProjectile>(tower, "strategySearchTargets", SearchGnomes(tower, 10f), "baseTransformBehaviour", look,
-            "projectilePrefab", ProjectilePrefab<ProjectileHoming>(10f), "timeAttack", 0.3f, "timeReload", 1f);
+            "projectilePrefab", projectile, "timeAttack", 0.3f, "timeReload", 1f);
         return tower;
+    }
+
+    /// <summary>The battle's stars for 1, 2 and 3 of the location's 3 candies, each star giving candies and experience.</summary>
+    static void StarAwards()
+    {
+        AwardOptions award = Awards();
+        StarOptions[] stars = { award._1_Star, award._2_Star, award._3_Star };
+        for (int i = 0; i < stars.Length; i++)
+        {
+            stars[i].neededCandys = i + 1;
+        }
+        Set(GameDataManager.GetBattleOptions(), "award", award);
     }
 }
