@@ -72,6 +72,7 @@ public static partial class Host
         tower.AddComponent<ReceivedImpactMechanism>();
         var look = Add<MoveTask>(tower, "speed", 0f, "valueCompletedAction", 100f);
         ProjectileHoming projectile = ProjectilePrefab<ProjectileHoming>(10f);
+        Set(projectile, "typeFxAfterApplyImpact", TypeParticleSystem.ShokWaveAtStun);
         Set(projectile.GetComponent<SourceImpactsDamage>(), "typeFxAfterApplyImpact", TypeParticleSystem.ShokWaveAtStun);
         Add<AiTowerToEnemyProjectile>(tower, "strategySearchTargets", SearchGnomes(tower, 10f), "baseTransformBehaviour", look,
             "projectilePrefab", projectile, "timeAttack", 0.3f, "timeReload", 1f);

@@ -111,6 +111,9 @@ public static class Program
         }
         var seen = new System.Collections.Generic.HashSet<GameObject>();
         var toTap = new System.Collections.Generic.List<GameObject>();
+        var tapped = new System.Collections.Generic.HashSet<GameObject>();
+        var alive = new System.Collections.Generic.HashSet<GameObject>();
+        var shots = new System.Collections.Generic.HashSet<ProjectileHoming>();
         UITutorialMessage started = null;
         for (float time = 0; time < 60f && UIBattleComplete.i == null; time += 0.05f)
         {
@@ -130,6 +133,7 @@ public static class Program
             {
                 if (seen.Add(gnome.obj))
                 {
+                    alive.Add(gnome.obj);
                     Console.WriteLine($"battle: a gnome comes at {gnome.obj.transform.position}");
                     if (seen.Count % 2 == 1)
                     {
@@ -140,13 +144,23 @@ public static class Program
             foreach (GameObject gnome in toTap.Where(g => g != null && Vector3.Distance(g.transform.position, Vector3.zero) < 4.5f).ToArray())
             {
                 toTap.Remove(gnome);
+                tapped.Add(gnome);
                 Tap(gnome.transform.position + Vector3.up);
                 Console.WriteLine($"battle: tapped a gnome at {gnome.transform.position}, {(gnome.GetComponent<DamageRecerver>().coeffHp <= 0 ? "it dies" : "it lives")}");
+            }
+            foreach (ProjectileHoming shot in UnityEngine.Object.FindObjectsOfType<ProjectileHoming>().Where(shots.Add))
+            {
+                Console.WriteLine($"battle: the mechanism fires at a gnome, its projectile at {shot.transform.position}");
+            }
+            foreach (GameObject gnome in alive.Where(g => g == null || !g.activeInHierarchy || g.GetComponent<DamageRecerver>().coeffHp <= 0).ToArray())
+            {
+                alive.Remove(gnome);
+                Console.WriteLine($"battle: a gnome {(tapped.Contains(gnome) ? "tapped" : "not tapped")} is {(gnome == null ? "gone" : "dead")}");
             }
             Engine.Step(0.05f);
         }
         bool done = UIBattleComplete.i != null;
-        Console.WriteLine($"battle: {(done ? UIBattleComplete.i.GetType().Name : "not decided")}, {seen.Count} gnomes came, {ObjectsOfScene.GetCountDestroyedCandys()} candies stolen, {ObjectsOfScene.GetCountCandyOnLocation()} left");
+        Console.WriteLine($"battle: {(done ? UIBattleComplete.i.GetType().Name : "not decided")}, {ObjectsOfScene.GetObjectsByType(TypeGameContent.GnomeEnemy, false).Length} gnomes left, {tapped.Count} tapped, {shots.Count} shots of the mechanism, {ObjectsOfScene.GetCountDestroyedCandys()} candies stolen, {ObjectsOfScene.GetCountCandyOnLocation()} left");
         Console.WriteLine(done ? $"battle: ended by {BattleControllerBase.i.GetType().Name}'s {(UIBattleComplete.i is UIWindowVictory ? "victory" : "failed")} rule" : "battle: not decided in 60 s");
         return done ? UIBattleComplete.i is UIWindowVictory : (bool?)null;
     }
@@ -193,6 +207,7 @@ public static class Program
     {
         PlayerProgress p = GameDataManager.GetPlayerProgress();
         Console.WriteLine($"profile: candies {p.countCandys}, mechanisms [{string.Join(", ", GameDataManager.GetAvilableMechanism())}], level {p.LevelPlayer}, "
-            + $"experience {p.Experience}, basic tutorial step {p.indexStepBasicTutorial}, results {string.Join(" ", p.countStarsResults)}");
+            + $"experience {p.Experience}, details {p.countDetails}, basic tutorial step {p.indexStepBasicTutorial}, results (stars + 1) [{string.Join(" ", p.countStarsResults)}], "
+            + $"location states [{string.Join(", ", p.locationStates)}], bosses completed [{string.Join(" ", p.bossCompleted)}], location progress {p.ProgressLocation:0.00}");
     }
 }
