@@ -86,6 +86,11 @@ public static class Program
         Press(UnityEngine.Object.FindObjectOfType<UILevelMap>(), "buttonGameShop", "LevelMapNew: Shop");
         Entered();
         UIMechanismShop shop = UnityEngine.Object.FindObjectOfType<UIMechanismShop>();
+        Text name = (Text)Host.Get(shop, "textNameSelectedContent");
+        for (int next = 0; next < 3 && GameDataManager.GetAvilableMechanism().Any(owned => owned.ToString() == name.text); next++)
+        {
+            Press(shop, "buttonSelectNext", $"shop: {name.text} is owned, Next");
+        }
         Console.WriteLine($"shop: {((Text)Host.Get(shop, "textNameSelectedContent")).text} for {((Text)Host.Get(shop, "textCostSelectedContent")).text} candies, {GameDataManager.CountCandys} in hand");
         Press(shop, "buttonBuySelectionContent", "shop: Buy");
         Console.WriteLine("shop: owned " + string.Join(", ", GameDataManager.GetAvilableMechanism()));
