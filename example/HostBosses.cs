@@ -177,6 +177,7 @@ public static partial class Host
     static void BattleFunctional()
     {
         new GameObject("BattleFunctionalGroups").AddComponent<BattleFunctionalGroups>();
+        new GameObject("WeaponsManager").AddComponent<WeaponsManager>(); // the HUD reads the player's weapons at Start
     }
 
     /// <summary>An animator fed with the state of <paramref name="source"/>.</summary>

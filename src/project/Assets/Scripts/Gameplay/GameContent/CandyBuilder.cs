@@ -8,12 +8,12 @@ public class CandyBuilder
     static CandyBuilder()
     {
         Dictionary<JellyColor, int> dict = new Dictionary<JellyColor, int>();
-        dict.Add(JellyColor.blue, 0);
-        dict.Add(JellyColor.red, 1);
-        dict.Add(JellyColor.yellow, 2);
-        dict.Add(JellyColor.magenta, 3);
-        dict.Add(JellyColor.orange, 4);
-        dict.Add(JellyColor.green, 5);
+        dict.Add(JellyColor.blue, 4);
+        dict.Add(JellyColor.red, 0);
+        dict.Add(JellyColor.yellow, 1);
+        dict.Add(JellyColor.magenta, 2);
+        dict.Add(JellyColor.orange, 5);
+        dict.Add(JellyColor.green, 3);
         dict.Add(JellyColor.black, 6);
 
         JellyColorToIndexTile = dict;
