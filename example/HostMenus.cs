@@ -274,7 +274,7 @@ public static partial class Host
                     contentData = types.Select(type => new UIMechanismShop.ContentDataGameStore { typeMechanism = type, NameMechanims = type.ToString() }).ToList(),
                     scroll = scroll,
                     toggle = Child<Toggle>("Tab " + i, t),
-                    objectActiveOnlySectionActive = Child("Active " + i, t),
+                    objectActiveOnlySectionActive = scroll.gameObject,
                     parentButtonsGroup = scroll.content,
                 };
             }).ToArray();
