@@ -7,7 +7,7 @@ using Xunit;
 
 public class ImpactsTests
 {
-    static void Battle()
+    internal static void Battle()
     {
         Host.Build();
         Engine.LoadScene("MainMenu");
@@ -16,7 +16,7 @@ public class ImpactsTests
     }
 
     /// <summary>A gnome as the impacts reach it: the impact receiver and the hp receiver, registered as an enemy.</summary>
-    static GameObject Gnome(Vector3 position, params object[] receivedFields)
+    internal static GameObject Gnome(Vector3 position, params object[] receivedFields)
     {
         GameObject gnome = Host.Inactive("Gnome", position);
         gnome.AddComponent<BoxCollider>();
@@ -35,7 +35,7 @@ public class ImpactsTests
         return source;
     }
 
-    static object State(GameObject target)
+    internal static object State(GameObject target)
     {
         return Host.Get(target.GetComponent<ImpactReceived>(), "currentEffectState");
     }
@@ -148,7 +148,7 @@ public class ImpactsTests
         return Vector3.Distance(a, b) < 0.01f;
     }
 
-    static float Hp(GameObject gnome)
+    internal static float Hp(GameObject gnome)
     {
         return gnome.GetComponent<DamageRecerver>().coeffHp * 10;
     }

@@ -1,0 +1,176 @@
+using System.Linq;
+using Impacts;
+using UnityEngine;
+using Xunit;
+
+public class MechanismsTests
+{
+    /// <summary>The location with thieves spawned from their prefab at the given x.</summary>
+    static GnomeWithInventory[] Thieves(params float[] xs)
+    {
+        Host.Build();
+        Engine.LoadScene("1 PentHouse");
+        Host.GnomeLocation();
+        Engine.Step(0.02f);
+        Engine.AddResource("TypeBehaviourGnomes/Gnome_Simple_Normal", Host.GnomeThiefPrefab());
+        return xs.Select(x => BuilderFromResources.MakePrefabByType(TypeBehaviourGnomes.Gnome_Simple_Normal, new Vector3(x, 0, 0), Quaternion.identity).GetComponent<GnomeWithInventory>()).ToArray();
+    }
+
+    static T Source<T>(params object[] fields) where T : ActionToTargetsBase
+    {
+        GameObject obj = Host.Inactive(typeof(T).Name, Vector3.zero);
+        T source = Host.Add<T>(obj, fields);
+        obj.SetActive(true);
+        return source;
+    }
+
+    static bool Apply(ActionToTargetsBase source, Component target)
+    {
+        return Apply(source, target.gameObject);
+    }
+
+    static bool Apply(ActionToTargetsBase source, GameObject target)
+    {
+        return source.ApplyImpactToTargets(new TargetInfo(target));
+    }
+
+    [Fact]
+    public void F1_PigRetentionFearRagdollSpeedAndFanReachTheGnomeAndTimedOnesRunOut()
+    {
+        GnomeWithInventory[] g = Thieves(1, -1, 2, -2, 3);
+        Host.Set(g[0], "pigState", g[0].gameObject.AddComponent<DirectionSource>());
+        g[4].gameObject.SetActive(false);
+        Host.Add<CharacterSpeedFromState>(g[4].gameObject, "move", g[4].GetComponent<MoveTask>(), "enemy", g[4]);
+        g[4].gameObject.SetActive(true);
+        Engine.Step(0.05f);
+
+        Assert.True(Apply(Source<SourceImpactsConvertToPig>("time", 1f), g[0]));
+        Assert.True(Apply(Source<SourceImpactRetention>("time", 1f), g[1]));
+        Assert.True(Apply(Source<SourceImpactsFear>("distanceSafe", 4f), g[2]));
+        Assert.True(Apply(Source<SourceImpactsToRagdool>("sourceDirection", Host.Inactive("Dir", Vector3.zero).AddComponent<DirectionSource>()), g[3]));
+        Assert.True(Apply(Source<SourceImpactsChageSpeed>("time", 1f, "coeffModSpeed", 0.25f, "changeColorTarget", false), g[4]));
+        Vector3 before = g[4].transform.position;
+        Assert.True(Apply(Source<SourceImpactsFanReplace>("speedByMetrPerSecond", 100f), g[4]));
+        Assert.Equal((GnomeState.ConvertedInPig, GnomeState.Retention, GnomeState.Fear, GnomeState.Fly), (g[0].State, g[1].State, g[2].State, g[3].State));
+        Assert.True(g[4].transform.position.x > before.x);
+        Assert.Equal(0.25f, g[4].GetComponent<MoveTask>().Speed);
+
+        Engine.Run(1.2f, 0.05f);
+        Assert.NotEqual(GnomeState.ConvertedInPig, g[0].State);
+        Assert.NotEqual(GnomeState.Retention, g[1].State);
+        Assert.Equal(1f, g[4].GetComponent<MoveTask>().Speed);
+        Assert.True(Engine.Run(() => g[2].State != GnomeState.Fear, 3f));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static float Hp(GameObject gnome)
+    {
+        return ImpactsTests.Hp(gnome);
+    }
+
+    [Fact]
+    public void F1_GroupRandomOverrideRemoveIgnoreConvertAndSplashActOnTheirTargets()
+    {
+        ImpactsTests.Battle();
+        GameObject a = ImpactsTests.Gnome(new Vector3(1, 0, 1)), b = ImpactsTests.Gnome(new Vector3(2, 0, 1)), c = ImpactsTests.Gnome(new Vector3(8, 0, 8));
+        var hit = Source<SourceImpactsDamage>("valueChangeHp", -1f);
+        var stun = Source<SourceImpactStun>("time", 5f);
+        Assert.True(Apply(Source<SourceImpactsGroup>("sources", new ActionToTargetsBase[] { hit, stun }), a));
+        Assert.Equal(9f, Hp(a));
+        Assert.IsType<EffectsStun>(ImpactsTests.State(a));
+        Assert.True(Apply(Source<SourceImpactRemoveEffects>(), a));
+        Assert.Null(ImpactsTests.State(a));
+        Assert.True(Apply(Source<SourceImpactIgnogeImpacts>("time", 1f), a));
+        Assert.False(Apply(hit, a));
+        Engine.Run(1.1f, 0.05f);
+        Assert.True(Apply(hit, a));
+        Assert.Equal(8f, Hp(a));
+
+        Assert.True(Apply(Source<SourceImpactsRandom>("sources", new ActionToTargetsBase[] { hit, Source<SourceImpactsDamage>("valueChangeHp", -2f) }), b));
+        Assert.Contains(Hp(b), new[] { 9f, 8f });
+        float hpB = Hp(b);
+        GameObject over = Host.Inactive("Override", new Vector3(1.5f, 0, 1));
+        Host.Add<SourceImpactOverrideTargets>(over, "impact", hit, "searchTargets", Host.SearchGnomes(over, 2f));
+        over.SetActive(true);
+        Assert.True(over.GetComponent<SourceImpactOverrideTargets>().ApplyImpactToTargets());
+        Assert.Equal((7f, hpB - 1, 10f), (Hp(a), Hp(b), Hp(c)));
+
+        Engine.AddResource("TypeBehaviourItem/Candy", Engine.CreatePrefab("Candy"));
+        GameObject convert = Host.Inactive("Convert", Vector3.zero);
+        var selector = convert.AddComponent<SelectorGameContent>();
+        selector.typeContent = TypeGameContent.Item;
+        selector.selectedType = (int)TypeBehaviourItem.Candy;
+        Host.Add<SourceImpactConvertToAnother>(convert, "selectorContent", selector);
+        convert.SetActive(true);
+        Assert.True(Apply(convert.GetComponent<SourceImpactConvertToAnother>(), c));
+        Engine.Step(0.02f);
+        Assert.True(c == null);
+        Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Candy") && t.position == new Vector3(8, 0, 8));
+
+        Engine.AddResource("SpotOfScreen", Engine.CreatePrefab("SpotOfScreen"));
+        Assert.True(Apply(Source<ActionAddSplashToScreen>(), a));
+        Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("SpotOfScreen"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void F1_KingShieldShadowShadowTPAndSavageAlphaReceiveImpactsTheirOwnWay()
+    {
+        ImpactsTests.Battle();
+        var hit = Source<SourceImpactsDamage>("valueChangeHp", -1f);
+        GameObject king = ImpactsTests.Gnome(new Vector3(1, 0, 0));
+        Object.Destroy(king.GetComponent<ImpactReceived>());
+        Engine.Step(0.02f);
+        king.SetActive(false);
+        Host.Add<ImpactReceivedKing>(king, "overrideImpact", new EffectChangeCurrentHp(null, -2f, TypeDamage.none), "supportImpacts", new[] { NamesMetodImpactToEnemy.ApplyDamage }, "timeIgnoreImpact", 1f);
+        king.SetActive(true);
+        Assert.False(Apply(Source<SourceImpactStun>(), king));
+        Assert.True(Apply(hit, king));
+        Assert.False(Apply(hit, king));
+        Assert.Equal(8f, Hp(king));
+        Engine.Run(1.1f, 0.05f);
+        Assert.True(Apply(hit, king));
+        Assert.Equal(6f, Hp(king));
+
+        GameObject shieldObj = Host.Inactive("Shield", Vector3.zero);
+        var shieldCollider = shieldObj.AddComponent<BoxCollider>();
+        var shield = shieldObj.AddComponent<ImpactReceivedShield>();
+        shieldObj.SetActive(true);
+        GameObject guarded = ImpactsTests.Gnome(new Vector3(2, 0, 0), "shield", shield);
+        Assert.True(Apply(hit, guarded));
+        Assert.Equal(10f, Hp(guarded));
+        shield.enabled = false;
+        Assert.False(shieldCollider.enabled);
+
+        GameObject shadow = Shadow<ImpactReceivedOfShadow>(new Vector3(3, 0, 0));
+        Assert.True(Apply(hit, shadow));
+        Assert.Equal(9f, Hp(shadow));
+        Assert.True(Apply(Source<SourceImpactsFreez>(), shadow));
+        Engine.Step(0.02f);
+        Assert.True(shadow == null);
+
+        Host.Add<GridSystem>(new GameObject("Grid"), "realTimeUpdate", true, "sizeGrid", 6);
+        Engine.Step(0.02f);
+        GameObject tp = Shadow<ImpactReceivedOfShadowTP>(new Vector3(0, 0, 0), "timeReloadAbility", 1f);
+        Assert.True(Apply(hit, tp));
+        Assert.Equal(10f, Hp(tp));
+        Assert.True(tp.transform.position.magnitude > 3f);
+        Assert.True(Apply(hit, tp));
+        Assert.Equal(9f, Hp(tp));
+
+        GameObject alpha = Shadow<ImpactReceiverOfSavageAlpha>(new Vector3(-3, 0, 0), "flyState", new GameObject("Fly").AddComponent<DirectionSource>());
+        Assert.True(Apply(hit, alpha));
+        Assert.Equal(9f, Hp(alpha));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>A gnome whose impact receiver is the kind <typeparamref name="T"/>.</summary>
+    static GameObject Shadow<T>(Vector3 position, params object[] fields) where T : ImpactReceivedBase
+    {
+        GameObject gnome = Host.Inactive(typeof(T).Name, position);
+        Host.Add<T>(gnome, fields);
+        Host.Add<DamageRecerver>(gnome, "HP", 10, "OnGetHeal", new UnityEngine.Events.UnityEvent(), "OnGetHit", new UnityEngine.Events.UnityEvent(), "OnDeath", new UnityEngine.Events.UnityEvent(), "destroyAfterDeath", true);
+        gnome.SetActive(true);
+        return gnome;
+    }
+}
