@@ -1,5 +1,6 @@
 using System.Linq;
 using Impacts;
+using Mechanism;
 using UnityEngine;
 using Xunit;
 
@@ -172,5 +173,75 @@ public class MechanismsTests
         Host.Add<DamageRecerver>(gnome, "HP", 10, "OnGetHeal", new UnityEngine.Events.UnityEvent(), "OnGetHit", new UnityEngine.Events.UnityEvent(), "OnDeath", new UnityEngine.Events.UnityEvent(), "destroyAfterDeath", true);
         gnome.SetActive(true);
         return gnome;
+    }
+
+    [Fact]
+    public void F2_F3_HomingTowerAndBombCannonShootTheirProjectilesIntoTheGnome()
+    {
+        ImpactsTests.Battle();
+        var homing = Host.TowerOf<AiTowerToEnemyProjectile>(8, "projectilePrefab", Host.ProjectilePrefab<ProjectileHoming>(3f), "timeReload", 5f);
+        Projectile bombPrefab = Host.ProjectilePrefab<Projectile>(4f);
+        bombPrefab.GetComponent<Rigidbody>().useGravity = true;
+        bombPrefab.GetComponent<Rigidbody>().mass = Time.fixedDeltaTime;
+        var cannon = Host.TowerOf<AiCannonBomb>(8, "projectilePrefab", bombPrefab, "timeReload", 5f);
+        cannon.transform.position = new Vector3(40, 0, 0);
+        homing.gameObject.SetActive(true);
+        cannon.gameObject.SetActive(true);
+        Projectile loaded = cannon.GetComponentInChildren<Projectile>();
+        Assert.NotNull(loaded);
+
+        GameObject a = ImpactsTests.Gnome(new Vector3(3, 0, 4)), b = ImpactsTests.Gnome(new Vector3(43, 0, 4));
+        Engine.Run(0.2f, 0.02f);
+        Assert.Equal(MechanismState.Attack, homing.State);
+        Assert.Null(loaded.transform.parent);
+        a.transform.position = new Vector3(-3, 0, 4);
+        Assert.True(Engine.Run(() => Hp(a) == 7f && Hp(b) == 6f, 2f, 0.02f));
+        Assert.True(loaded == null);
+        Assert.Empty(Object.FindObjectsOfType<ProjectileHoming>());
+        Assert.True(Engine.Run(() => cannon.GetComponentInChildren<Projectile>() != null, 3f, 0.02f));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void F3_HomingProjectileWhoseTargetIsDestroyedFliesOnAndIsDestroyed()
+    {
+        ImpactsTests.Battle();
+        GameObject gnome = ImpactsTests.Gnome(new Vector3(0, 0, 6));
+        ProjectileHoming prefab = Host.ProjectilePrefab<ProjectileHoming>(3f);
+        Host.Set(Host.Get(prefab, "timerChekRelevantTarget"), "countActionsPerSecond", 10f);
+        var homing = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+        homing.Setup(gnome);
+        Engine.Run(0.2f, 0.02f);
+        Object.Destroy(gnome);
+        Engine.Run(0.5f, 0.02f);
+        Assert.True(homing.transform.position.z > 6f);
+        Assert.True(Engine.Run(() => homing == null, 3f, 0.02f));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void F2_RayTowerDrawsItsRayToTheGnomeOrAWallAndHurtsAlongItWhileAttacking()
+    {
+        ImpactsTests.Battle();
+        var tower = Host.RayTower(8, 1f);
+        tower.gameObject.SetActive(true);
+        var electro = Object.FindObjectOfType<RealisticElectrosity>();
+        GameObject gnome = ImpactsTests.Gnome(new Vector3(0, 0, 4));
+        gnome.GetComponent<BoxCollider>().size = new Vector3(1, 3, 1);
+        Engine.Run(0.3f, 0.02f);
+        Assert.Equal(MechanismState.Attack, tower.State);
+        Assert.True(electro.enabled && electro.PointsPath.Length == 2 && Vector3.Distance(electro.PointsPath[1], new Vector3(0, 0.8f, 4).normalized * 10) < 0.01f);
+        Assert.True(Engine.Run(() => Hp(gnome) < 10f, 0.4f, 0.02f));
+        Assert.True(Engine.Run(() => tower.State == MechanismState.Reload, 0.5f, 0.02f));
+        Assert.False(electro.enabled);
+        Assert.Empty(electro.PointsPath);
+
+        var wall = new GameObject("Wall");
+        wall.layer = 8;
+        wall.AddComponent<BoxCollider>().size = new Vector3(2, 4, 1);
+        wall.transform.position = new Vector3(0, 0, 7);
+        Assert.True(Engine.Run(() => tower.State == MechanismState.Attack, 1f, 0.02f));
+        Assert.True(Vector3.Distance(electro.PointsPath[1], new Vector3(0, 1.3f, 6.5f)) < 0.01f);
+        Assert.Empty(Engine.Exceptions);
     }
 }
