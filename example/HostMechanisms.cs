@@ -56,13 +56,15 @@ public static partial class Host
         Camera.main.transform.rotation = Quaternion.Euler(90, 0, 0);
         GameObject obj = Inactive(typeof(T).Name, Vector3.zero);
         obj.layer = layer;
-        obj.AddComponent<BoxCollider>().size = new Vector3(30, 1, 30);
+        var area = obj.AddComponent<BoxCollider>();
+        area.size = new Vector3(30, 0.2f, 30);
+        area.center = new Vector3(0, -1, 0);
         obj.AddComponent<ImpactReceived>();
         obj.AddComponent<AudioSource>();
         var swipe = Add<RaycastEventBySwipe>(obj, "mask", (LayerMask)(1 << layer));
         GameObject point = new GameObject("PointShoot");
         point.transform.SetParent(obj.transform, false);
-        point.transform.localPosition = new Vector3(0, 1, 0);
+        point.transform.localPosition = new Vector3(0, 0.3f, 0);
         T launcher = Add<T>(obj, "raycastEventBySwipe", swipe, "pointShoot", point.transform, "prefabProjectile", projectile, "timeReload", 0.5f);
         for (int i = 0; i + 1 < fields.Length; i += 2)
         {

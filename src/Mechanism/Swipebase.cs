@@ -93,7 +93,6 @@ namespace Mechanism
 
 		private void ToReloadState()
 		{
-			enabled = false;
 			State = MechanismState.Reload;
 		}
 		#endregion

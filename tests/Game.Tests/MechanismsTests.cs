@@ -244,4 +244,68 @@ public class MechanismsTests
         Assert.True(Vector3.Distance(electro.PointsPath[1], new Vector3(0, 1.3f, 6.5f)) < 0.01f);
         Assert.Empty(Engine.Exceptions);
     }
+
+    static T Launcher<T>(params object[] fields) where T : Swipebase
+    {
+        ImpactsTests.Battle();
+        T launcher = Host.SwipeOf<T>(9, Host.ProjectilePrefab<Projectile>(2f).GetComponent<Rigidbody>(), fields);
+        launcher.gameObject.SetActive(true);
+        return launcher;
+    }
+
+    /// <summary>The player's finger presses on the swipe area and swipes down the screen (toward +z on the ground); the mouse follows it as on the device.</summary>
+    static void Swipe()
+    {
+        Vector2 from = Engine.ScreenPointOf(new Vector3(0, 0, -2)), to = from - new Vector2(0, Screen.height * 0.2f);
+        foreach (var (at, down) in new[] { (from, false), (from, true), (to, true), (to, false) })
+        {
+            Engine.SetMouse(at, down);
+            Engine.SetTouches(down ? new[] { new Touch { position = at, phase = TouchPhase.Moved } } : null);
+            Engine.Step(0.02f);
+        }
+    }
+
+    [Fact]
+    public void F2_SwipeLaunchesTheLoadedProjectileIntoTheGnomeThenReloadsOne()
+    {
+        var launcher = Launcher<Swipebase>();
+        GameObject gnome = ImpactsTests.Gnome(new Vector3(0, 0, 6));
+        Engine.Run(0.6f, 0.02f);
+        Assert.Equal(MechanismState.ReadyForAttack, launcher.State);
+        Assert.Single(Object.FindObjectsOfType<Projectile>());
+        Swipe();
+        Assert.Equal(MechanismState.Reload, launcher.State);
+        Assert.True(Engine.Run(() => Hp(gnome) == 8f, 1f, 0.02f));
+        Assert.True(Engine.Run(() => launcher.State == MechanismState.ReadyForAttack, 1f, 0.02f));
+        Engine.Run(0.6f, 0.02f);
+        Assert.Single(Object.FindObjectsOfType<Projectile>());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void F2_AnimatedSwipeRaisesItsProjectileBeforeItCanLaunchAndGrowingSwipeLaunchesWithTheGrownPower()
+    {
+        var animated = Launcher<SwipeAnimated>("timeAnimUpProjectile", 1f);
+        Engine.Run(0.6f, 0.02f);
+        Assert.Equal(MechanismState.Initiation, animated.State);
+        Rigidbody body = Object.FindObjectOfType<Projectile>().GetComponent<Rigidbody>();
+        Assert.False(body.GetComponent<Collider>().enabled);
+        Swipe();
+        Assert.Equal(MechanismState.Initiation, animated.State);
+        Engine.Run(1f, 0.02f);
+        Assert.Equal(MechanismState.ReadyForAttack, animated.State);
+        Assert.True(body.GetComponent<Collider>().enabled);
+        Swipe();
+        Assert.Equal(MechanismState.Reload, animated.State);
+        Assert.True(body.useGravity);
+
+        var grow = Launcher<SwipeGrowProjectile>("timeGrowthPower", 1f, "maxPowerProjectile", 2f);
+        GameObject gnome = ImpactsTests.Gnome(new Vector3(0, 0, 6));
+        Engine.Run(2f, 0.02f);
+        Assert.Equal(0.7f, Object.FindObjectOfType<Projectile>().transform.localScale.x, 3);
+        Swipe();
+        Assert.True(Engine.Run(() => Hp(gnome) < 10f, 1f, 0.02f));
+        Assert.Equal(6f, Hp(gnome), 3);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
