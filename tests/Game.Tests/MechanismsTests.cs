@@ -308,4 +308,49 @@ public class MechanismsTests
         Assert.Equal(6f, Hp(gnome), 3);
         Assert.Empty(Engine.Exceptions);
     }
+
+    static Transform Point(Component parent, Vector3 position)
+    {
+        var point = new GameObject("Point").transform;
+        point.SetParent(parent.transform, false);
+        point.position = position;
+        return point;
+    }
+
+    [Fact]
+    public void F2_TrapGloveAndTeleportActOnAGnomeTheirDetectorSeesThenReloadAndRest()
+    {
+        ImpactsTests.Battle();
+        var trap = Host.TrapOf<Trap>(Vector3.zero, 1f, (obj, search) => Host.DamageAction(obj, search, 3f), "deleyAction", 0.1f);
+        Behaviour guard = new GameObject("Guard").AddComponent<DirectionSource>();
+        var glove = Host.TrapOf<BoxerGlove>(new Vector3(20, 0, 0), 1f, (obj, search) => Host.DamageAction(obj, search, 2f), "disabledComponent", guard);
+        Transform target = null;
+        var teleport = Host.TrapOf<Teleport>(new Vector3(40, 0, 0), 1f, (obj, search) => Host.Add<SomeAction.Replace>(obj, "targetPoint", target, "searchObjects", search));
+        teleport.pointA = Point(teleport, new Vector3(40, 0, 2));
+        teleport.pointB = target = Point(teleport, new Vector3(50, 0, 0));
+        Host.Set(teleport.GetComponent<SomeAction.Replace>(), "targetPoint", target);
+        var states = new System.Collections.Generic.List<int>();
+        trap.OnChange += states.Add;
+        foreach (var t in new Trap[] { trap, glove, teleport })
+        {
+            t.gameObject.SetActive(true);
+        }
+        Engine.Run(0.1f, 0.02f);
+        Assert.Equal(new Vector3(40, 0, 2), teleport.transform.position);
+        Assert.Equal(new Vector3(50, 0, 0), teleport.pointB.position);
+
+        GameObject a = ImpactsTests.Gnome(new Vector3(0.5f, 0, 0)), b = ImpactsTests.Gnome(new Vector3(20.5f, 0, 0)), c = ImpactsTests.Gnome(new Vector3(40, 0, 2.5f));
+        Engine.Step(0.02f);
+        Assert.Equal(MechanismState.Attack, trap.State);
+        Assert.False(guard.enabled);
+        Engine.Run(0.7f, 0.02f);
+        Assert.Equal((7f, 8f), (Hp(a), Hp(b)));
+        Assert.Equal(new Vector3(50, 0, 0), c.transform.position);
+        Assert.Equal(new[] { 1, 2, 0, 6 }, states);
+        Assert.True(guard.enabled);
+        Assert.True(Engine.Run(() => trap.State == MechanismState.ReadyForAttack, 1f, 0.02f));
+        Engine.Step(0.02f);
+        Assert.Equal(7f, Hp(a));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
