@@ -353,4 +353,80 @@ public class MechanismsTests
         Assert.Equal(7f, Hp(a));
         Assert.Empty(Engine.Exceptions);
     }
+
+    static Transform At(Vector3 position)
+    {
+        var point = new GameObject("P").transform;
+        point.position = position;
+        return point;
+    }
+
+    static RealisticElectrosity Electro(bool light)
+    {
+        var timer = new TimeInitiatorAction();
+        Host.Set(timer, "countActionsPerSecond", 30f);
+        return Host.Add<RealisticElectrosity>(Host.Inactive("Electro", Vector3.zero), "timeInitiatorAction", timer, "mainPoints", new Vector3[0], "onLight", light);
+    }
+
+    static T Path<T>(params object[] fields) where T : Component
+    {
+        GameObject obj = Host.Inactive(typeof(T).Name, Vector3.zero);
+        T path = Host.Add<T>(obj, fields);
+        obj.SetActive(true);
+        return path;
+    }
+
+    [Fact]
+    public void F4_GeneratedFilteredAndAlignedPathsFeedFxLightsAndElectricLineGroups()
+    {
+        ImpactsTests.Battle();
+        Transform pivot = At(Vector3.zero), target = At(new Vector3(0, 0, 9));
+        var line = Path<GenerateLinePathToTarget>("pivot", pivot, "target", target);
+        var filter = Path<FilterPath>("sourcePath", line, "mask", (LayerMask)(1 << 8));
+        var trajectory = Path<GeneratePathByTrajectory>("pivot", pivot, "target", target, "lengthLineSegment", 1f);
+        Engine.Step(0.02f);
+        Assert.Equal(new[] { 0f, 3f, 6f, 9f }, line.PointsPath.Select(p => p.z));
+        Assert.Equal(line.PointsPath, filter.PointsPath);
+        var wall = new GameObject("Wall");
+        wall.layer = 8;
+        wall.AddComponent<BoxCollider>();
+        wall.transform.position = new Vector3(0, 0, 4.5f);
+        Assert.Empty(filter.PointsPath);
+        target.position = new Vector3(0, 0, 10.5f);
+        Engine.Step(0.02f);
+        target.position = new Vector3(0, 0, 11f);
+        Engine.Step(0.02f);
+        Assert.Equal(new[] { 0f, 10.5f }, trajectory.PointsPath.Select(p => p.z));
+
+        Transform[] corners = { At(Vector3.zero), At(new Vector3(2, 0, 5)), At(new Vector3(0, 0, 10)) };
+        var transforms = Path<PathFromTransforms>("points", corners);
+        Path<AlignmentPath>("sourcePath", transforms, "percentAlignmentPerSecond", 50f);
+        Engine.Run(1f, 0.02f);
+        Assert.InRange(corners[1].position.x, 0.5f, 1.5f);
+
+        var fx = Path<FXOnPoints>("prefabFX", Engine.CreatePrefab("Spark"));
+        fx.PointsPath = transforms.PointsPath;
+        fx.PointsPath = new[] { Vector3.one, Vector3.one, Vector3.one };
+        Assert.Equal(3, Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith("Spark") && t.position == Vector3.one));
+        fx.PointsPath = new Vector3[0];
+        Engine.Step(0.02f);
+        Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Spark"));
+
+        RealisticElectrosity lit = Electro(true), bolt = Electro(false);
+        var group = Host.Add<ElectricityLineGroup>(Host.Inactive("Group", Vector3.zero), "pointsTransform", new[] { pivot, target }, "lines", new[] { lit, bolt });
+        lit.gameObject.SetActive(true);
+        bolt.gameObject.SetActive(true);
+        group.gameObject.SetActive(true);
+        Assert.Equal(new[] { pivot.position, target.position }, bolt.PointsPath);
+        for (int i = 0; i < 6; i++)
+        {
+            group.PointsPath = new[] { Vector3.zero, new Vector3(0, 0, 4), new Vector3(4, 0, 4) }.Take(2 + i % 2).ToArray();
+            Engine.Step(0.02f);
+        }
+        Assert.Equal(new[] { new Vector3(0, 0, 2), new Vector3(2, 0, 4) }, lit.GetComponentsInChildren<Light>().Select(l => l.transform.position));
+        Assert.True(bolt.GetPointsPathLines().Length > 3);
+        group.enabled = false;
+        Assert.False(lit.enabled || bolt.enabled);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -109,6 +109,7 @@ public class BaseElectro : MonoBehaviour, I_Path {
 
 	public void UpdateState() {
 		if (onLight) {
+			if (lights == null || lights.Length != mainPoints.Length - 1) ReInstanceLight ();
 			for (int i = 0; i < mainPoints.Length - 1; i++) {
 				lights [i].transform.position = GeometryMetods.CalculateMidlePoint (mainPoints[i], mainPoints [i + 1]);
 			}
