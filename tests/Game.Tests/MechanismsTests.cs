@@ -429,4 +429,86 @@ public class MechanismsTests
         Assert.False(lit.enabled || bolt.enabled);
         Assert.Empty(Engine.Exceptions);
     }
+
+    const int GroundLayer = 9, KnobLayer = 10;
+
+    /// <summary>Ground seen from the main camera above and a knob on it at x = -3 (a box on its own layer).</summary>
+    static void GroundWithKnob()
+    {
+        ImpactsTests.Battle();
+        Camera.main.transform.position = new Vector3(0, 20, 0);
+        Camera.main.transform.rotation = Quaternion.Euler(90, 0, 0);
+        var ground = new GameObject("Ground");
+        ground.layer = GroundLayer;
+        ground.AddComponent<BoxCollider>().size = new Vector3(40, 1, 40);
+        ground.transform.position = new Vector3(0, -0.5f, 0);
+        var knob = new GameObject("Knob");
+        knob.layer = KnobLayer;
+        knob.AddComponent<BoxCollider>();
+        knob.transform.position = new Vector3(-3, 0.5f, 0);
+    }
+
+    /// <summary>Hands in one finger per point (ids 0, 1, ...) in <paramref name="phase"/>, then steps a frame.</summary>
+    static void Fingers(TouchPhase phase, params Vector3[] points)
+    {
+        Engine.SetTouches(points.Select((p, i) => new Touch { fingerId = i, position = Engine.ScreenPointOf(p), phase = phase }).ToArray());
+        Engine.Step(0.02f);
+    }
+
+    static bool Near(Vector3[] path, params Vector3[] expected)
+    {
+        return path.Length == expected.Length && path.Zip(expected, (a, b) => Vector3.Distance(a, b) < 0.01f).All(x => x);
+    }
+
+    [Fact]
+    public void F4_PathsFollowTouchesAndDragsThatStartOnTheirObject()
+    {
+        GroundWithKnob();
+        LayerMask ground = 1 << GroundLayer, knob = 1 << KnobLayer;
+        var touches = Path<PathFromToches>("mask", ground, "maxCountToch", 3);
+        RealisticElectrosity first = Electro(false), second = Electro(false);
+        first.gameObject.SetActive(true);
+        second.gameObject.SetActive(true);
+        var pairs = Path<PathsFromMultiToches>("mask", ground, "sourceFirstPath", first, "sourceSecondPAth", second);
+        Vector3 a = new Vector3(0, 0, 0), b = new Vector3(4, 0, 0), c = new Vector3(4, 0, 4), d = new Vector3(0, 0, 4), up = Vector3.up;
+
+        Fingers(TouchPhase.Began, a, b);
+        Assert.True(Near(touches.PointsPath, a + up, b + up));
+        Assert.True(first.gameObject.activeSelf && Near(first.PointsPath, a + up, b + up));
+        Assert.False(second.gameObject.activeSelf);
+        Fingers(TouchPhase.Moved, a, b, c, d);
+        Assert.True(Near(touches.PointsPath, a + up, b + up, c + up, a + up));
+        Assert.True(second.gameObject.activeSelf && Near(second.PointsPath, c + up, d + up));
+        Fingers(TouchPhase.Moved, a);
+        Assert.Empty(touches.PointsPath);
+        Assert.False(first.gameObject.activeSelf || second.gameObject.activeSelf);
+
+        GameObject linePrefab = Engine.CreatePrefab("Line");
+        var timer = new TimeInitiatorAction();
+        Host.Add<RealisticElectrosity>(linePrefab, "timeInitiatorAction", timer, "mainPoints", new Vector3[0], "onLight", false);
+        var multi = Path<PathFromDragFromObjMulti>("mask", ground, "maskTarget", knob, "prefabLine", linePrefab);
+        Fingers(TouchPhase.Ended);
+        Fingers(TouchPhase.Began, new Vector3(-3, 0, 0));
+        Fingers(TouchPhase.Moved, new Vector3(2, 0, 3));
+        var line = Object.FindObjectsOfType<RealisticElectrosity>().Single(e => e.name.StartsWith("Line"));
+        Assert.True(line.PointsPath.Length == 2 && line.PointsPath[0].y == 1f && Near(new[] { line.PointsPath[1] }, new Vector3(2, 0, 3)));
+        Fingers(TouchPhase.Ended, new Vector3(2, 0, 3));
+        Engine.SetTouches(null);
+        Engine.Step(0.02f);
+        Assert.True(line == null);
+
+        multi.enabled = false;
+        var drag = Path<PathFromDragFromObj>("mask", ground, "maskTarget", knob);
+        foreach (Vector3 from in new[] { new Vector3(3, 0, -3), new Vector3(-3, 0, 0) })
+        {
+            Engine.SetMouse(Engine.ScreenPointOf(from), true);
+            Engine.Step(0.02f);
+            Engine.SetMouse(Engine.ScreenPointOf(new Vector3(3, 0, 3)), true);
+            Engine.Step(0.02f);
+            Assert.Equal(from.z == 0, drag.PointsPath.Length == 2);
+            Engine.SetMouse(Engine.ScreenPointOf(new Vector3(3, 0, 3)), false);
+            Engine.Step(0.02f);
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
 }

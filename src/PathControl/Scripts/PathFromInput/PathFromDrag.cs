@@ -4,6 +4,7 @@ public class PathFromDrag : PathFromInput
 {
     const float minDistanceCreate = 1.2f;
     Vector3 startPos;
+    bool isStarted;
 
     [SerializeField]
     float heightReplace = 1;
@@ -21,6 +22,7 @@ public class PathFromDrag : PathFromInput
         if (Input.GetMouseButtonUp(indexMouseButton))
         {
             PointsPath = new Vector3[0];
+            isStarted = false;
         }
     }
 
@@ -33,9 +35,10 @@ public class PathFromDrag : PathFromInput
         if (ConditionStartDrag())
         {
             startPos = lastHit.point;
+            isStarted = true;
         }
 
-        if(Vector3.Distance(startPos, lastHit.point) > minDistanceCreate && PointsPath.Length == 0 && Input.GetMouseButton(indexMouseButton))
+        if(isStarted && Vector3.Distance(startPos, lastHit.point) > minDistanceCreate && PointsPath.Length == 0 && Input.GetMouseButton(indexMouseButton))
         {
             PointsPath = new Vector3[]
             {
