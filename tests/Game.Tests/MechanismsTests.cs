@@ -511,4 +511,51 @@ public class MechanismsTests
         }
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void F4_ImpactFxPlaysFromThePoolStopsAfterItsTimeAndIsReused_EnergyShowsOnBothBars()
+    {
+        Host.Build();
+        Engine.LoadScene("MainMenu");
+        new GameObject("ObjectsOfScene").AddComponent<Torvalio.RegistrGameObjects.ObjectsOfScene>();
+        GameObject prefab = Engine.CreatePrefab("Sparks");
+        Host.Add<FxGroup>(prefab, "fx", new[] { prefab.AddComponent<ParticleSystem>() }, "componentsOfWorkFx", new Behaviour[0], "audios", new AudioSource[0], "renders", new Renderer[0], "animators", new Animator[0]);
+        Engine.AddResource("TypeParticleSystem/" + TypeParticleSystem.FxBubbleDeath, prefab);
+        GameObject a = ImpactsTests.Gnome(new Vector3(1, 0, 1)), b = ImpactsTests.Gnome(new Vector3(3, 0, 1));
+        var hit = Source<SourceImpactsDamage>("valueChangeHp", -1f, "timeFx", 0.5f, "typeFxAfterApplyImpact", TypeParticleSystem.FxBubbleDeath);
+        Assert.True(Apply(hit, a));
+        FxGroup fx = Object.FindObjectsOfType<FxGroup>().Single(f => f.name.StartsWith("Sparks"));
+        Assert.True(fx.isPlayning() && fx.transform.position == new Vector3(1, 1.5f, 1));
+        Engine.Run(0.6f, 0.05f);
+        Assert.False(fx.isPlayning());
+        Assert.True(Apply(hit, b));
+        Assert.Single(Object.FindObjectsOfType<FxGroup>(), f => f.name.StartsWith("Sparks"));
+        Assert.True(fx.isPlayning() && fx.transform.position == new Vector3(3, 1.5f, 1));
+
+        GameObject bars = Host.Inactive("Bars", Vector3.zero);
+        var renderer = bars.AddComponent<MeshRenderer>();
+        renderer.material = new Material(Shader.Find("Standard"));
+        renderer.material.SetColor("Emission", Color.black);
+        var mat = Host.Add<ProgressBarMat>(bars, "colorMax", Color.white);
+        Transform value = new GameObject("Value").transform, max = new GameObject("Max").transform;
+        max.localPosition = new Vector3(0, 0, 10);
+        var bar3D = Host.Add<ProgressBar3D>(bars, "objectProgress", value, "maxPoint", max);
+        var energy = Host.Add<EnergyManager>(bars, "sourceProgress", mat);
+        Host.Add<EnergyManager>(bars, "sourceProgress", bar3D);
+        bool full = false;
+        mat.OnProgressMax = () => full = true;
+        bars.SetActive(true);
+        foreach (var manager in bars.GetComponents<EnergyManager>())
+        {
+            manager.energy = 1500;
+        }
+        Engine.Step(0.05f);
+        Assert.Equal(0.5f, renderer.material.GetColor("Emission").r, 2);
+        Assert.Equal(5f, value.localPosition.z, 1);
+        Assert.False(full);
+        energy.energy = 2999.95f;
+        Engine.Step(0.05f);
+        Assert.True(full);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
