@@ -26,4 +26,42 @@ public static partial class Host
         action.enabled = false;
         return action;
     }
+
+    /// <summary>A still target with hp, tagged Mechanism, as the gnomes' actions aim at.</summary>
+    public static DamageRecerver Victim(Vector3 position)
+    {
+        GameObject obj = Inactive("Victim", position);
+        obj.AddComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
+        obj.AddComponent<Impacts.ImpactReceived>();
+        var hp = Add<DamageRecerver>(obj, "HP", 10, "OnGetHeal", new UnityEngine.Events.UnityEvent(), "OnGetHit", new UnityEngine.Events.UnityEvent(), "OnDeath", new UnityEngine.Events.UnityEvent());
+        obj.tag = TypeTags.Mechanism.ToString();
+        obj.SetActive(true);
+        return hp;
+    }
+
+    /// <summary>A search of the objects with the tags, all over the scene.</summary>
+    public static SearchTargets.SearchByTag SearchTags(GameObject obj, params TypeTags[] tags)
+    {
+        return Add<SearchTargets.SearchByTag>(obj, "tags", tags, "maxDistance", 50f, "filterByOutLocation", false, "filterByAngle", false, "powerByDistance", false);
+    }
+
+    /// <summary>
+    /// The mage: a remote-action thief that walks to 5.5 of a Mechanism-tagged target and launches a homing projectile at
+    /// it (LaunchProjectile), only while its search of received items finds a Flask-tagged object.
+    /// </summary>
+    public static GameObject GnomeMagePrefab()
+    {
+        GameObject prefab = GnomeThiefPrefab<GnomeMageItems>();
+        var gnome = prefab.GetComponent<GnomeMageItems>();
+        GameObject pivot = Child(prefab, "PivotShot");
+        pivot.transform.localPosition = new Vector3(0, 1, 0);
+        var projectile = ProjectilePrefab<ProjectileHoming>(2);
+        Set(projectile, "searchTargets", Add<SearchTargets.SearchByTag>(projectile.gameObject, "tags", new[] { TypeTags.Mechanism }, "maxDistance", 1.5f, "filterByOutLocation", false, "filterByAngle", false, "powerByDistance", false));
+        var launch = Action<GameAction.LaunchProjectile>(prefab, "projectilePrefab", projectile, "pivotShot", pivot.transform, "minDistance", 6f, "timeAction", 0.3f);
+        Set(gnome, "characterAction", launch);
+        Set(gnome, "strategySearchTargets", SearchTags(prefab, TypeTags.Mechanism));
+        Set(gnome, "searchReceivedItems", SearchTags(Child(prefab, "Received"), TypeTags.Flask));
+        Set(gnome, "moveTask", prefab.GetComponent<MoveTask>());
+        return prefab;
+    }
 }
