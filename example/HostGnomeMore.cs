@@ -64,4 +64,45 @@ public static partial class Host
         Set(gnome, "moveTask", prefab.GetComponent<MoveTask>());
         return prefab;
     }
+
+    /// <summary>
+    /// The thief with a shield: a ShieldOFGnome child (its own impacts, fly state, animator; it turns on its magnet to the ground when it
+    /// goes) and a detector of dangers, the Mechanism-tagged objects within 3 of the gnome.
+    /// </summary>
+    public static GameObject GnomeWithShieldPrefab()
+    {
+        GameObject prefab = GnomeThiefPrefab<GnomeWithShield>();
+        GameObject shieldObject = Child(prefab, "Shield");
+        shieldObject.AddComponent<BoxCollider>();
+        shieldObject.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
+        shieldObject.AddComponent<Impacts.ImpactReceived>();
+        var fly = Add<EnemyFlyState>(shieldObject, "targetObject", shieldObject, "tagGround", TypeTags.Mechanism);
+        fly.enabled = false;
+        var broken = shieldObject.AddComponent<MagnetToGround>();
+        broken.enabled = false;
+        var shield = Add<ShieldOFGnome>(shieldObject, "enabledComponents", new Behaviour[] { broken }, "disabledComponents", new Behaviour[0], "anim", shieldObject.AddComponent<Animator>(), "fxAfterDestroy", TypeParticleSystem.FxSmokeDeath, "flyState", fly);
+        var search = Add<SearchTargets.SearchByTag>(prefab, "tags", new[] { TypeTags.Mechanism }, "maxDistance", 3f, "filterByOutLocation", false, "filterByAngle", false, "powerByDistance", false);
+        var detector = Add<ContainsDetectorByStrategy>(Child(prefab, "Dangers"), "searchSourcesDanger", search);
+        var gnome = prefab.GetComponent<GnomeWithShield>();
+        Set(gnome, "shield", shield);
+        Set(gnome, "sourceDetectDangers", detector);
+        return prefab;
+    }
+
+    /// <summary>The thief flying in on balls (a child moved off by its own MoveTask); its impacts are off while it flies.</summary>
+    public static GameObject GnomeWithBallPrefab()
+    {
+        GameObject prefab = GnomeThiefPrefab<GnomeWithBall>();
+        var gnome = prefab.GetComponent<GnomeWithBall>();
+        GameObject balls = Child(prefab, "Balls");
+        balls.transform.localPosition = new Vector3(0, 2, 0);
+        var ballsMove = Add<MoveTask>(balls, "speed", 20f);
+        ballsMove.enabled = false;
+        Set(gnome, "placeForCart", Child(prefab, "PlaceForCart").transform);
+        Set(gnome, "ballsMoveTask", ballsMove);
+        Set(gnome, "balls", balls);
+        Set(gnome, "magnetToGround", prefab.GetComponent<MagnetToGround>());
+        Set(gnome, "gnomeImpactsRecerved", prefab.GetComponent<Impacts.ImpactReceived>());
+        return prefab;
+    }
 }

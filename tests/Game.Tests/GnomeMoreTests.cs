@@ -41,4 +41,57 @@ public class GnomeMoreTests
         Assert.True(Engine.Run(() => gnome == null, 8f));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void E2_ShieldBlocksTheGnomeNearDangerUntilItFliesOff_ThenTheGnomeStealsWithoutIt()
+    {
+        Candy candy = Host.GnomeKindsScene(new Vector3(0, 0.25f, 0));
+        GameObject gnome = Host.SpawnGnome(Host.GnomeWithShieldPrefab(), new Vector3(3, 0, 0));
+        var brain = gnome.GetComponent<GnomeWithShield>();
+        var shield = gnome.GetComponentInChildren<ShieldOFGnome>();
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+        Assert.True(Engine.Run(() => brain.State == GnomeState.MoveWithCart, 1f));
+
+        var danger = Host.Inactive("Danger", gnome.transform.position + Vector3.forward);
+        danger.tag = TypeTags.Mechanism.ToString();
+        danger.SetActive(true);
+        Assert.True(Engine.Run(() => brain.State == GnomeState.BlockedShield, 0.5f));
+        Vector3 blocked = gnome.transform.position;
+        Engine.Run(0.5f);
+        Assert.Equal(blocked, gnome.transform.position);
+        danger.SetActive(false);
+        Assert.True(Engine.Run(() => brain.State == GnomeState.MoveWithCart, 1f));
+
+        shield.GetComponent<Impacts.ImpactReceived>().ApplyImpacts(new Impacts.EffectFly(shield.gameObject, Vector3.up * 100));
+        Assert.Null(shield.transform.parent);
+        Assert.True(shield.GetComponent<MagnetToGround>().enabled);
+        danger.transform.position = gnome.transform.position;
+        danger.SetActive(true);
+        Engine.Run(0.5f);
+        Assert.NotEqual(GnomeState.BlockedShield, brain.State);
+        Assert.True(Engine.Run(() => shield == null, 4f));
+        Assert.NotNull(GameObject.Find("FxSmokeDeath(Clone)"));
+        Assert.True(Engine.Run(() => gnome == null, 4f));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void E2_GnomeWithBallFliesInAtItsHeightDropsTheBallsAtTheCandyFallsAndSteals()
+    {
+        Candy candy = Host.GnomeKindsScene(new Vector3(0, 0.25f, 1));
+        GameObject gnome = Host.SpawnGnome(Host.GnomeWithBallPrefab(), new Vector3(3, 0, 0));
+        var brain = gnome.GetComponent<GnomeWithBall>();
+        Transform balls = gnome.transform.Find("Balls");
+        Engine.Step(0.02f);
+        Assert.Equal((GnomeState.FlyWithBalls, 4f), (brain.State, gnome.transform.position.y));
+        Assert.False(gnome.GetComponent<Impacts.ImpactReceived>().enabled);
+
+        Assert.True(Engine.Run(() => brain.State == GnomeState.Fly, 3f));
+        Assert.Null(balls.parent);
+        Assert.True(gnome.GetComponent<Impacts.ImpactReceived>().enabled);
+        Assert.True(Engine.Run(() => balls == null, 2f));
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 6f));
+        Assert.True(gnome.transform.position.y < 0.5f);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
