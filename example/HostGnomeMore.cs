@@ -105,4 +105,30 @@ public static partial class Host
         Set(gnome, "gnomeImpactsRecerved", prefab.GetComponent<Impacts.ImpactReceived>());
         return prefab;
     }
+
+    /// <summary>A grid of 3 x 3 free cells two apart around the origin (cells at -3, -1 and 1 on x and z).</summary>
+    public static GridSystem GnomeGrid()
+    {
+        GridSystem grid = new GameObject("GridSystem").AddComponent<GridSystem>();
+        grid.CreteGridFromCells();
+        return grid;
+    }
+
+    /// <summary>The mole: walks to random free cells of the grid, takes candy found within 1 into a one-slot inventory, then goes home.</summary>
+    public static GnomeMole GnomeMolePrefab()
+    {
+        GameObject prefab = Engine.CreatePrefab("Mole");
+        prefab.AddComponent<BoxCollider>().enabled = false;
+        var move = Add<MoveTask>(prefab, "speed", 6f);
+        move.enabled = false;
+        GameObject slot = Child(prefab, "Slot");
+        var inventory = Add<Character3DInventory>(prefab, "pointsSlotForItem", new[] { slot.transform });
+        var search = Add<SearchTargets.SearchByType>(prefab, "maxDistance", 1f, "filterByAngle", false);
+        search.typesTarget = new[] { TypeGameContent.Item };
+        search.typesBehaviourItem = new[] { TypeBehaviourItem.Candy };
+        search.itemsStates = new[] { StateItem.onLocation };
+        var mesh = Child(prefab, "Mesh").AddComponent<MeshRenderer>();
+        mesh.material = new Material((Shader)null);
+        return Add<GnomeMole>(prefab, "timeTake", 0.3f, "transformBehaviour", move, "targetTypeBehaviourItem", TypeBehaviourItem.Candy, "inventory", inventory, "mesh", mesh, "searchTargets", search);
+    }
 }

@@ -94,4 +94,64 @@ public class GnomeMoreTests
         Assert.True(gnome.transform.position.y < 0.5f);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void E2_BroomVisitsEachTargetOnce_JumperBounces_RandomMoveActsAtFreeCellsApart()
+    {
+        Candy first = Host.GnomeKindsScene(new Vector3(0, 0.25f, 1));
+        Candy second = Host.CandyAt(new Vector3(-2, 0.25f, -1));
+        Host.GnomeGrid();
+        var broom = Host.GnomeThiefPrefab<GnomeWithInventory>();
+        Object.DestroyImmediate(broom.GetComponent<GnomeWithInventory>());
+        var brain = Host.Add<GnomeWithBroom>(broom, "TransformBehaviour", broom.GetComponent<MoveTask>(), "strategySearchTargets", broom.GetComponent<SearchTargets.SearchByType>(), "notRepeatTarget", true);
+        GameObject gnome = Host.SpawnGnome(broom, new Vector3(3, 0, 0));
+        Assert.True(Engine.Run(() => gnome == null, 10f));
+        Assert.Equal((StateItem.onLocation, StateItem.onLocation), (first.StateItem, second.StateItem));
+
+        GameObject jumperPrefab = Host.GnomeThiefPrefab<GnomeJumper>();
+        jumperPrefab.layer = 9;
+        var jumper = Host.SpawnGnome(jumperPrefab, new Vector3(3, 0, 0)).GetComponent<GnomeJumper>();
+        int hits = 0;
+        Host.Set(jumper, "maskGround", (LayerMask)1);
+        jumper.GetComponent<MagnetToGround>().maxDistanceToGround = 10;
+        ((UnityEngine.Events.UnityEvent)Host.Get(jumper, "OnHitGroundEvent")).AddListener(() => hits++);
+        float top = 0;
+        Engine.Run(() => (top = System.Math.Max(top, jumper.transform.position.y)) < 0, 2f);
+        Assert.InRange(top, 0.5f, 5.5f);
+        Assert.True(hits >= 2);
+        Object.Destroy(jumper.gameObject);
+
+        var walker = Host.GnomeBody<GnomeRandomMove>("Walker");
+        var fx = Host.Add<SomeAction.InstanceFx>(walker.gameObject, "fx", TypeParticleSystem.FxInjury);
+        Host.Set(walker, "characterAction", Host.Action<GameAction.ExcuteSomeAction>(walker.gameObject, "someAction", fx, "timeAction", 0.2f));
+        var mover = Host.SpawnGnome(walker.gameObject, new Vector3(0, 0, 0)).GetComponent<GnomeRandomMove>();
+        var stops = new List<Vector3>();
+        mover.OnChange += s => { if (s == (int)GnomeState.Action) stops.Add(mover.transform.position); };
+        Engine.Run(3f);
+        Assert.True(stops.Count >= 3);
+        for (int i = 1; i < stops.Count; i++)
+        {
+            Assert.True(Vector3.Distance(stops[i], stops[i - 1]) > 1.2f);
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void E2_MoleDigsToFreeCellsTakesTheCandyOnItsCellAndGoesHome()
+    {
+        Candy candy = Host.GnomeKindsScene(new Vector3(-1, 0.25f, -1));
+        GridSystem grid = Host.GnomeGrid();
+        foreach (Cell cell in grid.cells)
+        {
+            Host.CandyAt(cell.position).gameObject.SetActive(cell.position == new Vector3(-1, 0, -1));
+        }
+        GameObject mole = Host.SpawnGnome(Host.GnomeMolePrefab().gameObject, Vector3.zero);
+        var brain = mole.GetComponent<GnomeMole>();
+        var states = new List<int>();
+        brain.OnChange += states.Add;
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 8f));
+        Assert.True(Engine.Run(() => mole == null, 4f));
+        Assert.Contains((int)GnomeMole.AiMoleState.takeItem, states);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

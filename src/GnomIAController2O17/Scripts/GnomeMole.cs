@@ -113,6 +113,7 @@ public class GnomeMole : MonoBehaviour, I_StateOfBehaviour {
         State = AiMoleState.takeItem;
 
         yield return new MyYield(timeTake, TypeTime.GameTime);
+        targetItem = searchTargets.Find().Select(a => a.target.GetComponent<Item>()).FirstOrDefault();
         if (targetItem != null &&
             UnityEngine.Vector3.Distance(targetItem.transform.position, transform.position) < maxDistanceToItem)
         {
