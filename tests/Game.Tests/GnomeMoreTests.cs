@@ -104,6 +104,7 @@ public class GnomeMoreTests
         var broom = Host.GnomeThiefPrefab<GnomeWithInventory>();
         Object.DestroyImmediate(broom.GetComponent<GnomeWithInventory>());
         var brain = Host.Add<GnomeWithBroom>(broom, "TransformBehaviour", broom.GetComponent<MoveTask>(), "strategySearchTargets", broom.GetComponent<SearchTargets.SearchByType>(), "notRepeatTarget", true);
+        Host.Set(broom.GetComponent<Torvalio.AnimatorsController.AnimationBySetInteger>(), "sourceBehaviour", brain);
         GameObject gnome = Host.SpawnGnome(broom, new Vector3(3, 0, 0));
         Assert.True(Engine.Run(() => gnome == null, 10f));
         Assert.Equal((StateItem.onLocation, StateItem.onLocation), (first.StateItem, second.StateItem));
