@@ -99,4 +99,14 @@ public static partial class Host
         scroll.SetActive(true);
         return (snap, items);
     }
+
+    /// <summary>A boss as the registry sees it, with the part that takes its hits.</summary>
+    public static DamageRecerver BossForTip()
+    {
+        GameObject boss = Inactive("Boss", Vector3.zero);
+        Set(boss.AddComponent<Torvalio.RegistrGameObjects.RegistryBoss>(), "type", TypeBehaviourBoss.Boss_1);
+        DamageRecerver damage = Add<DamageRecerver>(Child("Body", boss.transform), "OnGetHeal", new UnityEvent(), "OnGetHit", new UnityEvent(), "OnDeath", new UnityEvent());
+        boss.SetActive(true);
+        return damage;
+    }
 }

@@ -228,4 +228,87 @@ public class PresentationTests
         }
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void C10_MixPoseHoldsTheMeshUnderTheRagdollThenLeavesItAndBlendsToTheCachedPose()
+    {
+        Host.Build();
+        Engine.LoadScene("1 PentHouse");
+        Engine.Step(0.1f);
+        Transform gnome = new GameObject("Gnome").transform;
+        MixPose mix = Host.RagdollMesh(gnome);
+        Transform bone = mix.rootRagdoll.GetChild(0);
+        mix.gameObject.SetActive(true);
+        Assert.Equal(gnome, mix.rootRagdoll.parent);
+        Assert.Equal(mix.rootRagdoll, mix.transform.parent);
+
+        mix.SetupExitFromRagdoll();
+        Assert.Equal(gnome, mix.transform.parent);
+        Assert.Equal(mix.transform, mix.rootRagdoll.parent);
+        Assert.Equal(RigidbodyConstraints.FreezeAll, mix.rootRagdoll.GetComponent<Rigidbody>().constraints);
+        mix.StartCoroutine(mix.UpCoeefLerp());
+        Engine.Step(0.1f);
+        Assert.InRange(bone.localPosition.y, 1.05f, 1.95f);
+        Engine.Run(1f, 0.1f);
+        Assert.Equal(new Vector3(0, 1, 0), bone.localPosition);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void C10_SetupScrollSnapsOverTheOwnedMechanismsBeyondFourAndItemsShrinkWithDistance()
+    {
+        Host.Build();
+        Engine.LoadScene("SetupForBattle");
+        Engine.Step(0.1f);
+        foreach (TypeBehaviourMechanism type in System.Enum.GetValues(typeof(TypeBehaviourMechanism)))
+        {
+            if (GameDataManager.GetAvilableMechanism().Length < 6 && !GameDataManager.GetAvilableMechanism().Contains(type))
+            {
+                GameDataManager.AddAvilableMechanism(type);
+            }
+        }
+        var (scroll, items) = Host.SetupScrolls();
+        Engine.Step(0.1f);
+        Assert.Equal(new[] { 1f, 0.75f, 0.5f }, items.Select(a => a.localScale.x));
+
+        scroll.MoveRight();
+        Engine.Run(0.5f, 0.05f);
+        Assert.Equal(1f, scroll.horizontalNormalizedPosition);
+        scroll.MoveRight();
+        Engine.Run(0.5f, 0.05f);
+        Assert.Equal(1f, scroll.horizontalNormalizedPosition);
+        scroll.MoveLeft();
+        Engine.Run(0.5f, 0.05f);
+        Assert.Equal(0f, scroll.horizontalNormalizedPosition);
+        items[0].position = new Vector3(-3, 0, 0);
+        Engine.Step(0.1f);
+        Assert.Equal(new[] { 0.5f, 0.75f, 0.5f }, items.Select(a => a.localScale.x));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void C5_OnABossLevelTheHudFocusesThePlayerOnTheBossUntilItIsHit()
+    {
+        Host.Build();
+        Engine.LoadScene("MainMenu");
+        Engine.Step(0.1f);
+        GameDataManager.GetPlayerProgress().LevelPlayer = 10;
+        SceneManager.sceneLoaded += (scene, mode) => Host.BattleScreens();
+        LevelLoader.LoadSelectedBattle();
+        Assert.True(Engine.Run(() => SceneManager.GetActiveScene().name == "1 PentHouse" && !LevelLoader.isChangeActiveScene, 5f, 0.1f));
+        Engine.Step(0.1f);
+        Assert.True(GameDataManager.isBosssLevel);
+        var icon = (Animator)Host.Get(UIBattle.i, "animProgressIcon");
+        Engine.Run(3f, 0.1f);
+        DamageRecerver boss = Host.BossForTip();
+        Engine.Run(4f, 0.1f);
+        Assert.False(icon.GetBool("Focus 2"));
+        Assert.True(Engine.Run(() => icon.GetBool("Focus 2"), 6f, 0.1f));
+
+        icon.ResetTrigger("Focus 2");
+        boss.OnGetHit.Invoke();
+        Engine.Run(10f, 0.1f);
+        Assert.False(icon.GetBool("Focus 2"));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
