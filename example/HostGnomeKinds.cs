@@ -11,17 +11,7 @@ public static partial class Host
         Build();
         Engine.LoadScene("1 PentHouse");
         GnomeLocation();
-        foreach (TypeParticleSystem type in Enum.GetValues(typeof(TypeParticleSystem)))
-        {
-            GameObject fx = Engine.CreatePrefab(type.ToString());
-            FxGroup group = fx.AddComponent<FxGroup>();
-            Set(group, "fx", new ParticleSystem[0]);
-            Set(group, "componentsOfWorkFx", new Behaviour[0]);
-            Set(group, "audios", new AudioSource[0]);
-            Set(group, "renders", new Renderer[] { fx.AddComponent<MeshRenderer>() });
-            Set(group, "animators", new Animator[0]);
-            Engine.AddResource("TypeParticleSystem/" + type, fx);
-        }
+        FxPrefabs(true);
         Candy candy = CandyAt(candyAt);
         Engine.Step(0.02f);
         return candy;

@@ -10,6 +10,12 @@ public static partial class Host
     public static void ImpactObjects()
     {
         new GameObject("ObjectsOfScene").AddComponent<ObjectsOfScene>();
+        FxPrefabs(false);
+    }
+
+    /// <summary>A blank FX prefab for every TypeParticleSystem value (with a renderer if asked), under "TypeParticleSystem/&lt;value&gt;".</summary>
+    static void FxPrefabs(bool withRenderer)
+    {
         foreach (TypeParticleSystem type in Enum.GetValues(typeof(TypeParticleSystem)))
         {
             GameObject fx = Engine.CreatePrefab(type.ToString());
@@ -17,7 +23,7 @@ public static partial class Host
             Set(group, "fx", new ParticleSystem[0]);
             Set(group, "componentsOfWorkFx", new Behaviour[0]);
             Set(group, "audios", new AudioSource[0]);
-            Set(group, "renders", new Renderer[0]);
+            Set(group, "renders", withRenderer ? new Renderer[] { fx.AddComponent<MeshRenderer>() } : new Renderer[0]);
             Set(group, "animators", new Animator[0]);
             Engine.AddResource("TypeParticleSystem/" + type, fx);
         }
