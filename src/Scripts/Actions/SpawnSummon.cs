@@ -36,6 +36,7 @@ namespace GameAction
 		public override void StartAction(Action<bool> _callBack)
 		{
 			base.StartAction(_callBack);
+			StopAllCoroutines();
 			moveSummonTask.Setup(pivotSummon.position, OnCompleteMoveUpSummon);
 		}
 
@@ -89,7 +90,6 @@ namespace GameAction
 
 			if(transform.parent != null)
 			{
-				ReturnControl(true);
 				return;
 			}
 			else if(lastParent != null)
