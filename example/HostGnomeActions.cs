@@ -35,4 +35,15 @@ public static partial class Host
         summoner.SetActive(true);
         return action;
     }
+
+    /// <summary>The thief as a summon to be thrown (Resources "TypeBehaviourGnomes/Gnome_Simple_Normal"), carrying a controller applying damage to the victim.</summary>
+    public static GameObject ThrownGnomePrefab(GameObject victim)
+    {
+        GameObject prefab = GnomeThiefPrefab();
+        GameObject damage = Child(prefab, "Damage");
+        var generator = Add<InitiativeSourceGenerator>(damage, "actionsPerSecond", 1f);
+        Add<ApplyImpactsController>(damage, "initiative", generator, "strategySearchTargets", Add<CustomTargets>(damage, "objects", new[] { victim }));
+        Engine.AddResource("TypeBehaviourGnomes/" + TypeBehaviourGnomes.Gnome_Simple_Normal, prefab);
+        return prefab;
+    }
 }

@@ -38,4 +38,37 @@ public class GnomeActionsTests
         Assert.Equal(new[] { true }, results);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void E3_ThrowObjHoldsItsSummonThenThrowsItFlying_JumpToTargetJumpsAndActsAfter()
+    {
+        Host.GnomeKindsScene(new Vector3(0, 0.25f, -3));
+        DamageRecerver victim = Host.Victim(new Vector3(-3, 0, 4));
+        Host.ThrownGnomePrefab(victim.gameObject);
+        var thrower = Host.Summoner<GameAction.ThrowObj>(new Vector3(-3, 0, 0), TypeBehaviourGnomes.Gnome_Simple_Normal, "timeAction", 0.3f, "powerThrow", 500f);
+        var results = new List<bool>();
+
+        thrower.StartAction(results.Add);
+        var thrown = thrower.transform.root.GetComponentInChildren<GnomeWithInventory>();
+        Assert.False(thrown.GetComponent<MoveTask>().enabled);
+        Engine.Run(0.4f);
+        Assert.Equal(new[] { true }, results);
+        Assert.Null(thrown.transform.parent);
+        Assert.Equal(GnomeState.Fly, thrown.State);
+        Assert.False(thrown.GetComponentInChildren<ApplyImpactsController>().enabled);
+        Engine.Run(0.3f);
+        Assert.True(thrown.transform.position.z > 2.5f);
+
+        GameObject jumper = Host.SpawnGnome(Host.GnomeThiefPrefab(), new Vector3(3, 0, 0));
+        var brain = jumper.GetComponent<GnomeWithInventory>();
+        brain.enabled = false;
+        var fx = Host.Add<SomeAction.InstanceFx>(jumper, "fx", TypeParticleSystem.FxInjury);
+        var jump = Host.Action<GameAction.JumpToTarget>(jumper, "gnome", brain, "actionAfterCompleteJump", fx, "flyState", jumper.GetComponentInChildren<EnemyFlyState>(), "timeStartingJump", 0.3f, "timeAction", 10f, "minDistance", 10f);
+        jump.StartAction(victim.gameObject, results.Add);
+        Assert.True(Engine.Run(() => brain.State == GnomeState.Fly, 0.5f));
+        Assert.True(Engine.Run(() => results.Count == 2, 4f));
+        Assert.True(results[1]);
+        Assert.NotNull(GameObject.Find("FxInjury(Clone)"));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
