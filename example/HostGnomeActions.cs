@@ -46,4 +46,25 @@ public static partial class Host
         Engine.AddResource("TypeBehaviourGnomes/" + TypeBehaviourGnomes.Gnome_Simple_Normal, prefab);
         return prefab;
     }
+
+    /// <summary>
+    /// The chameleon killer: a Mechanism-seeking brain that takes its skin (Resources "Meshes/TypeBehaviourGnomes/...") and its weapon
+    /// (Resources "Meshes/TypeWeaponInHand/Hammer" and "Broom") at its start.
+    /// </summary>
+    public static GnomeChameleonKiller ChameleonPrefab()
+    {
+        GameObject skin = Engine.CreatePrefab("SkinMesh");
+        skin.AddComponent<Animator>();
+        Engine.AddResource("Meshes/TypeBehaviourGnomes/" + TypeBehaviourGnomes.Gnome_Simple_Normal, skin);
+        Engine.AddResource("Meshes/TypeWeaponInHand/" + TypeWeaponInHand.Hammer, Engine.CreatePrefab("HammerMesh"));
+        Engine.AddResource("Meshes/TypeWeaponInHand/" + TypeWeaponInHand.Broom, Engine.CreatePrefab("BroomMesh"));
+        var gnome = GnomeBody<GnomeChameleonKiller>("Chameleon");
+        var anim = Add<Torvalio.AnimatorsController.AnimationBySetInteger>(gnome.gameObject, "animators", new Animator[0], "sourceBehaviour", gnome);
+        Set(gnome, "anim", anim);
+        Set(gnome, "slotForWeapon", Child(gnome.gameObject, "Hand").transform);
+        Set(gnome, "characterAnimatorController", Resources.Load<RuntimeAnimatorController>("ChameleonController"));
+        Set(gnome, "strategySearchTargets", SearchTags(gnome.gameObject, TypeTags.Mechanism));
+        Set(gnome, "characterAction", Action<GameAction.ApplyImpact>(gnome.gameObject, "sourceImpact", Add<Impacts.SourceImpactsDamage>(gnome.gameObject, "valueChangeHp", -2f), "timeAction", 0.2f));
+        return gnome;
+    }
 }

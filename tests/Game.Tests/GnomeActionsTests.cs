@@ -71,4 +71,44 @@ public class GnomeActionsTests
         Assert.NotNull(GameObject.Find("FxInjury(Clone)"));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void E2_ChameleonKillerPutsOnASkinAndAWeaponThenHits()
+    {
+        Host.GnomeKindsScene(new Vector3(0, 0.25f, -3));
+        DamageRecerver victim = Host.Victim(new Vector3(0, 0, 2));
+        GameObject gnome = Host.SpawnGnome(Host.ChameleonPrefab().gameObject, new Vector3(3, 0, 0));
+        Engine.Step(0.02f);
+
+        Transform skin = gnome.transform.Find("SkinMesh(Clone)");
+        Assert.NotNull(skin.GetComponent<Animator>().runtimeAnimatorController);
+        Transform weapon = gnome.transform.Find("Hand").GetChild(0);
+        Assert.Contains(weapon.name, new[] { "HammerMesh(Clone)", "BroomMesh(Clone)" });
+        Assert.True(Engine.Run(() => victim.coeffHp < 1f, 4f));
+        Assert.Equal((int)gnome.GetComponent<GnomeChameleonKiller>().State, skin.GetComponent<Animator>().GetInteger("state"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void E5_FlyWithItemLiftsTheThiefWithItsCandyThenDropsBoth()
+    {
+        Candy candy = Host.GnomeKindsScene(new Vector3(0, 0.25f, 0));
+        GameObject gnome = Host.SpawnGnome(Host.GnomeThiefPrefab(), new Vector3(3, 0, 0));
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+        GameObject after = Host.Inactive("FlyWithItem", gnome.transform.position);
+        after.transform.SetParent(gnome.transform);
+        var mover = Host.Add<MoveTask>(after, "speed", 20f, "valueCompletedAction", 0.1f);
+        mover.enabled = false;
+        var fly = Host.Add<SomeAction.FlyWithItem>(after, "fx", TypeParticleSystem.FxInjury, "mover", mover, "actionAfterFly", Host.Add<SomeAction.InstanceFx>(after, "fx", TypeParticleSystem.FxSmokeDeath));
+        after.SetActive(true);
+        var brain = gnome.GetComponent<GnomeWithInventory>();
+
+        fly.Excute();
+        Assert.Equal(GnomeState.FlyWithItem, brain.State);
+        Assert.True(Engine.Run(() => GameObject.Find("FxSmokeDeath(Clone)") != null, 2f));
+        Assert.InRange(gnome.transform.position.y, 19f, 20.1f);
+        Assert.Equal(GnomeState.Fly, brain.State);
+        Assert.Equal(StateItem.onLocation, candy.StateItem);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
