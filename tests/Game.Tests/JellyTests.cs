@@ -21,7 +21,7 @@ public class JellyTests
         Engine.Step(0.02f);
     }
 
-    static void Click(Vector3 at)
+    internal static void Click(Vector3 at)
     {
         Vector2 p = Engine.ScreenPointOf(at);
         Engine.SetMouse(p, true);

@@ -379,13 +379,13 @@ public class TutorialsTests
             BuilderFromResources.MakePrefabByType(UIDialogType.MechanismBuildController);
             Engine.Step(0.02f);
             Run(Host.TutorialStep<Tutorial_11_SelectMechanism>());
-            Click(new Vector3(-6, 2.5f, 8));
+            JellyTests.Click(new Vector3(-6, 2.5f, 8));
             Assert.Equal(true, reported);
 
             GameObject confirm = Object.FindObjectOfType<UIConfirmAction>().gameObject;
             Run(Host.TutorialStep<Tutorial_12_SelectPlace>());
             Assert.False(confirm.activeSelf);
-            Click(new Vector3(2.5f, 0, 1.5f));
+            JellyTests.Click(new Vector3(2.5f, 0, 1.5f));
             Assert.Equal(true, reported);
             Assert.True(confirm.activeSelf);
             Assert.Empty(Engine.Exceptions);
@@ -394,15 +394,6 @@ public class TutorialsTests
         {
             GameDataManager.SelectionTypesMechanisms = new TypeBehaviourMechanism[0];
         }
-    }
-
-    static void Click(Vector3 at)
-    {
-        Vector2 point = Engine.ScreenPointOf(at);
-        Engine.SetMouse(point, true);
-        Engine.Step(0.02f);
-        Engine.SetMouse(point, false);
-        Engine.Step(0.02f);
     }
 
     [Fact]
