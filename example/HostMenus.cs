@@ -87,7 +87,14 @@ public static partial class Host
 
     static GameObject OptionsDialog()
     {
-        return Prefab<UIWindowOptions>("UIWindowOptions", (w, t) => Set(w, "buttonClose", UIButton("Close", t)));
+        return Prefab<UIWindowOptions>("UIWindowOptions", (w, t) =>
+        {
+            Set(w, "buttonClose", UIButton("Close", t));
+            Set(w, "toggleSound", Child<Toggle>("Sound", t));
+            Set(w, "toggleMusic", Child<Toggle>("Music", t));
+            Set(w, "sliderSound", Child<Slider>("SoundVolume", t));
+            Set(w, "sliderMusic", Child<Slider>("MusicVolume", t));
+        });
     }
 
     static GameObject ConfirmDialog()

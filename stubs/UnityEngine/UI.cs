@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine, not Unity: the UI controls the game uses (Text, Image, Button, Toggle, ScrollRect, EventTrigger), as plain bookkeeping.
+// Stand-in for Unity's engine, not Unity: the UI controls the game uses (Text, Image, Button, Toggle, Slider, ScrollRect, EventTrigger), as plain bookkeeping.
 using System;
 using UnityEngine.Events;
 
@@ -114,6 +114,38 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_IsOn = value;
+                m_OnValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        private float m_Value;
+        private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public SliderEvent onValueChanged
+        {
+            get => m_OnValueChanged;
+            set => m_OnValueChanged = value;
+        }
+
+        /// <summary>Setting a new value raises onValueChanged with it; setting the value it has raises nothing.</summary>
+        public float value
+        {
+            get => m_Value;
+            set
+            {
+                if (m_Value == value)
+                {
+                    return;
+                }
+                m_Value = value;
                 m_OnValueChanged.Invoke(value);
             }
         }

@@ -261,8 +261,12 @@ public class MenusTests
         var music = new GameObject("Music");
         music.AddComponent<AudioSource>();
         music.AddComponent<LoadVolume>().typeAudio = TypeAudio.music;
-        AudioData.audioCustumSetting.volumeMusic = 0.5f;
-        AudioData.audioCustumSetting.enableSound = false;
+        Press(Find<UIMainMenu>(), "buttonOpenSetting");
+        Engine.Step(0.1f);
+        ((Slider)Host.Get(Find<UIWindowOptions>(), "sliderMusic")).value = 0.5f;
+        ((Toggle)Host.Get(Find<UIWindowOptions>(), "toggleSound")).isOn = false;
+        Assert.Contains("<enableSound>false</enableSound>", PlayerPrefs.GetString("CustomAudioSetting"));
+        Assert.Contains("<volumeMusic>0.5</volumeMusic>", PlayerPrefs.GetString("CustomAudioSetting"));
         Engine.Step(0.1f);
         Assert.Equal(0.5f, music.GetComponent<AudioSource>().volume);
         Assert.Equal(0f, GameObject.Find("StaticSoundPlayer").GetComponent<AudioSource>().volume);
@@ -362,8 +366,24 @@ public class MenusTests
 
         hud.buttonPause.onClick.Invoke();
         Engine.Run(0.2f, 0.1f);
+        Find<UIBattleMenu>().buttonRestart.onClick.Invoke();
+        Assert.True(LevelLoader.isChangeActiveScene);
+        Assert.True(Reaches("1 PentHouse"));
+        Assert.False(PauseManager.IsPaused);
+        Engine.Step(0.1f);
+        UIBattle.i.buttonPause.onClick.Invoke();
+        Engine.Run(0.2f, 0.1f);
         Find<UIBattleMenu>().buttonExit.onClick.Invoke();
         Assert.True(Reaches("MainMenu"));
+
+        GameDataManager.GetPlayerProgress().indexStepBasicTutorial = 1;
+        LevelLoader.LoadSelectedBattle();
+        Assert.True(Reaches("1 PentHouse"));
+        Engine.Step(0.1f);
+        UIBattle.i.buttonPause.onClick.Invoke();
+        Engine.Run(0.2f, 0.1f);
+        Find<UIBattleMenu>().buttonRestart.onClick.Invoke();
+        Assert.True(Reaches("SetupForBattle"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -415,6 +435,7 @@ public class MenusTests
         var anim = go.AddComponent<Torvalio.AnimatorsController.AnimationBySetInteger>();
         Host.Set(anim, "sourceBehaviour", state);
         Host.Set(anim, "animators", new[] { animator });
+        Host.Set(anim, "coeffSpeedAnim", 2f);
         var active = go.AddComponent<ActiveFromChangeState>();
         GameObject fx = Host.Child("Fx", go.transform);
         var byState = new ActiveFromChangeState.SetActiveByState { states = new[] { (int)AICannonJellyState.FactoryState.Work } };

@@ -79,6 +79,7 @@ public class StartTests
         PauseManager.IsPaused = true;
         try
         {
+            SceneManager.sceneLoaded += (scene, mode) => new GameObject("Builder").tag = "SceneBuilder";
             LevelLoader.LoadLevelsMap();
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<UILevelLoader>());
             Engine.Run(1f, 0.1f);

@@ -31,8 +31,11 @@ public class UILevelLoader : UIWindowDialog, IProgress                          
             IProgress progress = sceneLoader.GetInterface<IProgress>();
             if(progress != null) {
                 sourceProgress = progress;
+                sourceProgress.OnProgressMax = OnCompleteBuildScene;
             }
-            sourceProgress.OnProgressMax = OnCompleteBuildScene;
+            else {
+                OnCompleteBuildScene();
+            }
         }
         else {
             OnCompleteBuildScene();

@@ -18,6 +18,7 @@ public class UIBattleMenu : UIWindowDialog
         GameDataManager.WriteCacheMechanismInfoFromScene();
 
         buttonContinue.onClick.AddListener(OnClickContinue);
+        buttonRestart.onClick.AddListener(OnClickRestart);
         buttonExit.onClick.AddListener(OnClickExit);
         buttonSetting.onClick.AddListener(OnClickSetting);
     }

@@ -114,7 +114,7 @@ namespace Torvalio.AnimatorsController
         {
             if (freezSpeedAnimByPause)
             {
-                previeSpeedAnim = SpeedAnimation;
+                previeSpeedAnim = SpeedAnimation / coeffSpeedAnim;
                 SpeedAnimation = 0;
             }
         }
