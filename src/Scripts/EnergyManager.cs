@@ -79,7 +79,7 @@ public class EnergyManager : MonoBehaviour
             StartCoroutine(ProgrammRelaxEnable());
             Call_E_EnergyLow();
         }
-        if (energy > minEnergy && previewEnergy < minEnergy)
+        if (energy >= minEnergy && previewEnergy < minEnergy)
         {
             Call_E_EnergyNormal();
         }

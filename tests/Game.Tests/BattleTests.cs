@@ -185,6 +185,7 @@ public class BattleTests
         EnterBattle(tutorialDone: true);
         EnergyManager energy = EnergyManager.i;
         Host.Set(energy, "energyRegeneration", 100f);
+        Host.Set(energy, "minEnergy", 300);
         int low = 0, normal = 0, maximum = 0;
         Action onLow = () => low++, onNormal = () => normal++, onMax = () => maximum++;
         EnergyManager.OnEnergyLow += onLow;
@@ -201,7 +202,11 @@ public class BattleTests
             Engine.Run(2.5f, 0.05f);
             Assert.Equal(rested, energy.energy);
 
-            Engine.Run(1.5f, 0.05f);
+            Host.Set(energy, "energyRegeneration", 0f);
+            energy.energy = 300f;
+            Engine.Run(1f, 0.05f);
+            Host.Set(energy, "energyRegeneration", 100f);
+            Engine.Run(0.5f, 0.05f);
             Assert.Equal((2, 1), (low, normal));
 
             UnityEngine.Object.Destroy(line.gameObject);
