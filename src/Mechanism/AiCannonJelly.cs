@@ -6,7 +6,7 @@ namespace Mechanism
 	public class AiCannonJelly : AiCannon
 	{
 	    [SerializeField]
-	    private AICannonJellyState stateOfFactory;
+	    private FactoryItems stateOfFactory;
 		[SerializeField]
 		InitiativeSourceBase collisionEventHandler;
 		[SerializeField]
@@ -76,7 +76,8 @@ namespace Mechanism
 			}
 			var isJellyCanWork = jelly.State != JellyState.InFactory;
 			var isFactoryInIdle = StateFactory == AICannonJellyState.FactoryState.Idle;
-			if (jelly != null && isFactoryInIdle && isJellyCanWork) // if app take work
+			var isJellyOfColorFactory = jelly.Color == stateOfFactory.Color;
+			if (jelly != null && isFactoryInIdle && isJellyCanWork && isJellyOfColorFactory) // if app take work
 			{
 				BuilderFXAsPool.MakeByType(TypeParticleSystem.FxMixJelly, ColorsOptions.GetColorByTypeColor(jelly.Color), pointInputJelly.position, pointInputJelly.rotation);
 				jellyInWork = jelly;

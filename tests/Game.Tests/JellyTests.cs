@@ -128,7 +128,7 @@ public class JellyTests
     }
 
     [Fact]
-    public void G2_FactoryTakesInADraggedJellyWorksFiresAndRefusesWhileBusy()
+    public void G2_FactoryTakesInADraggedJellyOfItsColourWorksFiresAndRefusesOtherColoursAndWhileBusy()
     {
         Host.Build();
         Host.JellyField();
@@ -136,21 +136,35 @@ public class JellyTests
         FactoryItems state = factory.GetComponent<FactoryItems>();
         var states = new List<AICannonJellyState.FactoryState>();
         state.OnChange += s => states.Add((AICannonJellyState.FactoryState)s);
-        JellyNormal first = JellyBuilder.MakeByType(JellyColor.red, new Vector3(-2, 1, 0), Quaternion.identity).GetComponent<JellyNormal>();
-        Assert.True(Engine.Run(() => first.State == JellyState.MoveRight, 3f));
-        Assert.Equal(FactoryItems.FactoryState.Empty, state.GetState());
+        Engine.Step(0.02f);
+        JellyColor color = JellyColorSpawnList.GetNextColorForJelly();
+        Assert.Equal(color, state.Color);
 
+        JellyNormal other = JellyBuilder.MakeByType((JellyColor)(((int)color + 1) % 3), new Vector3(-2, 1, 0), Quaternion.identity).GetComponent<JellyNormal>();
+        Assert.True(Engine.Run(() => other.State == JellyState.MoveRight, 3f));
+        Drag(other.transform.position, new Vector3(-5, 0, -5));
+        Assert.True(Engine.Run(() => other.State != JellyState.Fly, 2f));
+        Assert.NotEqual(JellyState.InFactory, other.State);
+        Assert.True(factory.GetComponent<AudioSource>().isPlaying);
+        Assert.Equal(FactoryItems.FactoryState.Empty, state.GetState());
+        Object.Destroy(other.gameObject);
+
+        JellyNormal first = JellyBuilder.MakeByType(color, new Vector3(-2, 1, 0), Quaternion.identity).GetComponent<JellyNormal>();
+        Assert.True(Engine.Run(() => first.State == JellyState.MoveRight, 3f));
         Drag(first.transform.position, new Vector3(-5, 0, -5));
         Assert.True(Engine.Run(() => first.State == JellyState.InFactory, 2f));
         Assert.Equal(FactoryItems.FactoryState.StartingProcess, state.GetState());
-        JellyNormal second = JellyBuilder.MakeByType(JellyColor.blue, new Vector3(-5, 1, -2), Quaternion.identity).GetComponent<JellyNormal>();
+        factory.GetComponent<AudioSource>().Stop();
+        JellyNormal second = JellyBuilder.MakeByType(color, new Vector3(-5, 1, -2), Quaternion.identity).GetComponent<JellyNormal>();
         Assert.True(Engine.Run(() => second.State == JellyState.MoveRight, 3f));
         Drag(second.transform.position, new Vector3(-5, 0, -5));
         Assert.True(Engine.Run(() => second.State != JellyState.Fly, 2f));
         Assert.NotEqual(JellyState.InFactory, second.State);
         Assert.True(factory.GetComponent<AudioSource>().isPlaying);
 
+        JellyColor next = JellyColorSpawnList.GetNextColorForJelly();
         Assert.True(Engine.Run(() => first == null && state.State == AICannonJellyState.FactoryState.ReadyForAttack, 5f));
+        Assert.Equal(next, state.Color);
         Projectile loaded = factory.GetComponentInChildren<Projectile>();
         Host.JellyGnomeMark(new Vector3(5, 0.5f, 5));
         Assert.True(Engine.Run(() => loaded.transform.parent == null, 1f));

@@ -10,6 +10,23 @@ public class FactoryItems : AICannonJellyState
         return State;
     }
 
+    private void Start()
+    {
+        ChangeColorToNextFromQueue();
+        OnChange += OnChangeState;
+    }
+
+    /// <summary>
+    /// Когда работа над продуктом окончена, завод берет следующий цвет из очереди
+    /// </summary>
+    private void OnChangeState(int state)
+    {
+        if ((FactoryState)state == FactoryState.Ending)
+        {
+            ChangeColorToNextFromQueue();
+        }
+    }
+
     /// <summary>
     /// Следующий нужный цвет из очереди цветов заводов
     /// </summary>
