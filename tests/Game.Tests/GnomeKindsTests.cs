@@ -101,7 +101,7 @@ public class GnomeKindsTests
     {
         Candy candy = Host.GnomeKindsScene(new Vector3(0, 0.25f, 0));
         Host.CandyAt(new Vector3(3.5f, 0.25f, 3.5f));
-        CartOfGnome cart = Host.CartAt(new Vector3(0, 0, -2), 1);
+        CartOfGnome cart = Host.CartAt(new Vector3(-2, 0, 0), 1);
         GameObject gnome = Host.SpawnGnome(Host.GnomeWithCartPrefab(), new Vector3(2, 0, 0));
         var brain = gnome.GetComponent<GnomeWithCart>();
         Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));

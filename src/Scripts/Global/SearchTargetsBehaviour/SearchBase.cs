@@ -112,7 +112,7 @@ namespace SearchTargets
         {
             TargetInfo[] s = FindTargets();
 
-            if (filterByAngle) s = s.Where(a => Quaternion.Angle(TransformPivot.rotation, Quaternion.LookRotation(a.target.transform.position - TransformPivot.position)) < maxAngle / 2 && Quaternion.Angle(TransformPivot.rotation, Quaternion.LookRotation(a.target.transform.position - TransformPivot.position)) > minAngle / 2).ToArray();
+            if (filterByAngle) s = s.Where(a => Quaternion.Angle(TransformPivot.rotation, Quaternion.LookRotation(a.target.transform.position - TransformPivot.position)) <= maxAngle / 2 && Quaternion.Angle(TransformPivot.rotation, Quaternion.LookRotation(a.target.transform.position - TransformPivot.position)) >= minAngle / 2).ToArray();
             if (filterByDistance) s = s.Where(a => Vector3.Distance(TransformPivot.position, a.target.transform.position) <= maxDistance &&
                 Vector3.Distance(TransformPivot.position, a.target.transform.position) >= minDistance).ToArray();
 
