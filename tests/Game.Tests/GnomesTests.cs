@@ -50,9 +50,9 @@ public class GnomesTests
         GameObject gnome = Spawn(2, new Vector3(0, 0.25f, 0));
         var brain = gnome.GetComponent<GnomeWithInventory>();
         var impacts = gnome.GetComponent<Impacts.ImpactReceived>();
-        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 3f));
+        Assert.True(Engine.Run(() => candy.StateItem == StateItem.inActionProcess, 3f));
 
-        impacts.ApplyImpacts(new Impacts.EffectsStun(1f, gnome));
+        impacts.ApplyImpacts(new Impacts.EffectsStun(1.5f, gnome));
         Assert.Equal(GnomeState.StartStun, brain.State);
         Assert.Equal(StateItem.onLocation, candy.StateItem);
         Assert.True(Engine.Run(() => brain.State == GnomeState.LoopStun, 0.5f));
@@ -128,7 +128,7 @@ public class GnomesTests
         take.StartAction(far.gameObject, results.Add);
         Engine.Run(1.2f);
         Assert.Equal(new[] { true, false }, results);
-        Assert.Equal((StateItem.inEnemy, 1), (candy.StateItem, inventory.countItems));
+        Assert.Equal((StateItem.inEnemy, StateItem.onLocation, 1), (candy.StateItem, far.StateItem, inventory.countItems));
 
         eat.StartAction(snatched.gameObject, results.Add);
         Engine.Run(0.3f);

@@ -23,6 +23,11 @@ namespace GameAction
 						targetItem.StateItem = StateItem.inActionProcess;
 					}
 				}
+				else if(Target != null && targetItem.StateItem == StateItem.inActionProcess)
+				{
+					base.Target = value;
+					targetItem.StateItem = StateItem.onLocation;
+				}
 
 				base.Target = value;
 			}
