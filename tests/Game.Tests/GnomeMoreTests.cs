@@ -35,7 +35,8 @@ public class GnomeMoreTests
         Assert.InRange(Vector3.Distance(gnome.transform.position, victim.transform.position), 5f, 5.6f);
         Assert.True(Engine.Run(() => brain.State == GnomeState.Idle, 1f));
         Assert.NotNull(Object.FindObjectOfType<ProjectileHoming>());
-        Assert.True(Engine.Run(() => victim.coeffHp < 0.7f, 4f));
+        Assert.True(Engine.Run(() => victim.coeffHp < 1f, 4f));
+        Assert.Equal(0.8f, victim.coeffHp, 3);
 
         Object.Destroy(flask);
         Assert.True(Engine.Run(() => gnome == null, 8f));

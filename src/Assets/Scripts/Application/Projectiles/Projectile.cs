@@ -11,7 +11,7 @@ public class Projectile: MonoBehaviour
     [SerializeField] private bool destroyAfterAction = true;
     [SerializeField] private TypeParticleSystem fxProjectile;
     private FxGroup fxProjectileInstance;
-    private bool isActionWasExecuted;
+    protected bool isActionWasExecuted;
     protected GameObject target;
 
     [SerializeField] private ActionToTargetsBase impact;

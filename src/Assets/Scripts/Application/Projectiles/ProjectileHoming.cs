@@ -40,6 +40,10 @@ public class ProjectileHoming: Projectile
     private void OnCompleteMoveToTarget()
     {
         moveBehaviour.OnDestroyTarget -= OnDestroyTarget;
+        if (isActionWasExecuted)
+        {
+            return;
+        }
         var found = TryExecuteActionOverTarget();
 
         if (!found)
