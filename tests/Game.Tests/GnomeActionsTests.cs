@@ -59,13 +59,14 @@ public class GnomeActionsTests
         Engine.Run(0.3f);
         Assert.True(thrown.transform.position.z > 2.5f);
 
-        GameObject jumper = Host.SpawnGnome(Host.GnomeThiefPrefab(), new Vector3(3, 0, 0));
+        GameObject jumper = Host.SpawnGnome(Host.GnomeThiefWithStates(), new Vector3(3, 0, 0));
         var brain = jumper.GetComponent<GnomeWithInventory>();
         brain.enabled = false;
         var fx = Host.Add<SomeAction.InstanceFx>(jumper, "fx", TypeParticleSystem.FxInjury);
         var jump = Host.Action<GameAction.JumpToTarget>(jumper, "gnome", brain, "actionAfterCompleteJump", fx, "flyState", jumper.GetComponentInChildren<EnemyFlyState>(), "timeStartingJump", 0.3f, "timeAction", 10f, "minDistance", 10f);
         jump.StartAction(victim.gameObject, results.Add);
         Assert.True(Engine.Run(() => brain.State == GnomeState.Fly, 0.5f));
+        Assert.True(Engine.Run(() => Vector3.Distance(jumper.transform.position, victim.transform.position) < 1f, 2f));
         Assert.True(Engine.Run(() => results.Count == 2, 4f));
         Assert.True(results[1]);
         Assert.NotNull(GameObject.Find("FxInjury(Clone)"));

@@ -182,7 +182,6 @@ public class MechanismsTests
         var homing = Host.TowerOf<AiTowerToEnemyProjectile>(8, "projectilePrefab", Host.ProjectilePrefab<ProjectileHoming>(3f), "timeReload", 5f);
         Projectile bombPrefab = Host.ProjectilePrefab<Projectile>(4f);
         bombPrefab.GetComponent<Rigidbody>().useGravity = true;
-        bombPrefab.GetComponent<Rigidbody>().mass = Time.fixedDeltaTime;
         var cannon = Host.TowerOf<AiCannonBomb>(8, "projectilePrefab", bombPrefab, "timeReload", 5f);
         cannon.transform.position = new Vector3(40, 0, 0);
         homing.gameObject.SetActive(true);

@@ -5,7 +5,8 @@ namespace Torvalio
     public static class TorvalioPhysics
     {
         /// <summary>
-        /// Скорость броска под углом (в градусах) к горизонту, чтобы по параболе попасть из from в target
+        /// Сила броска под углом (в градусах) к горизонту, чтобы по параболе попасть из from в target:
+        /// для Rigidbody.AddForce в режиме Force и массы 1 (скорость, делённая на Time.fixedDeltaTime)
         /// </summary>
         public static Vector3 GetVelocityForParabolicTotarget(Vector3 from, Vector3 target, float angle)
         {
@@ -18,7 +19,7 @@ namespace Torvalio
             if (distance < 0.0001f || denominator <= 0f)
                 return Vector3.zero;
             float speed = Mathf.Sqrt(gravity * distance * distance / denominator);
-            return horizontal.normalized * speed * Mathf.Cos(radians) + Vector3.up * speed * Mathf.Sin(radians);
+            return (horizontal.normalized * speed * Mathf.Cos(radians) + Vector3.up * speed * Mathf.Sin(radians)) / Time.fixedDeltaTime;
         }
     }
 }
