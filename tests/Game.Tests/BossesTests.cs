@@ -180,7 +180,7 @@ public class BossesTests
     }
 
     [Fact]
-    public void H4_KingCastsByPriorityWithIdleBetweenThenMovesToAFreeCellAndTurnsToTheCamera()
+    public void H4_KingTurnsThenCastsByPriorityWithIdleBetween_WithNoTargetLeftMovesToAFreeCellAndTurnsToTheCamera()
     {
         Host.Build();
         Engine.LoadScene("5 Castle");
@@ -188,13 +188,15 @@ public class BossesTests
         var seen = new List<King.KingState>();
         king.OnChange += s => seen.Add((King.KingState)s);
 
-        Engine.Run(8.5f, 0.05f);
+        Engine.Run(5.5f, 0.05f);
+        Object.Destroy(GameObject.Find("Mechanism"));
+        Engine.Run(3.5f, 0.05f);
         Assert.Equal(new[]
         {
-            King.KingState.CastSpellToTarget, King.KingState.Idle, King.KingState.CastSpellNotTarget, King.KingState.Idle,
-            King.KingState.CastSpellNotTarget, King.KingState.Idle, King.KingState.Move, King.KingState.Rotate, King.KingState.Idle,
-            King.KingState.CastSpellToTarget
-        }, seen.Take(10));
+            King.KingState.Rotate, King.KingState.CastSpellToTarget, King.KingState.Idle, King.KingState.CastSpellNotTarget, King.KingState.Idle,
+            King.KingState.CastSpellNotTarget, King.KingState.Idle, King.KingState.CastSpellNotTarget, King.KingState.Idle, King.KingState.Move,
+            King.KingState.Rotate, King.KingState.Idle
+        }, seen);
         Assert.NotNull(GameObject.Find("Gnome_Simple_Normal(Clone)"));
         Assert.InRange(king.transform.position.magnitude, 1f, 3f);
         Assert.True(king.transform.forward.z < -0.5f);

@@ -55,7 +55,7 @@ public class King : MonoBehaviour, I_StateOfBehaviour
         List<ActionVariantBAse> list = new List<ActionVariantBAse>() { actionChangePlace };
         list.AddRange(actionsNotTargetSpell);
         ActionGroupVariant[] arrayActionsToTargetMove = actionsTargetSpell.Select((a) => { return new ActionGroupVariant(a.priority, rotate, a); }).ToArray();
-        list.AddRange(actionsTargetSpell);
+        list.AddRange(arrayActionsToTargetMove);
         list.Add(actionSpawnGnome);
         actions = list.ToArray();
         foreach (var action in actions)
