@@ -52,7 +52,7 @@ public class GnomesTests
         var impacts = gnome.GetComponent<Impacts.ImpactReceived>();
         Assert.True(Engine.Run(() => candy.StateItem == StateItem.inActionProcess, 3f));
 
-        impacts.ApplyImpacts(new Impacts.EffectsStun(1.5f, gnome));
+        impacts.ApplyImpacts(new Impacts.EffectsStun(1f, gnome));
         Assert.Equal(GnomeState.StartStun, brain.State);
         Assert.Equal(StateItem.onLocation, candy.StateItem);
         Assert.True(Engine.Run(() => brain.State == GnomeState.LoopStun, 0.5f));

@@ -71,7 +71,7 @@ using UnityEngine;
             public override void Update()
             {
                 base.Update();
-                var state = DictStateTime.LastOrDefault(a => a.Value < timeElapsed);
+                var state = DictStateTime.LastOrDefault(a => a.Value <= timeElapsed);
                 if (state.Value > 0)
                 {
                     State = state.Key;
