@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine, not Unity: the UI controls the game uses (Text, Image, Button, Toggle, Slider, ScrollRect, EventTrigger), as plain bookkeeping.
 using System;
+using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -68,6 +69,17 @@ namespace UnityEngine.UI
             get => m_Image != null ? m_Image : GetComponent<Image>();
             set => m_Image = value;
         }
+
+        /// <summary>A control's value: setting a new one raises its onValueChanged with it; setting the value it has raises nothing.</summary>
+        protected static void SetValue<T>(ref T field, T value, UnityEvent<T> onValueChanged)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value))
+            {
+                return;
+            }
+            field = value;
+            onValueChanged.Invoke(value);
+        }
     }
 
     /// <summary>A press is a call of onClick.Invoke() (the host's or a test's); interactable does not gate it.</summary>
@@ -103,19 +115,10 @@ namespace UnityEngine.UI
             set => m_OnValueChanged = value;
         }
 
-        /// <summary>Setting a new value raises onValueChanged with it; setting the value it has raises nothing.</summary>
         public bool isOn
         {
             get => m_IsOn;
-            set
-            {
-                if (m_IsOn == value)
-                {
-                    return;
-                }
-                m_IsOn = value;
-                m_OnValueChanged.Invoke(value);
-            }
+            set => SetValue(ref m_IsOn, value, m_OnValueChanged);
         }
     }
 
@@ -135,19 +138,10 @@ namespace UnityEngine.UI
             set => m_OnValueChanged = value;
         }
 
-        /// <summary>Setting a new value raises onValueChanged with it; setting the value it has raises nothing.</summary>
         public float value
         {
             get => m_Value;
-            set
-            {
-                if (m_Value == value)
-                {
-                    return;
-                }
-                m_Value = value;
-                m_OnValueChanged.Invoke(value);
-            }
+            set => SetValue(ref m_Value, value, m_OnValueChanged);
         }
     }
 
