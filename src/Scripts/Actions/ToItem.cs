@@ -14,6 +14,7 @@ namespace GameAction
 			}
 			set
 			{
+				bool isReleaseItemInAction = value == null && Target != null && targetItem.StateItem == StateItem.inActionProcess;
 				if(value != null)
 				{
 					targetItem = value.GetComponent<Item>();
@@ -23,13 +24,12 @@ namespace GameAction
 						targetItem.StateItem = StateItem.inActionProcess;
 					}
 				}
-				else if(Target != null && targetItem.StateItem == StateItem.inActionProcess)
-				{
-					base.Target = value;
-					targetItem.StateItem = StateItem.onLocation;
-				}
 
 				base.Target = value;
+				if(isReleaseItemInAction)
+				{
+					targetItem.StateItem = StateItem.onLocation; // after the item's listener is removed: the action is not told again
+				}
 			}
 		}
 
