@@ -19,6 +19,5 @@ public class RayCastControlCaracter : ClickRayCast
 
     private void OnCompleteMove()
     {
-        targetPoint = null;
     }
 }

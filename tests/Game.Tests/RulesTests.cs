@@ -164,6 +164,27 @@ public class RulesTests
         swipe.enabled = false;
         Drag(dragable.transform.position, new Vector3(3, 0.5f, 3));
         Assert.InRange(Vector3.Distance(new Vector3(3, 0.5f, 3), dragable.transform.position), 0f, 0.3f);
+        dragable.enabled = false;
+
+        ClickRaycastCreate create = Host.DragBox<ClickRaycastCreate>(new Vector3(-3, 0.5f, -3));
+        Host.Set(create, "prefab", Engine.CreatePrefab("Spawned"));
+        RayCastControlCaracter walker = Host.DragBox<RayCastControlCaracter>(new Vector3(3, 0.5f, -3));
+        walker.gameObject.SetActive(false);
+        Host.Set(walker, "mask", ground);
+        Host.Set(walker, "targetPoint", new GameObject("TargetPoint").transform);
+        MoveTask walk = walker.gameObject.AddComponent<MoveTask>();
+        walk.Speed = 20;
+        Host.Set(walker, "transformBehaviour", walk);
+        walker.gameObject.SetActive(true);
+        Engine.Step(0.02f);
+        JellyTests.Click(create.transform.position);
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Spawned(Clone)");
+        create.enabled = false;
+        foreach (Vector3 point in new[] { new Vector3(5, 0, 2), new Vector3(1, 0, 4) })
+        {
+            JellyTests.Click(point);
+            Assert.True(Engine.Run(() => Vector3.Distance(walker.transform.position, point) < 0.2f, 2f));
+        }
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -14,12 +14,12 @@ public abstract class ClickRayCast : RayCast {
   protected override void OnRayCast(int indexRay) {
     base.OnRayCast(indexRay);
     if (isSelectedUI == false) {
-      if (Input.GetMouseButton(indexMouseButton) || Input.touches.Length > 0) {
+      if (indexRay != hits.Length - 1 && (Input.GetMouseButton(indexMouseButton) || Input.touches.Length > 0)) {
         OnClickRepeat(hits[indexRay]);
       }
       if (Input.GetMouseButtonUp(indexMouseButton) ||
         (Input.touches.Length > 0 && Input.touches[indexRay].phase == TouchPhase.Ended)) {
-        if (GetCurrentIsDownPressed(indexRay)) {
+        if (indexRay != hits.Length - 1 && GetCurrentIsDownPressed(indexRay)) {
           OnClickAsButton(hits[indexRay]);
         }
       }
