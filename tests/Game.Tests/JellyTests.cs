@@ -204,6 +204,12 @@ public class JellyTests
             Assert.NotNull(cell.Obj.GetComponent<Mechanism.MechanismBase>());
             Assert.True(UIBuildMechanisms.singeToneObject == null);
             Assert.False(PauseManager.IsPaused);
+            foreach (Cell blocked in GridSystem.i.cells)
+            {
+                blocked.Obj = cell.Obj;
+            }
+            Assert.Equal(Vector3.zero, GridSystem.i.GetFreeRandomPosition());
+            Assert.Equal(new Vector3(2, 0, 2), GridSystem.i.GetFreeRandomPositionInRangeByPosition(1, 5, new Vector3(2, 0, 2)));
             Assert.Empty(Engine.Exceptions);
         }
         finally

@@ -95,7 +95,7 @@ using UnityEngine;
 
             int randomFreeCell = Random.Range(0, availableCells.Length);
 
-            resultPosition = availableCells[randomFreeCell].position;
+            resultPosition = (availableCells.Length > 0) ? availableCells[randomFreeCell].position : resultPosition;
             return resultPosition;
         }
 
@@ -121,7 +121,7 @@ using UnityEngine;
 
             int randomFreeCell = Random.Range(0, availableCells.Length);
 
-            resultPosition = availableCells[randomFreeCell].position;
+            resultPosition = (availableCells.Length > 0) ? availableCells[randomFreeCell].position : currentPos;
             return resultPosition;
         }
 
