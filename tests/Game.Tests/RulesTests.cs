@@ -51,6 +51,13 @@ public class RulesTests
         Assert.Equal(RigidbodyConstraints.None, outside.GetComponent<Rigidbody>().constraints);
         Assert.Equal(new[] { StateItem.fly, StateItem.onLocation }, states.Take(2));
         Assert.NotEqual(StateItem.fly, inside.StateItem);
+        inside.StateItem = StateItem.fly;
+        var thief = new GameObject("Inventory");
+        thief.transform.position = inside.transform.position;
+        Host.Set(thief.AddComponent<Character3DInventory>(), "pointsSlotForItem", new[] { thief.transform });
+        thief.GetComponent<Character3DInventory>().AddItemToSlot(inside.gameObject);
+        Engine.Step(0.02f);
+        Assert.True(inside.GetComponent<Rigidbody>() == null);
         Assert.Empty(Engine.Exceptions);
     }
 

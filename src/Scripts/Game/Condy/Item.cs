@@ -85,7 +85,7 @@ public class Item : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
             previewState == StateItem.dragablePlayer)
             _rigidbody.isKinematic = false;//вырубает кинематику
 
-        else if(currentState == StateItem.inEnemy)
+        if(currentState == StateItem.inEnemy)
         {
             if (_rigidbody != null)
                 Destroy(_rigidbody);
