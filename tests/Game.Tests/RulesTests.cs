@@ -87,6 +87,13 @@ public class RulesTests
         candy.transform.position = new Vector3(6, 0.3f, 6);
         Assert.True(Engine.Run(() => mover.StateMover == MoveToTargetsBehaviour.StateOfMover.idle, 3f, 0.05f));
         Assert.InRange(Vector3.Distance(mover.transform.position, new Vector3(-6, 0.3f, -6)), 0f, 0.5f);
+        candy.transform.position = new Vector3(-3, 0.3f, -6);
+        Assert.True(Engine.Run(() => mover.StateMover == MoveToTargetsBehaviour.StateOfMover.move, 3f, 0.05f));
+        Object.Destroy(mover.gameObject);
+        Engine.Step(0.02f);
+        candy.transform.position = new Vector3(6, 0.3f, 6);
+        candy.GetComponent<Candy>().StateItem = StateItem.fly;
+        Assert.Equal(MechanismState.Attack, ((IMechanismState)mover).State);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -188,6 +188,7 @@ public class MoveToTargetsBehaviour : Item, I_StateOfBehaviour, IMechanismState
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        TryRemoveListenerTargetChanges();
         Destroy(startPivot.gameObject);
     }
     #endregion
