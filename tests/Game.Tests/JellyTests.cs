@@ -117,10 +117,13 @@ public class JellyTests
         Engine.Run(0.3f);
         Assert.True(jelly.transform.position.x > held.x + 0.5f);
 
+        MoveTask walk = jelly.gameObject.AddComponent<MoveTask>();
+        Host.Set(jelly, "behaviourInMoveState", walk);
         jelly.ApplyElectroShock(1);
         Assert.Equal(JellyState.electroShok, jelly.State);
         jelly.ApplyElectroShock(4);
         Assert.Equal(JellyState.MoveLeft, jelly.State);
+        Assert.True(walk.enabled);
         jelly.ApplyDestroy();
         Engine.Step(0.02f);
         Assert.True(jelly == null);

@@ -242,6 +242,7 @@ public abstract class JellyBase : MonoBehaviour, I_StateOfBehaviour, IReceivedIm
             case 4:
                 State = JellyState.MoveLeft;
                 EnableBehaviourOnGround();
+                behaviourInMoveState.enabled = true;
                 break;
             default:
                 break;
