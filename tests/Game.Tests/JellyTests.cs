@@ -51,6 +51,7 @@ public class JellyTests
         Assert.Contains(JellyState.hitOnGround, states);
         Assert.True(Engine.Run(() => jelly == null, 10f));
         Assert.Single(ObjectsOfScene.GetObjectsByType(TypeGameContent.Jelly, true));
+        Assert.Equal(3, Enumerable.Range(0, 30).Select(i => JellyColorSpawnList.GetNextColorForJelly()).Distinct().Count());
         Assert.Empty(Engine.Exceptions);
     }
 

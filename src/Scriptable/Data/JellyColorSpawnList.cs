@@ -25,8 +25,7 @@ public class JellyColorSpawnList : MonoBehaviour
     {
         get
         {
-            var rand = new System.Random(System.DateTime.Now.Millisecond);
-            int num = rand.Next(0, availableJellyColors.Length);
+            int num = Random.Range(0, availableJellyColors.Length);
             return availableJellyColors[num];
         }
     }
