@@ -133,7 +133,6 @@ namespace Torvalio.Geometry
                 case TypeAxis.X:
 
                     angleA = Mathf.Atan2(vecA.y, vecA.z) * Mathf.Rad2Deg;
-                    angleA = dot < 0 ? angleA + 180 : angleA;
                     angleB = Mathf.Atan2(vecB.y, vecB.z) * Mathf.Rad2Deg;
 
                     break;

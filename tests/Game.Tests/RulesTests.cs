@@ -241,6 +241,8 @@ public class RulesTests
         Assert.Equal(TypePlacePointInTriange.inTriangle, triangle.ContainsPoint(new Vector3(1, 5, 1)));
         Assert.Equal(TypePlacePointInTriange.OnEdjeTriangle, triangle.ContainsPoint(new Vector3(2, 0, 0)));
         Assert.Equal(TypePlacePointInTriange.OutTriangle, triangle.ContainsPoint(new Vector3(3, 0, 3)));
+        float tenDegrees = GeometryMetods.AngleWithSign(Quaternion.Euler(10, 0, 0), Quaternion.Euler(20, 0, 0), Vector3.forward, TypeAxis.X);
+        Assert.Equal(tenDegrees, GeometryMetods.AngleWithSign(Quaternion.Euler(150, 0, 0), Quaternion.Euler(160, 0, 0), Vector3.forward, TypeAxis.X), 2);
         Assert.Empty(Engine.Exceptions);
     }
 
