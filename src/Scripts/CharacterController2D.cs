@@ -32,7 +32,7 @@ public class CharacterController2D : MonoBehaviour
     {
         float coeffCurrentSpeed = new Vector2(_rigidBody.velocity.x, 0).magnitude / maxSpeed;
         float coeffAcceleration = accelerationSpeedDependence.Evaluate(coeffCurrentSpeed);
-        float currentAccelerationSpeed = coeffAcceleration * speed;
+        float currentAccelerationSpeed = coeffAcceleration * speed * Time.deltaTime / Time.fixedDeltaTime;
         
         if (Input.GetKey(KeyCode.D))
         {

@@ -199,6 +199,19 @@ public class RulesTests
             JellyTests.Click(point);
             Assert.True(Engine.Run(() => Vector3.Distance(walker.transform.position, point) < 0.2f, 2f));
         }
+
+        var player = new GameObject("Player2D").AddComponent<CharacterController2D>();
+        Host.Set(player, "accelerationSpeedDependence", new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1)));
+        Engine.HoldKey(KeyCode.D);
+        var speeds = new List<float>();
+        foreach (float dt in new[] { 0.01f, 0.04f })
+        {
+            player.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+            Engine.Run(1f, dt);
+            speeds.Add(player.GetComponent<Rigidbody2D>().velocity.x);
+        }
+        Engine.ReleaseKey(KeyCode.D);
+        Assert.InRange(speeds[1], speeds[0] * 0.9f, speeds[0] * 1.1f);
         Assert.Empty(Engine.Exceptions);
     }
 
