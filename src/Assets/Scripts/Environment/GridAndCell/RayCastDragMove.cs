@@ -61,7 +61,8 @@ public class RayCastDragMove : RayCastDrag
     {
         base.OnDrag();
         //получаем координаты прикосновения к земле
-        Physics.Raycast(lastRay, out hit2, 100f, maskGround);
+        if (!Physics.Raycast(lastRay, out hit2, 100f, maskGround))
+            return;
         //учитывая отступ (ведь мы можем дотронуться не в самую главную точку о.О) определяем на какой позиции мы остановились
         targetPosition = transform.position;
         if (!freezPosition.x)
@@ -90,10 +91,10 @@ public class RayCastDragMove : RayCastDrag
         base.OnStartDrag();
 
         //получаем координаты прикосновения к земле
-        Physics.Raycast(lastRay, out hit2, 100f, maskGround);
+        bool isHitGround = Physics.Raycast(lastRay, out hit2, 100f, maskGround);
         //определяем вектор отступа (точки нажатия) от центра масс
-        replaceVector = transform.position - hit2.point;
-        OnStartDragEvent.Invoke();
+        replaceVector = isHitGround ? transform.position - hit2.point : Vector3.zero;
+        IsMovedNow = true;
     }
 
     protected override void OnEndDrag()
