@@ -32,7 +32,7 @@ namespace Torvalio.Geometry
 
             bool inTriangle = f1 || f2;
 
-            bool onEdje = v1 == 0 || v2 == 0 || v3 == 0; 
+            bool onEdje = (v1 >= 0 && v2 >= 0 && v3 >= 0) || (v1 <= 0 && v2 <= 0 && v3 <= 0);
 
 
             

@@ -122,7 +122,7 @@ namespace SearchTargets
 
             if (sortByRandom) s = SortedByRandom(s);
             else if (sortByDistance) s = SortObjectsByDistance(s);
-            else s = SortObjectsByAngle(s);
+            else if (sortByAngle) s = SortObjectsByAngle(s);
             return s;
         }
 

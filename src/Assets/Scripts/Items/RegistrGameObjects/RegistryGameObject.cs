@@ -21,7 +21,8 @@ namespace Torvalio.RegistrGameObjects
 
         private void OnDestroy()
         {
-            ObjectsOfScene.Remove(instanceRegistredObject, typeGameObject);
+            if (instanceRegistredObject != null)
+                ObjectsOfScene.Remove(instanceRegistredObject, typeGameObject);
         }
     }
 }

@@ -70,6 +70,7 @@ namespace SearchTargets
             for(int i = 0; i < typesTarget.Length; i++)
             {
                 TypeGameContent typeFindTarget = typesTarget[i];
+                targetsObjects = new GameObject[0];
 
                 // Проверка на наличие типа в словаре.
                 if (dictFindTarget.ContainsKey(typeFindTarget)) dictFindTarget[typeFindTarget]();
