@@ -183,6 +183,16 @@ public class ImpactsTests
         Engine.Run(2f, 0.02f);
         Assert.True(chain == null);
         Assert.Equal((8f, 8f, 10f), (Hp(first), Hp(second), Hp(third)));
+
+        GameObject[] row = { Gnome(new Vector3(30, 0, 0)), Gnome(new Vector3(30, 0, 4)), Gnome(new Vector3(26, 0, 4)) };
+        foreach (GameObject gnome in row)
+        {
+            gnome.GetComponent<BoxCollider>().size = Vector3.one * 0.1f;
+        }
+        Host.Set(prefab.GetComponent<ProjectileHomingChain>(), "countTargets", 3);
+        Object.Instantiate(prefab, new Vector3(26, 0, 0), Quaternion.identity).GetComponent<ProjectileHomingChain>().Setup(row[0]);
+        Engine.Run(2f, 0.02f);
+        Assert.Equal((8f, 8f, 8f), (Hp(row[0]), Hp(row[1]), Hp(row[2])));
         Assert.Empty(Engine.Exceptions);
     }
 

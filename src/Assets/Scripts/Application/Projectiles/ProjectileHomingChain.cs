@@ -12,6 +12,7 @@ public class ProjectileHomingChain: ProjectileHoming
     protected override bool TryExecuteActionOverTarget()
     {
         ExcuteAction();
+        isActionWasExecuted = true;
 
         listIgnore.Add(target); //Ставим цель в список игноров
         currentCountTargets++;
@@ -24,7 +25,7 @@ public class ProjectileHomingChain: ProjectileHoming
         else
         {
             SwitchToNextTarget();
-            return false;
+            return true;
         }
     }
 
