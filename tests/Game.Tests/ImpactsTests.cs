@@ -256,5 +256,15 @@ public class ImpactsTests
         Assert.Equal(2, Timed(gnome).Count);
         Assert.True(Engine.Run(() => Timed(gnome).Count < 2, 2f, 0.05f));
         Assert.Empty(Timed(gnome));
+
+        var fast = Source<SourceImpactsChageSpeed>("time", 1f, "coeffModSpeed", 2f);
+        foreach (bool bad in new[] { true, false })
+        {
+            Source<SourceImpactRetention>("time", 1f).ApplyImpactToTargets(new TargetInfo(gnome));
+            fast.ApplyImpactToTargets(new TargetInfo(gnome));
+            Source<SourceImpactRemoveEffects>("isRemoveBadEffects", bad).ApplyImpactToTargets(new TargetInfo(gnome));
+            Assert.Equal(bad ? NamesMetodImpactToEnemy.ApplySpeedUp : NamesMetodImpactToEnemy.ApplyRetention, Assert.Single(Timed(gnome)).nameTargetMetod);
+            Assert.True(Engine.Run(() => Timed(gnome).Count == 0, 1.2f, 0.05f));
+        }
     }
 }

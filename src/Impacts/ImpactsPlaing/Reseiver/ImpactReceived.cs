@@ -204,7 +204,7 @@ namespace Impacts
                 }
             }
 
-            currentEffectsChangeParametrs.Clear();
+            currentEffectsChangeParametrs.RemoveAll(a => badImpacts.Contains(a.nameTargetMetod));
 
         }
 
@@ -227,7 +227,7 @@ namespace Impacts
                 }
             }
 
-            currentEffectsChangeParametrs.Clear();
+            currentEffectsChangeParametrs.RemoveAll(a => goodImpacts.Contains(a.nameTargetMetod));
         }
 
         protected override bool TryApplyImpact(ImpactBase impact)
