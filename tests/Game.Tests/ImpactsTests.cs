@@ -244,6 +244,11 @@ public class ImpactsTests
         retention.ApplyImpactToTargets(new TargetInfo(other));
         Engine.Run(1.2f, 0.05f);
         Assert.Empty(Timed(other));
+        power.OnMouseUpAsButton();
+        Assert.Equal(100, power.GetState());
+        Engine.Run(3.5f, 0.05f);
+        power.OnMouseUpAsButton();
+        Assert.Equal(101, power.GetState());
     }
 
     [Fact]

@@ -79,7 +79,7 @@ namespace Impacts
 
         public void OnMouseUpAsButton()
         {
-            if (PowerChanged) return;
+            if (PowerChanged || currentYieldInstruction != null) return;
             StartCoroutine(ProgrammWorkEffect());
         }
 
@@ -96,6 +96,7 @@ namespace Impacts
             RevertPower();
             currentYieldInstruction = new MyYield(timeReload, TypeTime.GameTime);
             yield return currentYieldInstruction;
+            currentYieldInstruction = null;
         }
 
         private void UpPower()
