@@ -16,6 +16,7 @@ namespace Mechanism
 
         protected override void OnCompleteAttack()
         {
+            previousPausedState = false;
             base.OnCompleteAttack();
             enabledComponent.enabled = false;
         }

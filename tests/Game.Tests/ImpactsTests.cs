@@ -113,6 +113,9 @@ public class ImpactsTests
         Assert.Equal(MechanismState.Off, tower.State);
         Assert.True(Engine.Run(() => tower.State == MechanismState.Reload, 0.5f, 0.05f));
         Assert.True(tower.enabled);
+        Assert.False(weapon.enabled);
+        Assert.True(Engine.Run(() => tower.State == MechanismState.ReadyForAttack, 1f, 0.05f));
+        Assert.False(weapon.enabled);
 
         Assert.True(Source<SourceImpactsDestroy>().ApplyImpactToTargets(new TargetInfo(tower.gameObject)));
         Engine.Step(0.05f);
