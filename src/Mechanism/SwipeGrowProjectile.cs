@@ -66,7 +66,7 @@ namespace Mechanism
                 timePassed += timeOneFrame;
                 var coeffPower = timePassed/timeGrowthPower;
                 currentPowerProjectile = Mathf.Lerp(minPowerProjectile, maxPowerProjectile, coeffPower);
-                var targetScale = (maxScaleFX - minScaleFX)* coeffPowerModifications;
+                var targetScale = minScaleFX + (maxScaleFX - minScaleFX)* coeffPowerModifications;
                 projectileRigidbody.transform.localScale = new Vector3(targetScale, targetScale, targetScale);
                 yieldWaitGrowProjectile.ResetTimer ();
                 yield return yieldWaitGrowProjectile;

@@ -301,7 +301,7 @@ public class MechanismsTests
         var grow = Launcher<SwipeGrowProjectile>("timeGrowthPower", 1f, "maxPowerProjectile", 2f);
         GameObject gnome = ImpactsTests.Gnome(new Vector3(0, 0, 6));
         Engine.Run(2f, 0.02f);
-        Assert.Equal(0.7f, Object.FindObjectOfType<Projectile>().transform.localScale.x, 3);
+        Assert.Equal(1f, Object.FindObjectOfType<Projectile>().transform.localScale.x, 3);
         Swipe();
         Assert.True(Engine.Run(() => Hp(gnome) < 10f, 1f, 0.02f));
         Assert.Equal(6f, Hp(gnome), 3);
