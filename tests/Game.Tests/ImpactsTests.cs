@@ -67,6 +67,14 @@ public class ImpactsTests
         Assert.Null(State(gnome));
         Assert.True(shock.ApplyImpactToTargets(new TargetInfo(gnome)));
         Assert.IsType<EffectElectroShok>(State(gnome));
+
+        GameObject plain = Gnome(new Vector3(3, 0, 1));
+        Assert.True(Source<SourceImpactsInjury>("time", 0.5f).ApplyImpactToTargets(new TargetInfo(plain)));
+        Engine.Run(0.6f, 0.05f);
+        Assert.Null(State(plain));
+        Assert.True(Source<SourceImpactsToRagdool>("sourceDirection", new GameObject("Up").AddComponent<DirectionSource>()).ApplyImpactToTargets(new TargetInfo(plain)));
+        Engine.Step(0.05f);
+        Assert.Null(State(plain));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -23,7 +23,7 @@ using UnityEngine;
             {
                 get
                 {
-                    return false;
+                    return iReceivedImpactFly == null;
                 }
                 set
                 {
@@ -36,12 +36,14 @@ using UnityEngine;
 
             public override void Enter()
             {
-                iReceivedImpactFly.ApplyFly(vectorForce, Exit);
+                if (iReceivedImpactFly != null)
+                    iReceivedImpactFly.ApplyFly(vectorForce, Exit);
             }
 
             public override void Upgrade(ImpactBase additionalEffect)
             {
-                iReceivedImpactFly.ApplyFly(vectorForce, Exit);
+                if (iReceivedImpactFly != null)
+                    iReceivedImpactFly.ApplyFly(vectorForce, Exit);
             }
 
             public override void Cancel()

@@ -23,8 +23,9 @@ using UnityEngine;
             protected override void Exit()
             {
                 base.Exit();
-                iReceivedImpact.ApplyRevertInjury();
+                if (iReceivedImpact != null)
+                    iReceivedImpact.ApplyRevertInjury();
             }
-            public override void Cancel() { iReceivedImpact.ApplyRevertInjury(); }
+            public override void Cancel() { if (iReceivedImpact != null) iReceivedImpact.ApplyRevertInjury(); }
         }
     }
