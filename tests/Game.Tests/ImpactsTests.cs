@@ -57,6 +57,9 @@ public class ImpactsTests
 
         Assert.True(damage.ApplyImpactToTargets(new TargetInfo(gnome)));
         Assert.Equal(0.8f, gnome.GetComponent<DamageRecerver>().coeffHp, 3);
+        Assert.False(damage.ApplyImpactToTargets(null));
+        Assert.True(damage.ApplyImpactToTargets(new TargetInfo(gnome), null));
+        Assert.Equal(0.6f, gnome.GetComponent<DamageRecerver>().coeffHp, 3);
         Assert.True(stun.ApplyImpactToTargets(new TargetInfo(gnome)));
         Assert.IsType<EffectsStun>(State(gnome));
         Assert.True(freez.ApplyImpactToTargets(new TargetInfo(gnome)));

@@ -121,7 +121,7 @@ namespace Impacts
         {
             if (makeFxOnTargets)
             {
-                foreach (var target in _targets)
+                foreach (var target in (_targets ?? new TargetInfo[0]).Where(a => a != null))
                     MakeOneFx(target.target.transform.position, target.target.transform);
             }
             else MakeOneFx(transform.position);
