@@ -413,6 +413,7 @@ public class MechanismsTests
 
         RealisticElectrosity lit = Electro(true), bolt = Electro(false);
         var group = Host.Add<ElectricityLineGroup>(Host.Inactive("Group", Vector3.zero), "pointsTransform", new[] { pivot, target }, "lines", new[] { lit, bolt });
+        Host.Set(lit, "rangelightIntesity", new Vector2(4, 4));
         lit.gameObject.SetActive(true);
         bolt.gameObject.SetActive(true);
         group.gameObject.SetActive(true);
@@ -424,6 +425,15 @@ public class MechanismsTests
         }
         Assert.Equal(new[] { new Vector3(0, 0, 2), new Vector3(2, 0, 4) }, lit.GetComponentsInChildren<Light>().Select(l => l.transform.position));
         Assert.True(bolt.GetPointsPathLines().Length > 3);
+        LineRenderer litLine = lit.GetComponent<LineRenderer>();
+        Assert.True(litLine.startWidth <= 0.02f);
+        Assert.Equal((Color)new Color32(0, 181, 255, 255), litLine.startColor);
+        Assert.All(lit.GetComponentsInChildren<Light>(), l => Assert.Equal(4f, l.intensity));
+        Host.Set(lit, "rangeWidth", new Vector2(0.5f, 0.5f));
+        Host.Set(lit, "rangelightIntesity", new Vector2(5, 5));
+        Engine.Step(0.02f);
+        Assert.Equal(0.5f, litLine.startWidth);
+        Assert.All(lit.GetComponentsInChildren<Light>(), l => Assert.Equal(5f, l.intensity));
         group.enabled = false;
         Assert.False(lit.enabled || bolt.enabled);
         Assert.Empty(Engine.Exceptions);

@@ -86,6 +86,8 @@ public class BaseElectro : MonoBehaviour, I_Path {
 		previewRangelightIntesity = rangelightIntesity;
 		previewRangeRangeLight = rangeRangeLight;
 		previewMaterial = material;
+		OnChangeRangeWidth ();
+		OnChangeColor ();
 	}
 		
 	protected virtual void Update() {
@@ -104,6 +106,30 @@ public class BaseElectro : MonoBehaviour, I_Path {
 		if (mainPoints.Length != previewCountMainPoints) {
 			OnChangeCountMainPoints ();
 			previewCountMainPoints = mainPoints.Length;
+		}
+		if (rangeWidth != previewRangeWidth) {
+			OnChangeRangeWidth ();
+			previewRangeWidth = rangeWidth;
+		}
+		if (!сolor.Equals (previewColor)) {
+			OnChangeColor ();
+			previewColor = сolor;
+		}
+		if (onLight != previewOnLight) {
+			OnChangeOnLight ();
+			previewOnLight = onLight;
+		}
+		if (rangelightIntesity != previewRangelightIntesity) {
+			OnChangeRangelightIntesity ();
+			previewRangelightIntesity = rangelightIntesity;
+		}
+		if (rangeRangeLight != previewRangeRangeLight) {
+			OnChangeRangeRangeLight ();
+			previewRangeRangeLight = rangeRangeLight;
+		}
+		if (material != previewMaterial) {
+			OnChangeMaterial ();
+			previewMaterial = material;
 		}
 	}
 
@@ -179,6 +205,8 @@ public class BaseElectro : MonoBehaviour, I_Path {
 			sphere.transform.parent = gameObject.transform;
 			lights [i] = sphere.AddComponent<Light> ();
 		}
+		OnChangeRangelightIntesity ();
+		OnChangeRangeRangeLight ();
 	}
 
 	private void DestroyLights() {
@@ -232,12 +260,12 @@ public class BaseElectro : MonoBehaviour, I_Path {
 	}
 
 	protected virtual void OnChangeRangelightIntesity() {
-		for (int i = 0; i < lights.Length; i++) {
+		for (int i = 0; lights != null && i < lights.Length; i++) {
 			lights [i].intensity = Random.Range (rangelightIntesity.x, rangelightIntesity.y);
 		}
 	}
 	protected virtual void OnChangeRangeRangeLight() {
-		for (int i = 0; i < lights.Length; i++) {
+		for (int i = 0; lights != null && i < lights.Length; i++) {
 			lights [i].range = Random.Range (rangeRangeLight.x, rangeRangeLight.y);
 		}
 	}
