@@ -153,6 +153,8 @@ using UnityEngine;
 
                 for (int i = 0; i < renderers.Length; i++)
                 {
+                    if (renderers[i] == null)
+                        continue;
                     for (int y = 0; y < renderers[i].materials.Length; y++)
                     {
                         renderers[i].materials[y].SetColor(nameColorProperty, normalColorTarget);
