@@ -418,6 +418,7 @@ public class MechanismsTests
         bolt.gameObject.SetActive(true);
         group.gameObject.SetActive(true);
         Assert.Equal(new[] { pivot.position, target.position }, bolt.PointsPath);
+        Assert.Equal(bolt.PointsPath, group.PointsPath);
         for (int i = 0; i < 6; i++)
         {
             group.PointsPath = new[] { Vector3.zero, new Vector3(0, 0, 4), new Vector3(4, 0, 4) }.Take(2 + i % 2).ToArray();

@@ -44,6 +44,7 @@ public class ElectricityLineGroup : MonoBehaviour, I_Path {
 	protected void ApplyPathToLine() {	
 		if (pointsTransform.Length > 0) {
 			// Transform
+			mainPoints = (from a in pointsTransform select a.position).ToArray ();
 			foreach (RealisticElectrosity l in lines) {
 				l.SetPoints (
 					(from a in pointsTransform
