@@ -54,6 +54,10 @@ public class MechanismsTests
         Assert.True(Apply(Source<SourceImpactsFanReplace>("speedByMetrPerSecond", 100f), g[4]));
         Assert.Equal((GnomeState.ConvertedInPig, GnomeState.Retention, GnomeState.Fear, GnomeState.Fly), (g[0].State, g[1].State, g[2].State, g[3].State));
         Assert.True(g[4].transform.position.x > before.x);
+        float pushed = g[4].transform.position.x - before.x;
+        before = g[4].transform.position;
+        Assert.True(Source<SourceImpactsFanReplace>("speedByMetrPerSecond", 100f).ApplyImpactToTargets(new TargetInfo(g[4].gameObject, 0.5f)));
+        Assert.Equal(pushed / 2, g[4].transform.position.x - before.x, 3);
         Assert.Equal(0.25f, g[4].GetComponent<MoveTask>().Speed);
 
         Engine.Run(1.2f, 0.05f);

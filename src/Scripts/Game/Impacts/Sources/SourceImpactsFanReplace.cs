@@ -27,7 +27,7 @@ namespace Impacts
             get
             {
                 Vector3 targetDirection = vectorType == TypeDirectionByTarget.FromFanSource ? currentTarget.target.transform.position - transform.position :  transform.position - currentTarget.target.transform.position;
-                Vector3 moveReplace = targetDirection.normalized * currentSpeedByMetrPerSecond * Time.deltaTime * currentTarget.powerCoeff * coeffModifiationParametrs;
+                Vector3 moveReplace = targetDirection.normalized * currentSpeedByMetrPerSecond * Time.deltaTime * coeffModifiationParametrs;
                 return new EffectWindReplace(currentTarget.target, moveReplace);
             }
             set { base.effekt = value; }
