@@ -186,6 +186,7 @@ public class MechanismsTests
         var homing = Host.TowerOf<AiTowerToEnemyProjectile>(8, "projectilePrefab", Host.ProjectilePrefab<ProjectileHoming>(3f), "timeReload", 5f);
         Projectile bombPrefab = Host.ProjectilePrefab<Projectile>(4f);
         bombPrefab.GetComponent<Rigidbody>().useGravity = true;
+        bombPrefab.GetComponent<Rigidbody>().mass = 2f;
         var cannon = Host.TowerOf<AiCannonBomb>(8, "projectilePrefab", bombPrefab, "timeReload", 5f);
         cannon.transform.position = new Vector3(40, 0, 0);
         homing.gameObject.SetActive(true);

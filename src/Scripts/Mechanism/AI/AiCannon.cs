@@ -76,7 +76,7 @@ namespace Mechanism
 
             bodyOfProjectile.GetComponentInChildren<Collider>().enabled = true;
             // Толкаем в указанную сторону.
-            bodyOfProjectile.AddForce(velocity);
+            bodyOfProjectile.AddForce(velocity * bodyOfProjectile.mass);
         }
     }
 
