@@ -412,6 +412,7 @@ public class MechanismsTests
         fx.PointsPath = transforms.PointsPath;
         fx.PointsPath = new[] { Vector3.one, Vector3.one, Vector3.one };
         Assert.Equal(3, Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith("Spark") && t.position == Vector3.one));
+        Assert.Equal(new[] { Vector3.one, Vector3.one, Vector3.one }, fx.PointsPath);
         fx.PointsPath = new Vector3[0];
         Engine.Step(0.02f);
         Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Spark"));

@@ -35,6 +35,7 @@ public class FXOnPoints : MonoBehaviour, I_Path
                 {
                     instancesFX[i].transform.position = value[i];
                 }
+                pointsPath = value;
             }
         }
     }
