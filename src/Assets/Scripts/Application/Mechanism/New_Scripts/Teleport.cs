@@ -20,7 +20,7 @@ namespace Mechanism {
 		public void ApplyChanged()
 		{
 			var trgtPos = pointB.position;
-			transform.position += pointA.localPosition;
+			transform.position = pointA.position;
 			pointA.localPosition = Vector3.zero;
 			pointB.position = trgtPos;
 		}
