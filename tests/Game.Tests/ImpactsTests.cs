@@ -57,6 +57,9 @@ public class ImpactsTests
 
         Assert.True(damage.ApplyImpactToTargets(new TargetInfo(gnome)));
         Assert.Equal(0.8f, gnome.GetComponent<DamageRecerver>().coeffHp, 3);
+        Assert.False(damage.ApplyImpactToTargets(null));
+        Assert.True(damage.ApplyImpactToTargets(new TargetInfo(gnome), null));
+        Assert.Equal(0.6f, gnome.GetComponent<DamageRecerver>().coeffHp, 3);
         Assert.True(stun.ApplyImpactToTargets(new TargetInfo(gnome)));
         Assert.IsType<EffectsStun>(State(gnome));
         Assert.True(freez.ApplyImpactToTargets(new TargetInfo(gnome)));
@@ -67,6 +70,14 @@ public class ImpactsTests
         Assert.Null(State(gnome));
         Assert.True(shock.ApplyImpactToTargets(new TargetInfo(gnome)));
         Assert.IsType<EffectElectroShok>(State(gnome));
+
+        GameObject plain = Gnome(new Vector3(3, 0, 1));
+        Assert.True(Source<SourceImpactsInjury>("time", 0.5f).ApplyImpactToTargets(new TargetInfo(plain)));
+        Engine.Run(0.6f, 0.05f);
+        Assert.Null(State(plain));
+        Assert.True(Source<SourceImpactsToRagdool>("sourceDirection", new GameObject("Up").AddComponent<DirectionSource>()).ApplyImpactToTargets(new TargetInfo(plain)));
+        Engine.Step(0.05f);
+        Assert.Null(State(plain));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -113,6 +124,9 @@ public class ImpactsTests
         Assert.Equal(MechanismState.Off, tower.State);
         Assert.True(Engine.Run(() => tower.State == MechanismState.Reload, 0.5f, 0.05f));
         Assert.True(tower.enabled);
+        Assert.False(weapon.enabled);
+        Assert.True(Engine.Run(() => tower.State == MechanismState.ReadyForAttack, 1f, 0.05f));
+        Assert.False(weapon.enabled);
 
         Assert.True(Source<SourceImpactsDestroy>().ApplyImpactToTargets(new TargetInfo(tower.gameObject)));
         Engine.Step(0.05f);
@@ -183,6 +197,16 @@ public class ImpactsTests
         Engine.Run(2f, 0.02f);
         Assert.True(chain == null);
         Assert.Equal((8f, 8f, 10f), (Hp(first), Hp(second), Hp(third)));
+
+        GameObject[] row = { Gnome(new Vector3(30, 0, 0)), Gnome(new Vector3(30, 0, 4)), Gnome(new Vector3(26, 0, 4)) };
+        foreach (GameObject gnome in row)
+        {
+            gnome.GetComponent<BoxCollider>().size = Vector3.one * 0.1f;
+        }
+        Host.Set(prefab.GetComponent<ProjectileHomingChain>(), "countTargets", 3);
+        Object.Instantiate(prefab, new Vector3(26, 0, 0), Quaternion.identity).GetComponent<ProjectileHomingChain>().Setup(row[0]);
+        Engine.Run(2f, 0.02f);
+        Assert.Equal((8f, 8f, 8f), (Hp(row[0]), Hp(row[1]), Hp(row[2])));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -234,6 +258,11 @@ public class ImpactsTests
         retention.ApplyImpactToTargets(new TargetInfo(other));
         Engine.Run(1.2f, 0.05f);
         Assert.Empty(Timed(other));
+        power.OnMouseUpAsButton();
+        Assert.Equal(100, power.GetState());
+        Engine.Run(3.5f, 0.05f);
+        power.OnMouseUpAsButton();
+        Assert.Equal(101, power.GetState());
     }
 
     [Fact]
@@ -246,5 +275,15 @@ public class ImpactsTests
         Assert.Equal(2, Timed(gnome).Count);
         Assert.True(Engine.Run(() => Timed(gnome).Count < 2, 2f, 0.05f));
         Assert.Empty(Timed(gnome));
+
+        var fast = Source<SourceImpactsChageSpeed>("time", 1f, "coeffModSpeed", 2f);
+        foreach (bool bad in new[] { true, false })
+        {
+            Source<SourceImpactRetention>("time", 1f).ApplyImpactToTargets(new TargetInfo(gnome));
+            fast.ApplyImpactToTargets(new TargetInfo(gnome));
+            Source<SourceImpactRemoveEffects>("isRemoveBadEffects", bad).ApplyImpactToTargets(new TargetInfo(gnome));
+            Assert.Equal(bad ? NamesMetodImpactToEnemy.ApplySpeedUp : NamesMetodImpactToEnemy.ApplyRetention, Assert.Single(Timed(gnome)).nameTargetMetod);
+            Assert.True(Engine.Run(() => Timed(gnome).Count == 0, 1.2f, 0.05f));
+        }
     }
 }

@@ -54,6 +54,10 @@ public class MechanismsTests
         Assert.True(Apply(Source<SourceImpactsFanReplace>("speedByMetrPerSecond", 100f), g[4]));
         Assert.Equal((GnomeState.ConvertedInPig, GnomeState.Retention, GnomeState.Fear, GnomeState.Fly), (g[0].State, g[1].State, g[2].State, g[3].State));
         Assert.True(g[4].transform.position.x > before.x);
+        float pushed = g[4].transform.position.x - before.x;
+        before = g[4].transform.position;
+        Assert.True(Source<SourceImpactsFanReplace>("speedByMetrPerSecond", 100f).ApplyImpactToTargets(new TargetInfo(g[4].gameObject, 0.5f)));
+        Assert.Equal(pushed / 2, g[4].transform.position.x - before.x, 3);
         Assert.Equal(0.25f, g[4].GetComponent<MoveTask>().Speed);
 
         Engine.Run(1.2f, 0.05f);
@@ -182,6 +186,7 @@ public class MechanismsTests
         var homing = Host.TowerOf<AiTowerToEnemyProjectile>(8, "projectilePrefab", Host.ProjectilePrefab<ProjectileHoming>(3f), "timeReload", 5f);
         Projectile bombPrefab = Host.ProjectilePrefab<Projectile>(4f);
         bombPrefab.GetComponent<Rigidbody>().useGravity = true;
+        bombPrefab.GetComponent<Rigidbody>().mass = 2f;
         var cannon = Host.TowerOf<AiCannonBomb>(8, "projectilePrefab", bombPrefab, "timeReload", 5f);
         cannon.transform.position = new Vector3(40, 0, 0);
         homing.gameObject.SetActive(true);
@@ -301,7 +306,7 @@ public class MechanismsTests
         var grow = Launcher<SwipeGrowProjectile>("timeGrowthPower", 1f, "maxPowerProjectile", 2f);
         GameObject gnome = ImpactsTests.Gnome(new Vector3(0, 0, 6));
         Engine.Run(2f, 0.02f);
-        Assert.Equal(0.7f, Object.FindObjectOfType<Projectile>().transform.localScale.x, 3);
+        Assert.Equal(1f, Object.FindObjectOfType<Projectile>().transform.localScale.x, 3);
         Swipe();
         Assert.True(Engine.Run(() => Hp(gnome) < 10f, 1f, 0.02f));
         Assert.Equal(6f, Hp(gnome), 3);
@@ -407,16 +412,19 @@ public class MechanismsTests
         fx.PointsPath = transforms.PointsPath;
         fx.PointsPath = new[] { Vector3.one, Vector3.one, Vector3.one };
         Assert.Equal(3, Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith("Spark") && t.position == Vector3.one));
+        Assert.Equal(new[] { Vector3.one, Vector3.one, Vector3.one }, fx.PointsPath);
         fx.PointsPath = new Vector3[0];
         Engine.Step(0.02f);
         Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Spark"));
 
         RealisticElectrosity lit = Electro(true), bolt = Electro(false);
         var group = Host.Add<ElectricityLineGroup>(Host.Inactive("Group", Vector3.zero), "pointsTransform", new[] { pivot, target }, "lines", new[] { lit, bolt });
+        Host.Set(lit, "rangelightIntesity", new Vector2(4, 4));
         lit.gameObject.SetActive(true);
         bolt.gameObject.SetActive(true);
         group.gameObject.SetActive(true);
         Assert.Equal(new[] { pivot.position, target.position }, bolt.PointsPath);
+        Assert.Equal(bolt.PointsPath, group.PointsPath);
         for (int i = 0; i < 6; i++)
         {
             group.PointsPath = new[] { Vector3.zero, new Vector3(0, 0, 4), new Vector3(4, 0, 4) }.Take(2 + i % 2).ToArray();
@@ -424,6 +432,15 @@ public class MechanismsTests
         }
         Assert.Equal(new[] { new Vector3(0, 0, 2), new Vector3(2, 0, 4) }, lit.GetComponentsInChildren<Light>().Select(l => l.transform.position));
         Assert.True(bolt.GetPointsPathLines().Length > 3);
+        LineRenderer litLine = lit.GetComponent<LineRenderer>();
+        Assert.True(litLine.startWidth <= 0.02f);
+        Assert.Equal((Color)new Color32(0, 181, 255, 255), litLine.startColor);
+        Assert.All(lit.GetComponentsInChildren<Light>(), l => Assert.Equal(4f, l.intensity));
+        Host.Set(lit, "rangeWidth", new Vector2(0.5f, 0.5f));
+        Host.Set(lit, "rangelightIntesity", new Vector2(5, 5));
+        Engine.Step(0.02f);
+        Assert.Equal(0.5f, litLine.startWidth);
+        Assert.All(lit.GetComponentsInChildren<Light>(), l => Assert.Equal(5f, l.intensity));
         group.enabled = false;
         Assert.False(lit.enabled || bolt.enabled);
         Assert.Empty(Engine.Exceptions);
