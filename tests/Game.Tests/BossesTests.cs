@@ -187,6 +187,8 @@ public class BossesTests
         King king = Host.Boss7();
         var seen = new List<King.KingState>();
         king.OnChange += s => seen.Add((King.KingState)s);
+        Vector3 facingAtSpell = Vector3.zero;
+        king.OnChange += s => { if ((King.KingState)s == King.KingState.CastSpellToTarget) facingAtSpell = king.transform.forward; };
 
         Engine.Run(5.5f, 0.05f);
         Object.Destroy(GameObject.Find("Mechanism"));
@@ -197,6 +199,7 @@ public class BossesTests
             King.KingState.CastSpellNotTarget, King.KingState.Idle, King.KingState.CastSpellNotTarget, King.KingState.Idle, King.KingState.Move,
             King.KingState.Rotate, King.KingState.Idle
         }, seen);
+        Assert.True(Vector3.Dot(facingAtSpell, new Vector3(1, 0, -1).normalized) > 0.99f);
         Assert.NotNull(GameObject.Find("Gnome_Simple_Normal(Clone)"));
         Assert.InRange(king.transform.position.magnitude, 1f, 3f);
         Assert.True(king.transform.forward.z < -0.5f);

@@ -308,9 +308,9 @@ public class King : MonoBehaviour, I_StateOfBehaviour
         Vector3[] targetPos;
         void StartCurrentTask()
         {
-            if (actions[0] is ActionToTargetVariant&&indexCurrentAction!=0)
+            if (actions[actions.Length - 1] is ActionToTargetVariant&&indexCurrentAction!=actions.Length - 1)
             {
-             var action=  actions[0] as ActionToTargetVariant;
+             var action=  actions[actions.Length - 1] as ActionToTargetVariant;
              
              actions[indexCurrentAction].StartAction(OnCompleteAction, action.targets[0].target.transform.position);
             }
