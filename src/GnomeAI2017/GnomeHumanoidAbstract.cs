@@ -400,7 +400,7 @@ public abstract class GnomeHumanoidAbstract : GnomeBase, I_StateOfBehaviour, ICo
 
             if (other == State)
                 return 0;
-            else if (dictionaryPriority[(int)state] > dictionaryPriority[(int)other])
+            else if (dictionaryPriority.GetValueOrDefault((int)state) > dictionaryPriority.GetValueOrDefault((int)other))
                 return 1;
             else
                 return -1;

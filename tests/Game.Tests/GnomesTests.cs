@@ -34,6 +34,7 @@ public class GnomesTests
         Animator animator = gnome.GetComponentInChildren<Animator>();
 
         Assert.True(Engine.Run(() => Vector3.Distance(gnome.transform.position, new Vector3(4, 0, 0)) < 0.8f, 3f));
+        Assert.Equal(1, brain.CompareTo(GnomeState.Idle));
         Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 5f));
         Assert.Equal((int)GnomeState.MoveWithCandy, Engine.Run(() => brain.State == GnomeState.MoveWithCandy, 2f) ? animator.GetInteger("state") : -1);
         Assert.True(Engine.Run(() => gnome == null, 10f));
