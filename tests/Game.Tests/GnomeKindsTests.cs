@@ -114,6 +114,12 @@ public class GnomeKindsTests
         Assert.True(Engine.Run(() => brain.State == GnomeState.MoveWithCart, 1f));
         Assert.Empty(RegistrCarts.GetAllReadyCarts());
         Assert.True(Engine.Run(() => gnome == null && cart == null, 6f));
+
+        var takeOrPut = Host.SpawnGnome(Host.GnomeWithCartPrefab(), new Vector3(2, 0, 0)).GetComponent<GameAction.TakeOrPut>();
+        takeOrPut.StartAction(Host.CartAt(new Vector3(-2, 0, 0), 1).gameObject, null);
+        takeOrPut.Cancel();
+        takeOrPut.StartAction(new GameObject("Stone"), null);
+        Assert.False(takeOrPut.GetComponent<GameAction.TakeCart>().enabled);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -53,6 +53,10 @@ namespace GameAction
 					{
 						typeTarget = TypeTargetForAction.Item;
 					}
+					else
+					{
+						typeTarget = TypeTargetForAction.Mechanism;
+					}
 				}
 
 				if(typeTarget == TypeTargetForAction.Cart)
