@@ -154,6 +154,13 @@ public class GnomeMoreTests
         Assert.True(Engine.Run(() => candy.StateItem == StateItem.inEnemy, 8f));
         Assert.True(Engine.Run(() => mole == null, 4f));
         Assert.Contains((int)GnomeMole.AiMoleState.takeItem, states);
+
+        for (int i = 0; i < grid.cells.Length; i++)
+        {
+            grid.cells[i].isFree = i < 2;
+        }
+        GameObject emptyHanded = Host.SpawnGnome(Host.GnomeMolePrefab().gameObject, Vector3.zero);
+        Assert.True(Engine.Run(() => emptyHanded == null, 6f));
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -81,6 +81,11 @@ public class GnomeMole : MonoBehaviour, I_StateOfBehaviour {
     {
         State = AiMoleState.move;
         var freeCell = GridSystem.i.cells.Where(a => a.isFree && !ignoreCells.Contains(a)).ToArray();
+        if (freeCell.Length == 0)
+        {
+            GoHome();
+            return;
+        }
         int randIndex = UnityEngine.Random.Range(0, freeCell.Length);
         Cell targetCell = freeCell[randIndex];
         ignoreCells.Add(targetCell);
