@@ -123,6 +123,9 @@ public class GnomesTests
         take.enabled = eat.enabled = false;
         actor.SetActive(true);
         var results = new List<bool>();
+        eat.StartAction(null, null);
+        Engine.Run(1.2f);
+        Assert.Equal(1f, actor.GetComponent<Animator>().speed);
 
         take.StartAction(candy.gameObject, results.Add);
         Engine.Run(1.2f);

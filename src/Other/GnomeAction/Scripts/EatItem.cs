@@ -16,7 +16,7 @@ namespace GameAction
         [SerializeField]
         float speedAnimOverride = 1;
 
-        float speedAnimPrevious;
+        float speedAnimPrevious = 1;
 
         Rigidbody targetRigid;
 
