@@ -12,6 +12,7 @@ public class MagnetToGround : MonoBehaviour
     private void LateUpdate()
     {
         RaycastHit[] hits = Physics.RaycastAll(new Ray(transform.position + Vector3.up * heightCheck, Vector3.down), Mathf.Infinity, maskGround);
+        System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
         foreach (RaycastHit hit in hits)
         {
             if (hit.transform.root == transform.root)
