@@ -23,6 +23,7 @@ public class TransformTaskGroup : TransformTask
             {
                 behavour.ControlTransform = value;
             }
+            base.ControlTransform = value;
         }
     }
 
@@ -67,7 +68,7 @@ public class TransformTaskGroup : TransformTask
         base.Setup(newTargetPoint);
         foreach (TransformTask behavour in behavioursTransform)
         {
-            behavour.Setup(newTargetPoint);
+            behavour.Setup(newTargetPoint, OnCompleteChildWork);
         }
     }
 

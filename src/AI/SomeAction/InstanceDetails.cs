@@ -27,6 +27,7 @@ namespace SomeAction {
 			public DropDetailConfig (int _count, float _chanceOfDrop, float newRangeReplace) {
 				minCount = _count;
 				chanceOfDrop = _chanceOfDrop;
+				rangeReplace = newRangeReplace;
 			}
 
 			public void TryInstance (Vector3 pos) {

@@ -44,7 +44,7 @@ public class Ballon : GnomeRandomMove
     {
         get
         {
-            float deley = Random.Range(0, 2);
+            float deley = Random.Range(0f, 2f);
             return base.MinDistanceNextPosition + magnet.maxDistanceToGround + deley;
         }
     }

@@ -24,9 +24,9 @@ public abstract class EnemyStateBase : MonoBehaviour
     {
         if (replacedMesh == null)
         {
-            if (changeScalseAsOriginal)
-                prefabReplaceShok.transform.localScale = transform.localScale;
             replacedMesh = Instantiate(prefabReplaceShok, transform.position, transform.rotation);
+            if (changeScalseAsOriginal)
+                replacedMesh.transform.localScale = transform.localScale;
             replacedMesh.transform.position = transform.position;
             if (changeMaterialAsOriginal)
                 replacedMesh.GetComponentInChildren<Renderer>().material = normalMesh.GetComponentInChildren<Renderer>().material;
