@@ -278,6 +278,9 @@ public class TutorialsTests
         }
         Run(prefab);
         Assert.Equal((JellyColor.blue, JellyColor.red), (factories[0].Color, factories[1].Color));
+        Jellies()[0].State = JellyState.Idle;
+        Jellies()[0].State = JellyState.MoveLeft;
+        Assert.False(PauseManager.IsPaused);
         foreach (JellyBase jelly in Jellies())
         {
             jelly.State = JellyState.Idle;

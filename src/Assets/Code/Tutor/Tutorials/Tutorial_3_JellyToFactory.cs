@@ -177,7 +177,10 @@ public class Tutorial_3_JellyToFactory : TutorialController
     void OnCompleteJellyFly()
     {
         UnityEngine.Debug.Log("OnCompleteJellyFly");
-        CountJellyOnGround++;
+        if (isWaitJellyFly)
+        {
+            CountJellyOnGround = new[] { jellyInstance1, jellyInstance2 }.Count(a => a.State != JellyState.Fly && a.State != JellyState.hitOnGround);
+        }
     }
 
     void OnCompleteAllJellyFly()
