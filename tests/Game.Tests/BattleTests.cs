@@ -294,10 +294,12 @@ public class BattleTests
         Tap(gnome.transform.position);
         PauseManager.IsPaused = false;
         weapons.DisableSomeWeapons(TypeWeaponsOfPlayer.StunWeapon);
+        weapons.DisableSomeWeapons(TypeWeaponsOfPlayer.DragWeapon);
         Assert.False(weapons.dictCreatedWeapons.ContainsKey(TypeWeaponsOfPlayer.StunWeapon));
         Tap(gnome.transform.position);
         Assert.Equal(1, stuns);
         weapons.EnableSomeWeapons();
+        Assert.Equal(2, weapons.dictCreatedWeapons.Count);
         stun().OnApplyImpact += onStun;
         Engine.Run(1f, 0.05f);
 

@@ -70,7 +70,6 @@ public class WeaponsManager : MonoBehaviour {
     #endregion
 
     public void DisableSomeWeapons(params TypeWeaponsOfPlayer[] weapons) {
-        listDisabledWeapons = new List<TypeWeaponsOfPlayer>();
         for (int i = 0; i < weapons.Length; i++) {
             TypeWeaponsOfPlayer item = weapons[i];
             if (dictCreatedWeapons.ContainsKey(item)) {
