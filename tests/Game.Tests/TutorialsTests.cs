@@ -307,6 +307,10 @@ public class TutorialsTests
         var prefab = Host.TutorialStep<Tutorial_6_FactoryChangeColor>();
         Host.TutorialPoint(prefab, "pointJelly", Vector3.zero);
         Run(prefab);
+        Jellies().Single().State = JellyState.Dragable;
+        Jellies().Single().State = JellyState.Fly;
+        Assert.Equal((false, false), (reported, PauseManager.IsPaused));
+        Run(prefab);
         FactoryItems right = factories[1];
         Assert.False(factories[0].gameObject.activeSelf);
         Assert.Equal(JellyColor.blue, right.Color);

@@ -128,7 +128,7 @@ public class Tutorial_6_FactoryChangeColor : TutorialController
         if (state == JellyState.MoveDown ||
             state == JellyState.MoveLeft ||
             state == JellyState.MoveRight ||
-            state == JellyState.Fly)
+            (state == JellyState.Fly && previousStateJelly != JellyState.Dragable))
         {
             OnJellyStartMove();
         }
