@@ -39,6 +39,7 @@ public class AI_player : MonoBehaviour {
 	}
 
 	void ReplaceLightingToEnemyIfContainsTarget () {
+		FindTargets ();
 		if (targets != null && targets.Length > 0) {
 			target = targets [0];
 		} else {
