@@ -156,6 +156,11 @@ public class BattleTests
         Assert.False(system.isCompleteSpawns);
         Engine.Run(1f, 0.05f);
         Assert.Equal((0, true), (passed, system.isCompleteSpawns));
+        var element = new SpawnElement { prefab = new GameObject("Spawned") };
+        element.Point = new GameObject("First").AddComponent<Position>().transform;
+        element.Point = new GameObject("Second").transform;
+        element.Point.position = new Vector3(4, 0, 0);
+        Assert.Equal(new Vector3(4, 0, 0), element.Spawn().transform.position);
         Assert.Empty(Engine.Exceptions);
     }
 

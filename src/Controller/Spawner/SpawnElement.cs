@@ -53,7 +53,8 @@ public class SpawnElement {
 		}
 		set {
 			point = value;
-			var componentPosition = point.GetComponent<MonoBehaviour> ();
+			positionOfPoint = null;
+			var componentPosition = point != null ? point.GetComponent<MonoBehaviour> () : null;
 			if (point != null && componentPosition != null) {
 				var contains = componentPosition is Position;
 				if (contains) {
