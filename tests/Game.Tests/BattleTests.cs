@@ -56,6 +56,16 @@ public class BattleTests
         BattleProcessed.i.isPause = false;
         Engine.Run(0.5f, 0.05f);
         Assert.True(BattleProcessed.i.GetProgressProgressLevel() > progress);
+
+        var root = new GameObject("Blueprint");
+        root.SetActive(false);
+        root.transform.rotation = Quaternion.Euler(90, 0, 0);
+        var part = new Blueprint.PartsConstruction();
+        Host.Set(part, "prefab", new GameObject("Part"));
+        Host.Set(part, "rotation", Quaternion.Euler(0, 90, 0));
+        root.AddComponent<Blueprint>().Parts.Add(part);
+        root.SetActive(true);
+        Assert.True(Quaternion.Angle(Quaternion.Euler(90, 0, 0) * Quaternion.Euler(0, 90, 0), part.createdObj.transform.rotation) < 0.1f);
         Assert.Empty(Engine.Exceptions);
     }
 

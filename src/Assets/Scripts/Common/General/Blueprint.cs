@@ -109,10 +109,9 @@ public class Blueprint : MonoBehaviour
             }
             else
             {
-                Vector3 rotFromRoot = root.eulerAngles;
+                Quaternion rotFromRoot = root.rotation;
                 Vector3 rotFormObjLocal = rotation.eulerAngles;
-                Vector3 rotationGlobal = rotFromRoot + rotFormObjLocal;
-                Quaternion rotationToSet = Quaternion.Euler(rotationGlobal);
+                Quaternion rotationToSet = rotFromRoot * Quaternion.Euler(rotFormObjLocal);
                 createdObj = MonoBehaviour.Instantiate(Prefab, positionSpawn, rotationToSet);
             }
             createdObj.transform.localScale = scale;
