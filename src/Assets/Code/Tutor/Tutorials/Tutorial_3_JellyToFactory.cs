@@ -122,6 +122,9 @@ public class Tutorial_3_JellyToFactory : TutorialController
 
         JellyColorSpawnList.ResetRegistredColors();
         jellyInstance1.OnChange -= OnChangeJellyState;
+        jellyInstance2.OnChange -= OnChangeJellyState;
+        factorys[1].OnChange -= OnChangeStateFactory;
+        factorys[0].OnChange -= OnChangeStateFactory;
 
         jellyCompleteDrag = true;
         ReturnControll(true);

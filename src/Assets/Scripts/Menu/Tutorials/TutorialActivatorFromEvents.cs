@@ -110,6 +110,8 @@ public class TutorialActivatorFromEvents : MonoBehaviour
 
     private void OnDestroy()
     {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+        LevelLoader.OnCompleteEnterToLevel -= OnCompleteBuildScene;
         RemoveListenersOfScene();
     }
 

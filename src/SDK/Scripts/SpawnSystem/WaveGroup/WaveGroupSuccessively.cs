@@ -17,6 +17,8 @@ public class WaveGroupSuccessively : WaveGroup {
 
     protected override void OnEnable() {
         base.OnEnable();
+        if (isWasStarted)
+            return;
         SetupStartWaveParametr();
         StartCoroutine(WaveProgramm());
     }

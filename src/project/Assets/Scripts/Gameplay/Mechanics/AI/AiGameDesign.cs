@@ -460,8 +460,8 @@ public class AiGameDesign : MonoBehaviour, IProgress, IRecipientChangePause
     #region NoPrivateMethods
     private IEnumerator ActionAfterDeley(Action action, float timeDeley = 0)
     {
-        //задержка до конца обновления кадра
-        yield return new WaitForEndOfFrame();
+        //задержка на timeDeley игрового времени
+        yield return new MyYield(timeDeley, TypeTime.GameTime);
         action.Invoke();
     }
     #endregion
