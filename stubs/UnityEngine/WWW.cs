@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine, not Unity: WWW. The stand-in has no network: a request is done at once with nothing downloaded.
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         public WWW(string url)
         {
@@ -18,6 +18,10 @@ namespace UnityEngine
         public override bool keepWaiting
         {
             get { return false; }
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

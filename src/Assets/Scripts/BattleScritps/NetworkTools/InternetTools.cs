@@ -11,6 +11,7 @@ public class InternetTools
             callBack(false);//нет доступа к интернету
         else
             callBack(true);//есть доступ к интернету
+        www.Dispose();
 
     }
 }
