@@ -165,6 +165,7 @@ public class Tutorial_6_FactoryChangeColor : TutorialController
         }
 
         jellyInstance.OnChange -= OnChangeJellyState;
+        rightFactory.OnChange -= OnChangeStateFactory;
         jellyCompleteDrag = true;
 
         base.ReturnControll(true);
