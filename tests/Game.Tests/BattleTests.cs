@@ -56,6 +56,16 @@ public class BattleTests
         BattleProcessed.i.isPause = false;
         Engine.Run(0.5f, 0.05f);
         Assert.True(BattleProcessed.i.GetProgressProgressLevel() > progress);
+
+        var root = new GameObject("Blueprint");
+        root.SetActive(false);
+        root.transform.rotation = Quaternion.Euler(90, 0, 0);
+        var part = new Blueprint.PartsConstruction();
+        Host.Set(part, "prefab", new GameObject("Part"));
+        Host.Set(part, "rotation", Quaternion.Euler(0, 90, 0));
+        root.AddComponent<Blueprint>().Parts.Add(part);
+        root.SetActive(true);
+        Assert.True(Quaternion.Angle(Quaternion.Euler(90, 0, 0) * Quaternion.Euler(0, 90, 0), part.createdObj.transform.rotation) < 0.1f);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -156,6 +166,11 @@ public class BattleTests
         Assert.False(system.isCompleteSpawns);
         Engine.Run(1f, 0.05f);
         Assert.Equal((0, true), (passed, system.isCompleteSpawns));
+        var element = new SpawnElement { prefab = new GameObject("Spawned") };
+        element.Point = new GameObject("First").AddComponent<Position>().transform;
+        element.Point = new GameObject("Second").transform;
+        element.Point.position = new Vector3(4, 0, 0);
+        Assert.Equal(new Vector3(4, 0, 0), element.Spawn().transform.position);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -294,10 +309,12 @@ public class BattleTests
         Tap(gnome.transform.position);
         PauseManager.IsPaused = false;
         weapons.DisableSomeWeapons(TypeWeaponsOfPlayer.StunWeapon);
+        weapons.DisableSomeWeapons(TypeWeaponsOfPlayer.DragWeapon);
         Assert.False(weapons.dictCreatedWeapons.ContainsKey(TypeWeaponsOfPlayer.StunWeapon));
         Tap(gnome.transform.position);
         Assert.Equal(1, stuns);
         weapons.EnableSomeWeapons();
+        Assert.Equal(2, weapons.dictCreatedWeapons.Count);
         stun().OnApplyImpact += onStun;
         Engine.Run(1f, 0.05f);
 
@@ -326,7 +343,21 @@ public class BattleTests
         var targets = new System.Collections.Generic.List<GameObject>();
         var source = bot.GetComponent<SourceImpactStun>();
         source.OnApplyImpact += () => targets.Add(((TargetInfo[])Host.Get(source, "Targets"))[0].target);
+        var lightning = new GameObject("AI_player");
+        lightning.SetActive(false);
+        lightning.transform.position = new Vector3(0, 0, -3);
+        var path = lightning.AddComponent<PathFromTransforms>();
+        Host.Set(path, "points", new[] { new GameObject("End").transform });
+        var search = lightning.AddComponent<SearchTargets.SearchByTag>();
+        Host.Set(search, "tags", new[] { TypeTags.Enemy });
+        Host.Set(search, "filterByOutLocation", false);
+        AI_player ai = lightning.AddComponent<AI_player>();
+        Host.Set(ai, "sourcePathElectro", path);
+        Host.Set(ai, "strategySearchTargets", search);
+        Host.Set(ai, "timeInitiatorRetentionEffect", new TimeInitiatorAction());
+        lightning.SetActive(true);
         Engine.Run(2.1f, 0.05f);
+        Assert.Equal(new Vector3(-1.5f, 1, -1.5f), path.PointsPath[0]);
         Assert.Equal(2, targets.Count);
         Assert.All(targets, t => Assert.Equal(Vector3.zero, t.transform.position));
         Assert.Empty(Engine.Exceptions);

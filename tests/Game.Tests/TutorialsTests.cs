@@ -278,6 +278,9 @@ public class TutorialsTests
         }
         Run(prefab);
         Assert.Equal((JellyColor.blue, JellyColor.red), (factories[0].Color, factories[1].Color));
+        Jellies()[0].State = JellyState.Idle;
+        Jellies()[0].State = JellyState.MoveLeft;
+        Assert.False(PauseManager.IsPaused);
         foreach (JellyBase jelly in Jellies())
         {
             jelly.State = JellyState.Idle;
@@ -303,6 +306,10 @@ public class TutorialsTests
         new GameObject("Battle").AddComponent<JellyColorSpawnList>();
         var prefab = Host.TutorialStep<Tutorial_6_FactoryChangeColor>();
         Host.TutorialPoint(prefab, "pointJelly", Vector3.zero);
+        Run(prefab);
+        Jellies().Single().State = JellyState.Dragable;
+        Jellies().Single().State = JellyState.Fly;
+        Assert.Equal((false, false), (reported, PauseManager.IsPaused));
         Run(prefab);
         FactoryItems right = factories[1];
         Assert.False(factories[0].gameObject.activeSelf);

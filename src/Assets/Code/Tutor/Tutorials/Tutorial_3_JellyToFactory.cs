@@ -122,6 +122,9 @@ public class Tutorial_3_JellyToFactory : TutorialController
 
         JellyColorSpawnList.ResetRegistredColors();
         jellyInstance1.OnChange -= OnChangeJellyState;
+        jellyInstance2.OnChange -= OnChangeJellyState;
+        factorys[1].OnChange -= OnChangeStateFactory;
+        factorys[0].OnChange -= OnChangeStateFactory;
 
         jellyCompleteDrag = true;
         ReturnControll(true);
@@ -177,7 +180,10 @@ public class Tutorial_3_JellyToFactory : TutorialController
     void OnCompleteJellyFly()
     {
         UnityEngine.Debug.Log("OnCompleteJellyFly");
-        CountJellyOnGround++;
+        if (isWaitJellyFly)
+        {
+            CountJellyOnGround = new[] { jellyInstance1, jellyInstance2 }.Count(a => a.State != JellyState.Fly && a.State != JellyState.hitOnGround);
+        }
     }
 
     void OnCompleteAllJellyFly()
