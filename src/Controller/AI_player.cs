@@ -22,7 +22,7 @@ public class AI_player : MonoBehaviour {
 		timeInitiatorRetentionEffect.OnAction -= ReplaceLightingToEnemyIfContainsTarget;
 	}
 
-	void Start () {
+	void Awake () {
 		sourcePathElectro.enabled = false;
 		bool contains = sourcePathElectro is I_Path;
 		if (contains) {

@@ -354,8 +354,11 @@ public class BattleTests
         AI_player ai = lightning.AddComponent<AI_player>();
         Host.Set(ai, "sourcePathElectro", path);
         Host.Set(ai, "strategySearchTargets", search);
-        Host.Set(ai, "timeInitiatorRetentionEffect", new TimeInitiatorAction());
+        var timer = new TimeInitiatorAction();
+        Host.Set(timer, "isCallActionOnStart", true);
+        Host.Set(ai, "timeInitiatorRetentionEffect", timer);
         lightning.SetActive(true);
+        Assert.Equal(new Vector3(-1.5f, 1, -1.5f), path.PointsPath[0]);
         Engine.Run(2.1f, 0.05f);
         Assert.Equal(new Vector3(-1.5f, 1, -1.5f), path.PointsPath[0]);
         Assert.Equal(2, targets.Count);
