@@ -149,6 +149,13 @@ public class MenusTests
         Assert.Equal("TrapCage", ((Text)Host.Get(shop, "textNameSelectedContent")).text);
         Engine.Run(0.2f, 0.1f);
         Assert.NotNull(Find<UIShowAward>());
+
+        GameDataManager.AddAvilableMechanism(TypeBehaviourMechanism.TrapSpring);
+        shop.sectionData[0].contentData[0].button.onClick.Invoke();
+        Press(shop, "buttonBuySelectionContent");
+        Assert.Equal(1, GameDataManager.GetPlayerProgress().GetUpgradeMechanism(TypeBehaviourMechanism.TrapSpring));
+        shop.sectionData[0].contentData[0].button.onClick.Invoke();
+        Assert.Equal("TrapCage", ((Text)Host.Get(shop, "textNameSelectedContent")).text);
         Assert.Empty(Engine.Exceptions);
     }
 

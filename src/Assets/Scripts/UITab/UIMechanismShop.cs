@@ -345,7 +345,7 @@ public class UIMechanismShop : MonoBehaviour
         section.indexSelectedContent = Mathf.Max(0, Mathf.Min(section.indexSelectedContent, section.contentData.Count - 1));
         Destroy(selected.Root.gameObject);
         ToFirstAvailableSection();
-        UpdateUI();
+        ChangeSelectionContent(sectionData[lastIndexSelectionSection].indexSelectedContent); // the buttons after the removed one take their new indices
     }
 
     private void OnMechanismWasPurchased()
