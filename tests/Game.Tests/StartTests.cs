@@ -91,6 +91,9 @@ public class StartTests
             Assert.False(LevelLoader.isChangeActiveScene);
             Engine.Step(0.1f);
             Assert.Null(UnityEngine.Object.FindObjectOfType<UILevelLoader>());
+
+            Engine.LoadScene("3 IceCanvas");
+            Assert.Equal((TypeLocation.IceCanvas, TypeLocation.IceCanvas), (LevelLoader.currentTypeLocation, GameDataManager.TypeLastPlayningLocation));
         }
         finally
         {

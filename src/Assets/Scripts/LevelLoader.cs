@@ -30,11 +30,11 @@ public static class LevelLoader {
   private static UILevelLoader uiLevelLoader;
   private static Dictionary<TypeLocation, int> dictCountPreviousLevels = new Dictionary<TypeLocation, int>() {
     { TypeLocation.PentHouse, 0 },
-    { TypeLocation.Forest, 10 },
-    { TypeLocation.IceCanvas, 11 },
-    { TypeLocation.Town, 12 },
-    { TypeLocation.Castle, 13 },
-    { TypeLocation.Caves, 14 }
+    { TypeLocation.Forest, 1 },
+    { TypeLocation.IceCanvas, 2 },
+    { TypeLocation.Town, 3 },
+    { TypeLocation.Castle, 4 },
+    { TypeLocation.Caves, 5 }
     ,
   };
   public static int indexSelectedLocation = 0;
