@@ -152,6 +152,8 @@ public class ProfileTests
             Assert.True(progress.CheckBossCompleted(0));
             Assert.Equal((TypeStateLocation.Opened, 1), (progress.GetLocationState(TypeLocation.Forest), LevelLoader.indexSelectedLocation));
             Assert.Equal(2, Saved().countStarsResults.Single() - 1);
+            Assert.Equal(120, GameDataManager.GetExperienceByCountStars(2));
+            Assert.True(GameDataManager.CheckNotReceivedAward(1));
             Assert.Empty(Engine.Exceptions);
         }
         finally

@@ -381,7 +381,7 @@ public class GameDataManager : MonoBehaviour
 
     public static int GetLastIndexNotReceivedAward(int indexLocation)
     {
-        return SingleTone.dataOfPlayer.GetAwardOfLocation(indexLocation).GetLastIndexNotReceivedAward(ProgressLocation);
+        return SingleTone.dataOfPlayer.GetAwardOfLocation(indexLocation).GetLastIndexNotReceivedAward(GetProgressLocation(indexLocation));
     }
 
     public static bool CheckNotReceivedAward()
@@ -391,7 +391,7 @@ public class GameDataManager : MonoBehaviour
 
     public static bool CheckNotReceivedAward(int indexLocation)
     {
-        return SingleTone.dataOfPlayer.GetAwardOfLocation(indexLocation).CheckNotReceivedAward(ProgressLocation);
+        return SingleTone.dataOfPlayer.GetAwardOfLocation(indexLocation).CheckNotReceivedAward(GetProgressLocation(indexLocation));
     }
 
     public static BoolValuePair<TypeBehaviourMechanism> GetActualMechanism()
@@ -469,9 +469,9 @@ public class GameDataManager : MonoBehaviour
     {
         switch (countStarts)
         {
-            case 1: return CandysFor_1_Star;
-            case 2: return CandysFor_2_Star;
-            case 3: return CandysFor_3_Star;
+            case 1: return SingleTone.dataOfPlayer.GetBattleOptions().DictStars[1].experience;
+            case 2: return SingleTone.dataOfPlayer.GetBattleOptions().DictStars[2].experience;
+            case 3: return SingleTone.dataOfPlayer.GetBattleOptions().DictStars[3].experience;
             default: return 0;
         }
     }
