@@ -52,6 +52,13 @@ public class StartTests
             Assert.True(myYieldDone && waitDone);
             Assert.InRange(PauseManager.TimeOfGame, 0.6f, 0.8f);
             Assert.Equal((1, 1), (paused, played));
+
+            PauseManager.IsPaused = true;
+            stopped = PauseManager.TimeOfGame;
+            Engine.LoadScene("LevelMapNew");
+            Engine.Step(0.05f);
+            Assert.False(PauseManager.IsPaused);
+            Assert.True(PauseManager.TimeOfGame >= stopped && PauseManager.timeOnLevel >= 0f);
         }
         finally
         {

@@ -71,7 +71,7 @@ public class PauseManager : MonoBehaviour {
   private void OnLevelWasLoaded() {
     timeCompleteEnterToLevel = 0f;
     timePreviewFrame = 0f;
-    timeOnPause = 0f;
+    timeOnPause = Time.time;
     timeInPaused = 0f;
     timeEnterLocation = TimeOfGame;
     IsPaused = !onStart;
@@ -85,6 +85,7 @@ public class PauseManager : MonoBehaviour {
   }
   private void OnDisable() {
     LevelLoader.OnCompleteEnterToLevel -= OnCompleteLoadingEvent;
+    SceneManager.activeSceneChanged -= SceneManager_activeSceneChanged;
   }
   private void Update() {
     TimeOfGame = IsPaused ? timeOnPause - timeInPaused : Time.time - timeInPaused;
