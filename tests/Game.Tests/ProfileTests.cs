@@ -154,6 +154,15 @@ public class ProfileTests
             Assert.Equal(2, Saved().countStarsResults.Single() - 1);
             Assert.Equal(120, GameDataManager.GetExperienceByCountStars(2));
             Assert.True(GameDataManager.CheckNotReceivedAward(1));
+            var award = new Award { chance = 100 };
+            Host.Set(award, "type", TypeAward.Candy);
+            Host.Set(award, "maxCount", 2);
+            int candies = GameDataManager.CountCandys;
+            for (int i = 0; i < 20; i++)
+            {
+                award.GiveAward();
+            }
+            Assert.InRange(GameDataManager.CountCandys - candies, 21, 39);
             Assert.Empty(Engine.Exceptions);
         }
         finally

@@ -26,7 +26,7 @@ public class Award
             if (type == TypeAward.Mechanism)
                 return 0;
 
-            int count = Random.Range(minCount, maxCount);
+            int count = Random.Range(minCount, maxCount + 1);
             return count;
         }
         set
