@@ -370,6 +370,9 @@ public class MenusTests
         Assert.False(PauseManager.IsPaused);
         Assert.Null(Find<UIBattleMenu>());
         Assert.True(hud.Interactable && hud.buttonPause.GetComponent<Image>().enabled);
+        BattleFunctionalGroups.ChangeActiveFunctional(TypeBattleFunctional.Battle);
+        Engine.Step(0.1f);
+        Assert.True(BattleFunctionalGroups.i.GetComponent<FunctionalGroupBattle>().enabled);
 
         hud.buttonPause.onClick.Invoke();
         Engine.Run(0.2f, 0.1f);

@@ -50,7 +50,8 @@ public class BattleFunctionalGroups : MonoBehaviour
     {
         i.groups[newFunctionalType].enabled = true;
         yield return i.StartCoroutine(PauseManager.WaitForSeconds(timeDeleyOffPreview, TypeTime.ApplicationTime));
-        i.groups[i.currentFunctionalType].enabled = false;
+        if (i.currentFunctionalType != newFunctionalType)
+            i.groups[i.currentFunctionalType].enabled = false;
         i.currentFunctionalType = newFunctionalType;
     }
 }
