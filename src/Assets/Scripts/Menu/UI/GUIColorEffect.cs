@@ -143,7 +143,10 @@ public class GUIColorEffect
 
         for (int i = 0; i < texts.Length; i++)
         {
-            texts[i].color = colorsTexts[i];
+            if (texts[i] != null)
+            {
+                texts[i].color = colorsTexts[i];
+            }
         }
 
         for (int i = 0; i < sprites.Length; i++)
