@@ -26,6 +26,10 @@ public class CameraShake : MonoBehaviour {
 												 originRotation.z + Random.Range(-current_intensity,current_intensity),
 												 originRotation.w + Random.Range(-current_intensity,current_intensity));
 			current_intensity -= decay;
+			if (current_intensity <= 0){
+				transform.position = originPosition;
+				transform.rotation = originRotation;
+			}
 		}
 	}
 

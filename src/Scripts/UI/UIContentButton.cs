@@ -19,7 +19,7 @@ public class UIContentButton : MonoBehaviour
 
     public bool enableAvailable {
         get {
-            return imageAvailable.enabled;
+            return !imageAvailable.enabled;
         }
         set {
             imageAvailable.enabled = !value;

@@ -14,7 +14,8 @@ public class AnimByToggleState : MonoBehaviour
 
     private void Awake()
     {
-        toggle.GetComponent<Toggle>();
+        if (toggle == null)
+            toggle = GetComponent<Toggle>();
     }
 
     private void Start()

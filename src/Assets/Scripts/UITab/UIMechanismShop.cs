@@ -65,6 +65,8 @@ public class UIMechanismShop : MonoBehaviour
 
     private string strCostSelectedContent;
 
+    private UnityEngine.Events.UnityAction<bool>[] actionsToggle;
+
     [SerializeField]
     private GameObject icon_upgrade;
  
@@ -226,11 +228,13 @@ public class UIMechanismShop : MonoBehaviour
         buttonBuySelectionContent.onClick.AddListener(TryBuySelectionContent);
         buttonSelectPreview.onClick.AddListener(OnClickSelectPreview);
         buttonSelectNext.onClick.AddListener(OnClickSelectNext);
+        actionsToggle = new UnityEngine.Events.UnityAction<bool>[sectionData.Length];
         for (int i = 0; i < sectionData.Length; i++)
         {
             var index = i;
             UnityEngine.Events.UnityAction<bool> actionToggle = (onToggle) => OnChangeToggleValue(index, onToggle);
             sectionData[i].toggle.onValueChanged.AddListener(actionToggle);
+            actionsToggle[i] = actionToggle;
         }
         GameDataManager.OnChangeCountCandys += UpdateInteractableButtonBuy;
 
@@ -241,6 +245,10 @@ public class UIMechanismShop : MonoBehaviour
         buttonBuySelectionContent.onClick.RemoveListener(TryBuySelectionContent);
         buttonSelectPreview.onClick.RemoveListener(OnClickSelectPreview);
         buttonSelectNext.onClick.RemoveListener(OnClickSelectNext);
+        for (int i = 0; i < sectionData.Length; i++)
+        {
+            sectionData[i].toggle.onValueChanged.RemoveListener(actionsToggle[i]);
+        }
         GameDataManager.OnChangeCountCandys -= UpdateInteractableButtonBuy;
     }
 

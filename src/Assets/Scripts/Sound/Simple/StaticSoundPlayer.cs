@@ -30,8 +30,8 @@ public static class StaticSoundPlayer
     {
         instancePlayer = new GameObject("StaticSoundPlayer");
         instanceAudioSource = instancePlayer.AddComponent<AudioSource>();
-        _loadVolume = instancePlayer.AddComponent<LoadVolume>();
         instanceAudioSource.volume = volume;
+        _loadVolume = instancePlayer.AddComponent<LoadVolume>();
         Object.DontDestroyOnLoad(instancePlayer);
     }
 }
