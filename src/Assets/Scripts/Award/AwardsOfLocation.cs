@@ -14,15 +14,15 @@ public class AwardsOfLocation
 
     public void DetectEventGiveAward(float previousExpProgressOfLocation, float expProgressOfLocation)
     {
-        bool previouslyНaward = awards.Any(a => a.coeffProgressGiveAward <= previousExpProgressOfLocation);
-        bool nowChenalReadyGiveAward = awards.Any(a => a.coeffProgressGiveAward <= expProgressOfLocation);
+        bool previouslyHadAward = awards.Any(a => a.coeffProgressGiveAward <= previousExpProgressOfLocation);
+        bool nowReadyGiveAward = awards.Any(a => a.coeffProgressGiveAward <= expProgressOfLocation);
 
         var currentAwardOfLocation = awards.LastOrDefault(a => a.coeffProgressGiveAward <= expProgressOfLocation);
         var previousAwardOfLocation = awards.LastOrDefault(a => a.coeffProgressGiveAward <= previousExpProgressOfLocation);
 
-        bool playerReadyReceivedAware = (!previouslyНaward) && nowChenalReadyGiveAward ||
-            (previouslyНaward && nowChenalReadyGiveAward && previousAwardOfLocation.coeffProgressGiveAward < currentAwardOfLocation.coeffProgressGiveAward);
-        if (playerReadyReceivedAware)
+        bool playerReadyReceiveAward = (!previouslyHadAward) && nowReadyGiveAward ||
+            (previouslyHadAward && nowReadyGiveAward && previousAwardOfLocation.coeffProgressGiveAward < currentAwardOfLocation.coeffProgressGiveAward);
+        if (playerReadyReceiveAward)
             TryGiveAward(currentAwardOfLocation);
     }
 

@@ -78,9 +78,9 @@ public class Projectile: MonoBehaviour
 
         var targets = searchTargets.Find();
 
-        var isGeticTarget = targets.Any(a => a.target == obj);
+        var isSearchedTarget = targets.Any(a => a.target == obj);
 
-        var actionWasNotExecuted = isGeticTarget && !isActionWasExecuted && enabled == found;
+        var actionWasNotExecuted = isSearchedTarget && !isActionWasExecuted && enabled == found;
 
         if (actionWasNotExecuted)
         {

@@ -33,7 +33,7 @@ public class RayCastDragMove : RayCastDrag
     [SerializeField]
     UnityEvent OnStopMoveEvent; //вызывается когда объект успокоился
 
-    RaycastHit hit2; //информация о последнем рейкасте
+    RaycastHit hitGround; //информация о последнем рейкасте
     Vector3 replaceVector; //вектор отступа от точки прикосновения
     Vector3 startPosition; //начальная позиция объекта
     Vector3 targetPosition; //текущая позиция назначения
@@ -61,16 +61,16 @@ public class RayCastDragMove : RayCastDrag
     {
         base.OnDrag();
         //получаем координаты прикосновения к земле
-        if (!Physics.Raycast(lastRay, out hit2, 100f, maskGround))
+        if (!Physics.Raycast(lastRay, out hitGround, 100f, maskGround))
             return;
         //учитывая отступ (ведь мы можем дотронуться не в самую главную точку о.О) определяем на какой позиции мы остановились
         targetPosition = transform.position;
         if (!freezPosition.x)
-            targetPosition.x = hit2.point.x;
+            targetPosition.x = hitGround.point.x;
         if (!freezPosition.y)
-            targetPosition.y = hit2.point.y;
+            targetPosition.y = hitGround.point.y;
         if (!freezPosition.z)
-            targetPosition.z = hit2.point.z;
+            targetPosition.z = hitGround.point.z;
         targetPosition += replaceVector;
 
         //определяем ближайшую точку относительно начальной с учетом того что мы не должны удалиться больше чем максимальное смещение
@@ -91,9 +91,9 @@ public class RayCastDragMove : RayCastDrag
         base.OnStartDrag();
 
         //получаем координаты прикосновения к земле
-        bool isHitGround = Physics.Raycast(lastRay, out hit2, 100f, maskGround);
+        bool isHitGround = Physics.Raycast(lastRay, out hitGround, 100f, maskGround);
         //определяем вектор отступа (точки нажатия) от центра масс
-        replaceVector = isHitGround ? transform.position - hit2.point : Vector3.zero;
+        replaceVector = isHitGround ? transform.position - hitGround.point : Vector3.zero;
         IsMovedNow = true;
     }
 

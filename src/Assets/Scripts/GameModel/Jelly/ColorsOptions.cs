@@ -105,12 +105,12 @@ JellyColor.green
 
     public static void ConvertBaseColorsToMiddleColors(ref List<JellyColor> _baseColors, ref List<JellyColor> _middleColors)
     {
-        JellyColor[] _baseColorss = _baseColors.ToArray();
+        JellyColor[] baseColorsArray = _baseColors.ToArray();
         for (int i = 0; i < middleColors.Length; i++)
         {
             JellyColor middleColor = middleColors[i];
             var components = GetComponentsColor(middleColor);
-            while (components.All(a => _baseColorss.Contains(a)))
+            while (components.All(a => baseColorsArray.Contains(a)))
             {
                 //Удаляем компоненты цвета из базовых цветов
                 foreach (var color in components)
@@ -119,7 +119,7 @@ JellyColor.green
                 }
 
                 _middleColors.Add(middleColor);
-                _baseColorss = _baseColors.ToArray();
+                baseColorsArray = _baseColors.ToArray();
             }
         }
     }

@@ -184,32 +184,32 @@ namespace Torvalio.RegistrGameObjects
 
         public static int GetCountDetailsInWorkshop()
         {
-            var objectsCandys = ObjectsOfScene.GetObjectsByType(TypeGameContent.Item,
+            var objectsDetails = ObjectsOfScene.GetObjectsByType(TypeGameContent.Item,
             new TypeBehaviourItem[] { TypeBehaviourItem.Detail }, new StateItem[] { StateItem.inWorkShop });
-            var objectsCandysCount = objectsCandys.Count();
-            return objectsCandysCount;
+            var objectsDetailsCount = objectsDetails.Count();
+            return objectsDetailsCount;
         }
 
 
         public static int GetCountDetailsInLocation()
         {
-            var objectsCandys = ObjectsOfScene.GetObjectsByType(TypeGameContent.Item,
+            var objectsDetails = ObjectsOfScene.GetObjectsByType(TypeGameContent.Item,
             new TypeBehaviourItem[] { TypeBehaviourItem.Detail }, new StateItem[] {  StateItem.onLocation });
-            var objectsCandysCount = objectsCandys.Count();
-            return objectsCandysCount;
+            var objectsDetailsCount = objectsDetails.Count();
+            return objectsDetailsCount;
         }
 
 
         public static int GetCountDestroyedCandys()
         {
             //destroyed objects
-            var objectsCandyDess = ObjectsOfScene.GetObjectsByType(
+            var objectsCandyDestroyed = ObjectsOfScene.GetObjectsByType(
                 TypeGameContent.Item,
                 new TypeBehaviourItem[] { default(TypeBehaviourItem) },
             true);
 
-            var objectsCandyDessCount = objectsCandyDess.Length;
-            return objectsCandyDessCount;
+            var objectsCandyDestroyedCount = objectsCandyDestroyed.Length;
+            return objectsCandyDestroyedCount;
         }
 
     }
