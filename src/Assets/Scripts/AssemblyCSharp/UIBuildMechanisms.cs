@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Torvalio.Localization;
@@ -158,8 +157,6 @@ public class UIBuildMechanisms : MonoBehaviour
 
     void StartBuildMechanism(DataMechanismOfWorkshop mech)
     {
-        TypeBehaviourMechanism mechanism = mech.typeMechanism;
-
         Interactable = false;
 
         mech.Execute();
@@ -314,8 +311,7 @@ public class DataMechanismOfWorkshopInstanceScene : DataMechanismOfWorkshop
 
     public DataMechanismOfWorkshopInstanceScene CloneMe()
     {
-        DataMechanismOfWorkshopInstanceScene clone = MemberwiseClone() as DataMechanismOfWorkshopInstanceScene;
-        return clone;
+        return MemberwiseClone() as DataMechanismOfWorkshopInstanceScene;
 
     }
 

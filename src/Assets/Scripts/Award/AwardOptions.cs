@@ -54,8 +54,7 @@ public class AwardOptions : ScriptableObject
         if (countStars == 0)
         {
             var star = GetStarOptionByStars(1);
-            var exp = star.experience / 2;
-            return exp;
+            return star.experience / 2;
         }
         else
         {

@@ -45,14 +45,12 @@ public class AwardsOfLocation
     public int GetLastIndexNotReceivedAward(float expProgressOfLocation)
     {
         AwardOfLocation award = awards.First(a => a.coeffProgressGiveAward >= expProgressOfLocation);
-        var indexProgressNotReceive = awards.ToList().IndexOf(award);
-        return indexProgressNotReceive;
+        return awards.ToList().IndexOf(award);
     }
 
     public bool CheckNotReceivedAward(float expProgressOfLocation)
     {
-        bool result = awards.Any(a => a.coeffProgressGiveAward >= expProgressOfLocation);
-        return result;
+        return awards.Any(a => a.coeffProgressGiveAward >= expProgressOfLocation);
     }
 
     [Serializable]

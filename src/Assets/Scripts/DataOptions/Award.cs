@@ -26,8 +26,7 @@ public class Award
             if (type == TypeAward.Mechanism)
                 return 0;
 
-            int count = Random.Range(minCount, maxCount + 1);
-            return count;
+            return Random.Range(minCount, maxCount + 1);
         }
         set
         {
@@ -39,7 +38,6 @@ public class Award
 
     public bool GetResultChance()
     {
-        bool gained = true;
         float resultChance = Random.Range(0f, 1f);
         bool checkChance = resultChance <= chanceCoeff;
         bool notExist = true;
@@ -53,8 +51,7 @@ public class Award
             notExist = GameDataManager.GetActualMechanism().result;
         }
 
-        bool result = checkChance && notExist == gained;
-        return result;
+        return checkChance && notExist;
     }
 
     public void GiveAward()

@@ -20,8 +20,7 @@ public class BalanceGnomesOptions : ScriptableObject
 
     public BalanceGnome GetGnomeByTypeBehaviour(TypeBehaviourGnomes type)
     {
-        var result = gnomes.First(a => a.typeBehaviourGnome == type);
-        return result;
+        return gnomes.First(a => a.typeBehaviourGnome == type);
     }
 }
 

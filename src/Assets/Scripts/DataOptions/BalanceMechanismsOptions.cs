@@ -22,8 +22,7 @@ public class BalanceMechanismsOptions : ScriptableObject
 
     public BalanceMechanism GetMechanismByTypeBehaviour(TypeBehaviourMechanism type)
     {
-        var result = mechanisms.First(a => a.typeMechanism == type);
-        return result;
+        return mechanisms.First(a => a.typeMechanism == type);
     }
 }
 

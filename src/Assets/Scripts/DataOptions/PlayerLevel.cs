@@ -14,8 +14,7 @@ public class PlayerLevel
 
     public GameObject GetTipPrefab()
     {
-        var result = Resources.Load<GameObject>(pathTip);
-        return result;
+        return Resources.Load<GameObject>(pathTip);
     }
 
 }

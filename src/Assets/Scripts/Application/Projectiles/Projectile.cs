@@ -68,19 +68,17 @@ public class Projectile: MonoBehaviour
 
     private void MakeFx()
     {
-        var fxAfterApply = BuilderFXAsPool.MakeByType(typeFxAfterApplyImpact, transform.position, transform.rotation);
+        BuilderFXAsPool.MakeByType(typeFxAfterApplyImpact, transform.position, transform.rotation);
         isActionWasExecuted = true;
     }
     
     private bool OnAnyColliderEnterToch(GameObject obj)
     {
-        var found = true;
-
         var targets = searchTargets.Find();
 
         var isSearchedTarget = targets.Any(a => a.target == obj);
 
-        var actionWasNotExecuted = isSearchedTarget && !isActionWasExecuted && enabled == found;
+        var actionWasNotExecuted = isSearchedTarget && !isActionWasExecuted && enabled;
 
         if (actionWasNotExecuted)
         {

@@ -42,13 +42,11 @@ public class VesionUpgradeController : MonoBehaviour {
     }
 
     private void Save() {
-        int version = ApplicationConfigs.version;
-        PlayerPrefs.SetInt(keySaveVersion, version);
+        PlayerPrefs.SetInt(keySaveVersion, ApplicationConfigs.version);
     }
 
     private int GetPreviewAppVersion() {
-        var result = PlayerPrefs.GetInt(keySaveVersion);
-        return result;
+        return PlayerPrefs.GetInt(keySaveVersion);
     }
 
     private bool CheackPresencePreviewVersion() {

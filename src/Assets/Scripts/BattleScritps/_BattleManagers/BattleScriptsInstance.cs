@@ -37,7 +37,7 @@ public class BattleScriptsInstance : MonoBehaviour {
     private void OnCompleteEnterToLevel() {
         LevelLoader.OnCompleteEnterToLevel -= OnCompleteEnterToLevel;
         if (GameDataManager.SelectionTypesMechanisms.Length > 0)
-            BuilderFromResources.MakePrefabByType<UIDialogType>(UIDialogType.MechanismBuildController, (byte)0);
+            BuilderFromResources.MakePrefabByType<UIDialogType>(UIDialogType.MechanismBuildController, 0);
 
     }
 }

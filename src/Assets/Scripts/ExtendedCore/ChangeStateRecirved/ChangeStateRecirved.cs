@@ -14,8 +14,7 @@ public abstract class ChangeStateRecirved : MonoBehaviour {
         public abstract void SetActive(bool active);
 
         public bool ContainsTargetState(int indexState) {
-            bool result = states.Contains(indexState);
-            return result;
+            return states.Contains(indexState);
         }
     }
 

@@ -9,10 +9,10 @@ public static class LocalizationFacade
 
 
 
-    static Torvalio.Localization.LocalizationData fileLocalization;
+    static LocalizationData fileLocalization;
     private static LocalizationData GetCurrentFile() {
         if(fileLocalization == null) {
-            fileLocalization = Resources.Load<Torvalio.Localization.LocalizationData>(pathToPrefab);
+            fileLocalization = Resources.Load<LocalizationData>(pathToPrefab);
         }
 
         if(fileLocalization == null) {

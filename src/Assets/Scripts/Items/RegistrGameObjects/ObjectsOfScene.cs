@@ -19,11 +19,11 @@ namespace Torvalio.RegistrGameObjects
             get
             {
                 Init();
-                return ObjectsOfScene.singleTone;
+                return singleTone;
             }
             set
             {
-                ObjectsOfScene.singleTone = value;
+                singleTone = value;
             }
         }
 
@@ -176,40 +176,37 @@ namespace Torvalio.RegistrGameObjects
 
         public static int GetCountCandyOnLocation()
         {
-            var objectsCandys = ObjectsOfScene.GetObjectsByType(TypeGameContent.Item,
-            new TypeBehaviourItem[] { default(TypeBehaviourItem) });
+            var objectsCandys = GetObjectsByType(TypeGameContent.Item,
+            new TypeBehaviourItem[] { TypeBehaviourItem.Candy });
             return objectsCandys.Length;
         }
 
 
         public static int GetCountDetailsInWorkshop()
         {
-            var objectsDetails = ObjectsOfScene.GetObjectsByType(TypeGameContent.Item,
+            var objectsDetails = GetObjectsByType(TypeGameContent.Item,
             new TypeBehaviourItem[] { TypeBehaviourItem.Detail }, new StateItem[] { StateItem.inWorkShop });
-            var objectsDetailsCount = objectsDetails.Count();
-            return objectsDetailsCount;
+            return objectsDetails.Count();
         }
 
 
         public static int GetCountDetailsInLocation()
         {
-            var objectsDetails = ObjectsOfScene.GetObjectsByType(TypeGameContent.Item,
+            var objectsDetails = GetObjectsByType(TypeGameContent.Item,
             new TypeBehaviourItem[] { TypeBehaviourItem.Detail }, new StateItem[] {  StateItem.onLocation });
-            var objectsDetailsCount = objectsDetails.Count();
-            return objectsDetailsCount;
+            return objectsDetails.Count();
         }
 
 
         public static int GetCountDestroyedCandys()
         {
             //destroyed objects
-            var objectsCandyDestroyed = ObjectsOfScene.GetObjectsByType(
+            var objectsCandyDestroyed = GetObjectsByType(
                 TypeGameContent.Item,
-                new TypeBehaviourItem[] { default(TypeBehaviourItem) },
+                new TypeBehaviourItem[] { TypeBehaviourItem.Candy },
             true);
 
-            var objectsCandyDestroyedCount = objectsCandyDestroyed.Length;
-            return objectsCandyDestroyedCount;
+            return objectsCandyDestroyed.Length;
         }
 
     }
