@@ -14,15 +14,15 @@ public class AwardsOfLocation
 
     public void DetectEventGiveAward(float previousExpProgressOfLocation, float expProgressOfLocation)
     {
-        bool previouslyНaward = awards.Any(a => a.coeffProgressGiveAward <= previousExpProgressOfLocation);
-        bool nowChenalReadyGiveAward = awards.Any(a => a.coeffProgressGiveAward <= expProgressOfLocation);
+        bool previouslyHadAward = awards.Any(a => a.coeffProgressGiveAward <= previousExpProgressOfLocation);
+        bool nowReadyGiveAward = awards.Any(a => a.coeffProgressGiveAward <= expProgressOfLocation);
 
         var currentAwardOfLocation = awards.LastOrDefault(a => a.coeffProgressGiveAward <= expProgressOfLocation);
         var previousAwardOfLocation = awards.LastOrDefault(a => a.coeffProgressGiveAward <= previousExpProgressOfLocation);
 
-        bool playerReadyReceivedAware = (!previouslyНaward) && nowChenalReadyGiveAward ||
-            (previouslyНaward && nowChenalReadyGiveAward && previousAwardOfLocation.coeffProgressGiveAward < currentAwardOfLocation.coeffProgressGiveAward);
-        if (playerReadyReceivedAware)
+        bool playerReadyReceiveAward = (!previouslyHadAward) && nowReadyGiveAward ||
+            (previouslyHadAward && nowReadyGiveAward && previousAwardOfLocation.coeffProgressGiveAward < currentAwardOfLocation.coeffProgressGiveAward);
+        if (playerReadyReceiveAward)
             TryGiveAward(currentAwardOfLocation);
     }
 
@@ -45,14 +45,12 @@ public class AwardsOfLocation
     public int GetLastIndexNotReceivedAward(float expProgressOfLocation)
     {
         AwardOfLocation award = awards.First(a => a.coeffProgressGiveAward >= expProgressOfLocation);
-        var indexProgressNotReceive = awards.ToList().IndexOf(award);
-        return indexProgressNotReceive;
+        return awards.ToList().IndexOf(award);
     }
 
     public bool CheckNotReceivedAward(float expProgressOfLocation)
     {
-        bool result = awards.Any(a => a.coeffProgressGiveAward >= expProgressOfLocation);
-        return result;
+        return awards.Any(a => a.coeffProgressGiveAward >= expProgressOfLocation);
     }
 
     [Serializable]
