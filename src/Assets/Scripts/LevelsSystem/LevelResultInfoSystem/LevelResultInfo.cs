@@ -2,8 +2,6 @@ using System;
 using Torvalio.RegistrGameObjects;
 using UnityEngine;
 
-using MyRange = UnityEngine.Vector3;
-
 public class LevelResultInfo
 {
     public int countStars = 0;
@@ -23,12 +21,12 @@ public class LevelResultInfo
 public class MechanismOfPlayerInfo
 {
     public TypeBehaviourMechanism type;
-    public MyRange position;
+    public Vector3 position;
 
     public MechanismOfPlayerInfo()
     { }
     
-    public MechanismOfPlayerInfo (TypeBehaviourMechanism _type, MyRange _position)
+    public MechanismOfPlayerInfo (TypeBehaviourMechanism _type, Vector3 _position)
     {
         type = _type;
         position = _position;
