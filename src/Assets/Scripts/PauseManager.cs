@@ -105,10 +105,10 @@ public class PauseManager : MonoBehaviour {
         }
         yield break;
       case TypeTime.RealTime:
-        float timeProcess2 = 0;
-        while (timeProcess2 < sec) {
+        float timeProcessReal = 0;
+        while (timeProcessReal < sec) {
           yield return new WaitForEndOfFrame();
-          timeProcess2 += Time.unscaledDeltaTime;
+          timeProcessReal += Time.unscaledDeltaTime;
         }
         yield break;
       default:

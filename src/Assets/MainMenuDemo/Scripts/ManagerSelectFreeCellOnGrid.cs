@@ -31,8 +31,8 @@ public class ManagerSelectFreeCellOnGrid : ClickRayCast {
 
   public void Setup(Transform newMarkPlace) {
     markPlace = newMarkPlace;
-    Action openShop = () => { };
-    confirmActionModel = UIWindowDialog.OpenDialog<UIConfirmAction>(openShop);
+    Action onClose = () => { };
+    confirmActionModel = UIWindowDialog.OpenDialog<UIConfirmAction>(onClose);
     confirmActionModel.OnReceirvedResult += OnConfirmAction;
     ReplaceMarkSelectedPlace(defautInstancePoint);
   }

@@ -612,9 +612,9 @@ public class PlayerProgress
     {
         var unlockLevelBoss = (indexLoc + 1) * 10;
         bool reachNewUnlockLevel = LevelPlayer >= unlockLevelBoss;
-        int indexLocationNext = locationStates.Length - 1;
-        int indexNextLocation = Mathf.Clamp(indexLoc + 1, 0, indexLocationNext);
-        bool isLastLocation = indexNextLocation == indexLocationNext;
+        int indexLastLocation = locationStates.Length - 1;
+        int indexNextLocation = Mathf.Clamp(indexLoc + 1, 0, indexLastLocation);
+        bool isLastLocation = indexNextLocation == indexLastLocation;
         var nextLocationLock = locationStates[indexNextLocation] != TypeStateLocation.Opened;
 
         bool readyGiveBoss = (nextLocationLock && reachNewUnlockLevel && (!bossCompleted[indexLoc])) || ((reachNewUnlockLevel) && (!bossCompleted[indexLoc]) && isLastLocation);

@@ -500,13 +500,13 @@ public class UIMechanismShop : MonoBehaviour
     private void UpdateUI()
     {
         ContentDataGameStore content = currentContent;
-        bool problem = GameDataManager.GetPlayerProgress().CheackExistMechanism(content.typeMechanism);
+        bool exist = GameDataManager.GetPlayerProgress().CheackExistMechanism(content.typeMechanism);
         bool upgrade = GameDataManager.GetPlayerProgress().GetUpgradeMechanism(content.typeMechanism) >= 1;
         progressBarPower.fillAmount = upgrade ? content.powerUpgrade : content.power;
-        progressBarPowerUpgrade.fillAmount = problem ? content.powerUpgrade : 0;
+        progressBarPowerUpgrade.fillAmount = exist ? content.powerUpgrade : 0;
         textNameSelectedContent.text = content.NameMechanims;
         StrCostSelectedContent = content.Cost == -1 ? "none" : content.Cost.ToString();
-        icon_upgrade.SetActive(problem || upgrade);
+        icon_upgrade.SetActive(exist || upgrade);
         UpdateInteractableButtonBuy(GameDataManager.CountCandys);
         BalanceMechanism mechanism = mechanismOption.GetMechanismByTypeBehaviour(content.typeMechanism);
         UIDetailsCraft.SetCountDetailByType(mechanism.countDetailsForShopItem);

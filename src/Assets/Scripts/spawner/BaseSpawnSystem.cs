@@ -41,10 +41,10 @@ public abstract class BaseSpawnSystem : MonoBehaviour
 
 
 
-    protected void CallOnWavePassed(int obj)
+    protected void CallOnWavePassed(int indexWave)
     {
         if (onWavePassed != null)
-            onWavePassed(obj);
+            onWavePassed(indexWave);
     }
 
     [ContextMenu("GetPointsFromChildren")]

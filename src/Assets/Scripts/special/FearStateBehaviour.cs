@@ -19,14 +19,14 @@ public class FearStateBehaviour : MonoBehaviour
     private void FindBestPointEndStartMove()
     {
         Transform point = LocationPath.i.GetNearesPointDoor(transform.position);
-        Vector3 noralize = (transform.position - sourceFear.transform.position);
-        Vector3 directional = noralize.normalized;
-        Vector3 point2 = transform.position + directional * 2;
+        Vector3 fromSourceFear = (transform.position - sourceFear.transform.position);
+        Vector3 directional = fromSourceFear.normalized;
+        Vector3 pointAwayFromFear = transform.position + directional * 2;
 
         if (LocationPath.i.ContainsLocation(transform.position))
             mover.Setup(point, OnCompleteMoveToDoor);
         else
-            mover.Setup(point2, OnCompleteMove);
+            mover.Setup(pointAwayFromFear, OnCompleteMove);
     }
 
     private void OnDisable()

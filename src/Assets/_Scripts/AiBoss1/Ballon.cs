@@ -44,8 +44,8 @@ public class Ballon : GnomeRandomMove
     {
         get
         {
-            float deley = Random.Range(0f, 2f);
-            return base.MinDistanceNextPosition + magnet.maxDistanceToGround + deley;
+            float randomDistance = Random.Range(0f, 2f);
+            return base.MinDistanceNextPosition + magnet.maxDistanceToGround + randomDistance;
         }
     }
     protected override void Start()

@@ -39,11 +39,11 @@ public class GnomeChameleonKiller : GnomeHumanoidToTarget
     GameObject MakeMesh<T>(T typeMesh,Transform parent)
     {
         var a =   typeMesh;
-        GameObject objGnome =BuilderFromResources.MakeMeshByType(a, transform.position, transform.rotation);
-        objGnome.transform.parent = parent;
-        objGnome.transform.localPosition = Vector3.zero;
-        objGnome.transform.localRotation = Quaternion.identity;
-        return objGnome;
+        GameObject objMesh =BuilderFromResources.MakeMeshByType(a, transform.position, transform.rotation);
+        objMesh.transform.parent = parent;
+        objMesh.transform.localPosition = Vector3.zero;
+        objMesh.transform.localRotation = Quaternion.identity;
+        return objMesh;
     }
     void ChangeSkin()
     {

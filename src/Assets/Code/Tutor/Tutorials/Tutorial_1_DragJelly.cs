@@ -51,9 +51,9 @@ public class Tutorial_1_DragJelly : TutorialController
         jellyInstance.OnChange += OnChangeJellyState;
     }
 
-    private void OnChangeJellyState(int obj)
+    private void OnChangeJellyState(int state)
     {
-        var s = (JellyState)obj;
+        var s = (JellyState)state;
 
         if (s == JellyState.MoveDown || s == JellyState.MoveLeft || s == JellyState.MoveRight || s == JellyState.Idle)
         {

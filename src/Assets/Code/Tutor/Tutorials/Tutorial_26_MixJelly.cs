@@ -69,14 +69,14 @@ public class Tutorial_26_MixJelly : TutorialController
 
     private bool dragWasStarted;
 
-    private void OnChangeJelly_1_State(int obj)
+    private void OnChangeJelly_1_State(int state)
     {
-        OnChangeJellyState((JellyState)obj, 0);
+        OnChangeJellyState((JellyState)state, 0);
     }
 
-    private void OnChangeJelly_2_State(int obj)
+    private void OnChangeJelly_2_State(int state)
     {
-        OnChangeJellyState((JellyState)obj, 1);
+        OnChangeJellyState((JellyState)state, 1);
     }
 
     private void OnChangeJellyState(JellyState s, int indexJelly)

@@ -166,10 +166,10 @@ public class TutorialActivatorFromEvents : MonoBehaviour
         TryInstanceUI(1);
     }
 
-    void OnSpawnPartMechanism( GameObject obj )
+    void OnSpawnPartMechanism( GameObject part )
     {
         Detail.OnSpawnPartMechanism -= OnSpawnPartMechanism;
-        TryInstanceUI(2, obj);
+        TryInstanceUI(2, part);
     }
 
     void OnEnterToSetupForBattle()

@@ -584,10 +584,10 @@ public class GameDataManager : MonoBehaviour
             OnLocationStateChanged(typeLocation, stateLocation);
     }
 
-    void CallEventOpenNewLocation(TypeLocation obj)
+    void CallEventOpenNewLocation(TypeLocation typeLocation)
     {
         if (OnOpenNewLocation != null)
-            OnOpenNewLocation(obj);
+            OnOpenNewLocation(typeLocation);
     }
 
     internal static BalanceMechanism GetMechanismByTypeBehaviour(TypeBehaviourMechanism type)

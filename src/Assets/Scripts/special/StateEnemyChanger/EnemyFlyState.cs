@@ -19,7 +19,7 @@ public class EnemyFlyState : MonoBehaviour
     const float maxTimeFly = 3f;
     const float deleyEnabledRagdollCollider = 0.2f;
 
-    Vector3 velocity = Vector3.one;
+    Vector3 force = Vector3.one;
 
 
     Rigidbody rigidbodyGnome;
@@ -68,7 +68,7 @@ public class EnemyFlyState : MonoBehaviour
         Invoke("EnableColliderRaggdoll", deleyEnabledRagdollCollider);
         rigidbodyGnome.drag = 0.1f;
         rigidbodyGnome.constraints = RigidbodyConstraints.FreezeRotation;
-        rigidbodyGnome.AddForce(velocity);
+        rigidbodyGnome.AddForce(force);
         StopCoroutine(ProgrammWaitMaxTimeState());
         StartCoroutine(ProgrammWaitMaxTimeState());
     }
@@ -102,15 +102,15 @@ public class EnemyFlyState : MonoBehaviour
         enabled = false;
     }
 
-    public void Init(Vector3 _velocity, Action _callBack)
+    public void Init(Vector3 _force, Action _callBack)
     {
-        velocity = _velocity;
+        force = _force;
         callBack = _callBack;
     }
-    public void UpgradeState(Vector3 velocity)
+    public void UpgradeState(Vector3 force)
     {
         rigidbodyGnome.velocity = Vector3.zero;
-        rigidbodyGnome.AddForce(velocity);
+        rigidbodyGnome.AddForce(force);
     }
 
     IEnumerator ProgrammWaitMaxTimeState()
