@@ -177,14 +177,13 @@ public class MusicPlayer : AudioPlayer
         public AudioClip GetNextClip()
         {
             List<int> arrayRandomsWithOut = Enumerable.Range(0, Length).ToList<int>();
-            if (arrayRandomsWithOut.Contains(System.Convert.ToInt32(previewIndexClip)) && Length > 1)
+            if (arrayRandomsWithOut.Contains(previewIndexClip) && Length > 1)
             {
-                arrayRandomsWithOut.Remove(System.Convert.ToInt32(previewIndexClip));
+                arrayRandomsWithOut.Remove(previewIndexClip);
             }
 
 
-            int result = UnityEngine.Random.Range(0, arrayRandomsWithOut.Count);
-            int index = arrayRandomsWithOut[result];
+            int index = arrayRandomsWithOut[UnityEngine.Random.Range(0, arrayRandomsWithOut.Count)];
             AudioClip clip = GetClipAt(index);
             previewIndexClip = index;
 

@@ -244,8 +244,7 @@ public class PlayerProgress
         {
             float average = countStarsResults.Select(a => (float)a).Average();
             float averageT = average / maxCountStars;
-            float comp = Mathf.Lerp(0.8f, 1, averageT);
-            complexity = comp;
+            complexity = Mathf.Lerp(0.8f, 1, averageT);
         }
     }
 
@@ -433,17 +432,17 @@ public class PlayerProgress
         {
             if (locationStates[indexLocation] == TypeStateLocation.Locked)
             {
-                UnityEngine.Debug.Log("Локация (" + currLocationName + ") заблокирована ее невозможно открыть");
+                Debug.Log("Локация (" + currLocationName + ") заблокирована ее невозможно открыть");
             }
             else
             {
                 if (locationStates[indexLocation] == TypeStateLocation.Opened)
                 {
-                    UnityEngine.Debug.Log("Локация уже открыта (" + currLocationName + ")");
+                    Debug.Log("Локация уже открыта (" + currLocationName + ")");
                 }
                 else
                 { 
-                    UnityEngine.Debug.Log("Локация (" + currLocationName + ")успешно была открыта");
+                    Debug.Log("Локация (" + currLocationName + ")успешно была открыта");
                     locationStates[indexLocation] = TypeStateLocation.Opened;
                     if (OnOpenNewLocation != null)
                         OnOpenNewLocation((TypeLocation)indexLocation);
@@ -454,7 +453,7 @@ public class PlayerProgress
         }
         else
         {
-            UnityEngine.Debug.Log("На локации (" + previousLocationName + ") не пройден босс, поэтому локацию " + currLocationName + " невозможно открыть");
+            Debug.Log("На локации (" + previousLocationName + ") не пройден босс, поэтому локацию " + currLocationName + " невозможно открыть");
         }
     }
 
@@ -490,7 +489,7 @@ public class PlayerProgress
 
     private float GetProgressLocationByExp(float expProgress, int level)
     {
-        var progressKoef = ((float)level % 10.0f);
+        var progressKoef = level % 10.0f;
         var progressExpKoef = 0.1f;
         if (isCanAddExperience)
             return (progressKoef / 10.0f) + (progressExpKoef) * (expProgress);

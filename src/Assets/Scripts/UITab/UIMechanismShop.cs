@@ -315,8 +315,7 @@ public class UIMechanismShop : MonoBehaviour
 
     private void TryBuySelectionContent()
     {
-        bool statusMondy = IsEnoughMoneyCurrentContent();
-        if (statusMondy)
+        if (IsEnoughMoneyCurrentContent())
         {
             BuySelectionContent();
         }
@@ -344,8 +343,7 @@ public class UIMechanismShop : MonoBehaviour
         currentContent.OnSuccessUpgrade();// событие улучшения
         UIWindowDialog dialog = UIWindowDialog.OpenDialog(OnCloseWindowAward, UIDialogType.UIWindowShowPurchasedMechUp);
         UIShowAward window = dialog as UIShowAward;
-        Sprite sp = BuilderFromResources.LoadSpriteByType(purchasedContent.typeMechanism);
-        window.Init(sp);
+        window.Init(BuilderFromResources.LoadSpriteByType(purchasedContent.typeMechanism));
         
         ContentDataGameStore selected = currentContent;
         sectionData[lastIndexSelectionSection].contentData.Remove(selected);
@@ -373,8 +371,7 @@ public class UIMechanismShop : MonoBehaviour
         selected.OnSuccessPurchase();// событие покупки
         UIWindowDialog dialog = UIWindowDialog.OpenDialog(OnCloseWindowAward, UIDialogType.UIWindowShowPurchasedMech);
         UIShowAward window = dialog as UIShowAward;
-        Sprite sp = BuilderFromResources.LoadSpriteByType(selected.typeMechanism);
-        window.Init(sp);
+        window.Init(BuilderFromResources.LoadSpriteByType(selected.typeMechanism));
 
         UpdateUI();
     }
@@ -517,7 +514,7 @@ public class UIMechanismShop : MonoBehaviour
         mediaPlayer.m_Loop = true;
         mediaPlayer.m_VideoPath = urlVideo;
         mediaPlayer.OpenVideoFromFile(
-            RenderHeads.Media.AVProVideo.MediaPlayer.FileLocation.RelativeToStreamingAssetsFolder,
+            MediaPlayer.FileLocation.RelativeToStreamingAssetsFolder,
             mediaPlayer.m_VideoPath, true);
         lastVideoPreviewMech = urlVideo;
     }
@@ -681,8 +678,7 @@ public class UIMechanismShop : MonoBehaviour
         {
             get
             {
-                Sprite icon_ =  BuilderFromResources.LoadSpriteByType(typeMechanism);
-                return icon_;
+                return BuilderFromResources.LoadSpriteByType(typeMechanism);
             }
         }
 

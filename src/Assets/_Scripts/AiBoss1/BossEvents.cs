@@ -14,7 +14,7 @@ public class BossEvents : MonoBehaviour
         bosses.OnUnRegistredObj += OnDestroyBoss;
     }
 
-    void OnDestroyBoss(Torvalio.RegistrGameObjects.ObjectInfo destroyedObj)
+    void OnDestroyBoss(ObjectInfo destroyedObj)
     {
         AiGameDesign.singleTone.enabled=false;
     }

@@ -40,8 +40,7 @@ public class Boss_3_OfSceneController : BossOfSceneControllerBase
     {
         GameObject objGnome = BuilderFromResources.MakePrefabByType<TypeBehaviourGnomes>(TypeBehaviourGnomes.Gnome_Invisable_Painter,0);
         GnomeInvisablePaiter gnome = objGnome.GetComponent<GnomeInvisablePaiter>();
-        float p = (maxPercentSpeedUp / 100);
-        float percentSpeedUp = 1 + p * Progress;
+        float percentSpeedUp = 1 + (maxPercentSpeedUp / 100) * Progress;
         gnome.ModTimeAction(percentSpeedUp);
         gnome.OnCompleteAction += OnCompleteGnomeAction;
     }

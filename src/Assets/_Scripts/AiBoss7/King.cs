@@ -122,8 +122,7 @@ public class King : MonoBehaviour, I_StateOfBehaviour
         //Отсортировать по возможности доступных действий
         ActionVariantBAse[] availableAction = actions.Where((a) => { return a.CheckAvailableAction(); }).ToArray();
         availableAction = availableAction.OrderByDescending((a) => { return a.priority; }).ToArray();
-       var selAct= availableAction[0];
-        return selAct;
+        return availableAction[0];
 
     }
     //Класс который содержит информацию о том как в каком и какой месторасположении, и какое именно выполнить действие из характерных

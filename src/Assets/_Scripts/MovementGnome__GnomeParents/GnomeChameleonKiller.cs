@@ -18,8 +18,7 @@ public class GnomeChameleonKiller : GnomeHumanoidToTarget
     {
         get
         {
-            int rndmindex = UnityEngine.Random.Range(0, availableSkins.Length);
-            return availableSkins[rndmindex];
+            return availableSkins[UnityEngine.Random.Range(0, availableSkins.Length)];
         }
     }
 
@@ -27,8 +26,7 @@ public class GnomeChameleonKiller : GnomeHumanoidToTarget
     {
         get
         {
-            int rndmindex = UnityEngine.Random.Range(0, availableWepons.Length);
-            return availableWepons[rndmindex];
+            return availableWepons[UnityEngine.Random.Range(0, availableWepons.Length)];
         }
     }
     protected override void Start()
@@ -38,8 +36,7 @@ public class GnomeChameleonKiller : GnomeHumanoidToTarget
     }
     GameObject MakeMesh<T>(T typeMesh,Transform parent)
     {
-        var a =   typeMesh;
-        GameObject objMesh =BuilderFromResources.MakeMeshByType(a, transform.position, transform.rotation);
+        GameObject objMesh =BuilderFromResources.MakeMeshByType(typeMesh, transform.position, transform.rotation);
         objMesh.transform.parent = parent;
         objMesh.transform.localPosition = Vector3.zero;
         objMesh.transform.localRotation = Quaternion.identity;

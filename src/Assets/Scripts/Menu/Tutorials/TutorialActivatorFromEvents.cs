@@ -231,8 +231,7 @@ public class TutorialActivatorFromEvents : MonoBehaviour
 
     void TryGiveCandys()
     {
-        bool enablegiveCandy = true;
-        if (GameDataManager.CheckFactCompleteTutorial(201) != enablegiveCandy)
+        if (!GameDataManager.CheckFactCompleteTutorial(201))
         {
             int countCandyCur = GameDataManager.CountCandys;
             int countCandyNeed = GameDataManager.GetBalanceOptions().GetBattleOptions().mechanismsOptions.mechanisms.Where(a => a.locked == false).Min(a => a.CostCandys);

@@ -46,8 +46,7 @@ public class GameDataManager : MonoBehaviour
 
     public static bool CheckJellyBaseTutorLevel()
     {
-        int id = GetIndexBasicTutorial();
-        return id == 0;
+        return GetIndexBasicTutorial() == 0;
     }
 
     internal static bool CheackAnyMechanismAvailableForPurchase()

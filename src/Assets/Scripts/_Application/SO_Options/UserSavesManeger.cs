@@ -76,8 +76,7 @@ public class UserSavesManeger : ScriptableObject {
 
     public void Load() {
 
-        PlayerProgress loadData = xmlSaver.Load();
-        playerProgress = loadData;
+        playerProgress = xmlSaver.Load();
     }
 
     [ContextMenu("Save")]
