@@ -123,7 +123,7 @@ public abstract class GnomeBase : MonoBehaviour
         TryChoiceAction();
         OnCompleteAction?.Invoke();
     }
-    //Произошло отмен¤¤мое событие - отменяемое - происходит это как правило
+    //Произошло отменяемое событие - отменяемое - происходит это как правило
     //Когда чтото отменяется звуком - или каким либо влиянием внешним
     protected virtual void OnFailureAction()
     {
