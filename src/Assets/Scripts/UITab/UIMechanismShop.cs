@@ -315,8 +315,7 @@ public class UIMechanismShop : MonoBehaviour
 
     private void TryBuySelectionContent()
     {
-        bool statusMondy = IsEnoughMoneyCurrentContent();
-        if (statusMondy)
+        if (IsEnoughMoneyCurrentContent())
         {
             BuySelectionContent();
         }
@@ -344,8 +343,7 @@ public class UIMechanismShop : MonoBehaviour
         currentContent.OnSuccessUpgrade();// событие улучшения
         UIWindowDialog dialog = UIWindowDialog.OpenDialog(OnCloseWindowAward, UIDialogType.UIWindowShowPurchasedMechUp);
         UIShowAward window = dialog as UIShowAward;
-        Sprite sp = BuilderFromResources.LoadSpriteByType(purchasedContent.typeMechanism);
-        window.Init(sp);
+        window.Init(BuilderFromResources.LoadSpriteByType(purchasedContent.typeMechanism));
         
         ContentDataGameStore selected = currentContent;
         sectionData[lastIndexSelectionSection].contentData.Remove(selected);
@@ -373,8 +371,7 @@ public class UIMechanismShop : MonoBehaviour
         selected.OnSuccessPurchase();// событие покупки
         UIWindowDialog dialog = UIWindowDialog.OpenDialog(OnCloseWindowAward, UIDialogType.UIWindowShowPurchasedMech);
         UIShowAward window = dialog as UIShowAward;
-        Sprite sp = BuilderFromResources.LoadSpriteByType(selected.typeMechanism);
-        window.Init(sp);
+        window.Init(BuilderFromResources.LoadSpriteByType(selected.typeMechanism));
 
         UpdateUI();
     }
@@ -500,13 +497,13 @@ public class UIMechanismShop : MonoBehaviour
     private void UpdateUI()
     {
         ContentDataGameStore content = currentContent;
-        bool problem = GameDataManager.GetPlayerProgress().CheackExistMechanism(content.typeMechanism);
+        bool exist = GameDataManager.GetPlayerProgress().CheackExistMechanism(content.typeMechanism);
         bool upgrade = GameDataManager.GetPlayerProgress().GetUpgradeMechanism(content.typeMechanism) >= 1;
         progressBarPower.fillAmount = upgrade ? content.powerUpgrade : content.power;
-        progressBarPowerUpgrade.fillAmount = problem ? content.powerUpgrade : 0;
+        progressBarPowerUpgrade.fillAmount = exist ? content.powerUpgrade : 0;
         textNameSelectedContent.text = content.NameMechanims;
         StrCostSelectedContent = content.Cost == -1 ? "none" : content.Cost.ToString();
-        icon_upgrade.SetActive(problem || upgrade);
+        icon_upgrade.SetActive(exist || upgrade);
         UpdateInteractableButtonBuy(GameDataManager.CountCandys);
         BalanceMechanism mechanism = mechanismOption.GetMechanismByTypeBehaviour(content.typeMechanism);
         UIDetailsCraft.SetCountDetailByType(mechanism.countDetailsForShopItem);
@@ -517,7 +514,7 @@ public class UIMechanismShop : MonoBehaviour
         mediaPlayer.m_Loop = true;
         mediaPlayer.m_VideoPath = urlVideo;
         mediaPlayer.OpenVideoFromFile(
-            RenderHeads.Media.AVProVideo.MediaPlayer.FileLocation.RelativeToStreamingAssetsFolder,
+            MediaPlayer.FileLocation.RelativeToStreamingAssetsFolder,
             mediaPlayer.m_VideoPath, true);
         lastVideoPreviewMech = urlVideo;
     }
@@ -681,8 +678,7 @@ public class UIMechanismShop : MonoBehaviour
         {
             get
             {
-                Sprite icon_ =  BuilderFromResources.LoadSpriteByType(typeMechanism);
-                return icon_;
+                return BuilderFromResources.LoadSpriteByType(typeMechanism);
             }
         }
 

@@ -46,8 +46,7 @@ public class GameDataManager : MonoBehaviour
 
     public static bool CheckJellyBaseTutorLevel()
     {
-        int id = GetIndexBasicTutorial();
-        return id == 0;
+        return GetIndexBasicTutorial() == 0;
     }
 
     internal static bool CheackAnyMechanismAvailableForPurchase()
@@ -584,10 +583,10 @@ public class GameDataManager : MonoBehaviour
             OnLocationStateChanged(typeLocation, stateLocation);
     }
 
-    void CallEventOpenNewLocation(TypeLocation obj)
+    void CallEventOpenNewLocation(TypeLocation typeLocation)
     {
         if (OnOpenNewLocation != null)
-            OnOpenNewLocation(obj);
+            OnOpenNewLocation(typeLocation);
     }
 
     internal static BalanceMechanism GetMechanismByTypeBehaviour(TypeBehaviourMechanism type)
