@@ -110,20 +110,20 @@ namespace SearchTargets
         /// <returns>Список целей, которые найдены исходя из фильтров и сортировок.</returns>
         public override TargetInfo[] Find()
         {
-            TargetInfo[] s = FindTargets();
+            TargetInfo[] targets = FindTargets();
 
-            if (filterByAngle) s = s.Where(a => Quaternion.Angle(TransformPivot.rotation, Quaternion.LookRotation(a.target.transform.position - TransformPivot.position)) <= maxAngle / 2 && Quaternion.Angle(TransformPivot.rotation, Quaternion.LookRotation(a.target.transform.position - TransformPivot.position)) >= minAngle / 2).ToArray();
-            if (filterByDistance) s = s.Where(a => Vector3.Distance(TransformPivot.position, a.target.transform.position) <= maxDistance &&
+            if (filterByAngle) targets = targets.Where(a => Quaternion.Angle(TransformPivot.rotation, Quaternion.LookRotation(a.target.transform.position - TransformPivot.position)) <= maxAngle / 2 && Quaternion.Angle(TransformPivot.rotation, Quaternion.LookRotation(a.target.transform.position - TransformPivot.position)) >= minAngle / 2).ToArray();
+            if (filterByDistance) targets = targets.Where(a => Vector3.Distance(TransformPivot.position, a.target.transform.position) <= maxDistance &&
                 Vector3.Distance(TransformPivot.position, a.target.transform.position) >= minDistance).ToArray();
 
-            if (filterByOutLocation) s = s.Where(a => LocationPath.i.ContainsLocation(a.target.transform.position)).ToArray();
+            if (filterByOutLocation) targets = targets.Where(a => LocationPath.i.ContainsLocation(a.target.transform.position)).ToArray();
             //--
             //--
 
-            if (sortByRandom) s = SortedByRandom(s);
-            else if (sortByDistance) s = SortObjectsByDistance(s);
-            else if (sortByAngle) s = SortObjectsByAngle(s);
-            return s;
+            if (sortByRandom) targets = SortedByRandom(targets);
+            else if (sortByDistance) targets = SortObjectsByDistance(targets);
+            else if (sortByAngle) targets = SortObjectsByAngle(targets);
+            return targets;
         }
 
         /// <summary>
@@ -133,14 +133,14 @@ namespace SearchTargets
         protected TargetInfo[] SelectTargetInfoFromGameObject(GameObject[] objs)
         {
             //--
-            var l = objs.Select(a => new TargetInfo(a.gameObject, 1)).ToArray();
+            var targets = objs.Select(a => new TargetInfo(a.gameObject, 1)).ToArray();
             //--
 
             if (powerByDistance)
             {
-                for(int i = 0; i < l.Count(); i++)
+                for(int i = 0; i < targets.Count(); i++)
                 {
-                    TargetInfo elem = l.ElementAt(i);
+                    TargetInfo elem = targets.ElementAt(i);
                     float dist = Vector3.Distance(elem.target.transform.position, TransformPivot.position);
                     float normDist = dist / maxDistance;
                     elem.powerCoeff = Mathf.Lerp(1, 0, normDist);
@@ -149,9 +149,9 @@ namespace SearchTargets
 
             if (powerByAngle)
             {
-                for (int i = 0; i < l.Count(); i++)
+                for (int i = 0; i < targets.Count(); i++)
                 {
-                    TargetInfo elem = l.ElementAt(i);
+                    TargetInfo elem = targets.ElementAt(i);
                     var dirToObj = elem.target.transform.position - TransformPivot.position;
                     Quaternion lookDirection = Quaternion.LookRotation(dirToObj);
                     float angle = Quaternion.Angle(TransformPivot.rotation, lookDirection);
@@ -160,7 +160,7 @@ namespace SearchTargets
                 }
             }
 
-            return l.ToArray();
+            return targets.ToArray();
         }
 
         /// <summary>

@@ -16,8 +16,7 @@ namespace SearchTargets
         {
             var colliders = Physics.OverlapSphere(TransformPivot.position, maxDistance, mask);
             var gameObjects = colliders.Select(a => a.gameObject).ToArray(); // получение gameObject из коллайдера
-            var s = SelectTargetInfoFromGameObject(gameObjects);
-            return s;
+            return SelectTargetInfoFromGameObject(gameObjects);
         }
     }
 

@@ -53,8 +53,7 @@ namespace SearchTargets
             Ray myRay = new Ray(p1, p2 - p1);
             targets = Physics.RaycastAll(myRay, Vector3.Distance(p1, p2), mask);
 
-            TargetInfo[] s = targets.Select(a => new TargetInfo(a.collider.gameObject, 1)).ToArray();
-            return s;
+            return targets.Select(a => new TargetInfo(a.collider.gameObject, 1)).ToArray();
         }
     }
 

@@ -20,8 +20,7 @@ namespace SearchTargets
         {
             var gameObjects = tags.SelectMany(a => GameObject.FindGameObjectsWithTag(a.ToString())).ToArray();
 
-            var s = SelectTargetInfoFromGameObject(gameObjects);
-            return s;
+            return SelectTargetInfoFromGameObject(gameObjects);
         }
     }
 

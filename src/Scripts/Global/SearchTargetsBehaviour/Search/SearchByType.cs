@@ -85,8 +85,7 @@ namespace SearchTargets
 
             targetsObjects = totalTargets.ToArray();
 
-            TargetInfo[] s = SelectTargetInfoFromGameObject(targetsObjects);
-            return s;
+            return SelectTargetInfoFromGameObject(targetsObjects);
         }
         //--
 

@@ -47,9 +47,7 @@ namespace SearchTargets
             if (CartsTgInfo != null && CartsTgInfo.Length > 0) listTargets.AddRange(CartsTgInfo);
             if (objects != null && gnomeInventory.isHasEmptySlots) listTargets.AddRange(objects);
 
-            TargetInfo[] s = listTargets.OrderBy(a => Vector3.Distance(a.target.transform.position, transform.position)).ToArray();
-
-            return s;
+            return listTargets.OrderBy(a => Vector3.Distance(a.target.transform.position, transform.position)).ToArray();
         }
     }
 
