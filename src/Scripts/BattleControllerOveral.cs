@@ -59,11 +59,9 @@ public class BattleControllerOveral : BattleControllerBase
 
         if (BattleProcessed.i != null)
         {
-            var process1 = BattleProcessed.i.processWorkGM.Progress;
-            process1.OnProgressMax += OnRecervedCompleteEnemyAttacks;
+            BattleProcessed.i.processWorkGM.Progress.OnProgressMax += OnRecervedCompleteEnemyAttacks;
 
-            var process2 =BattleProcessed.i.processSpawnJelly.Progress;
-            process2.OnProgressMax += OnRecervedCompleteJellySpawns;
+            BattleProcessed.i.processSpawnJelly.Progress.OnProgressMax += OnRecervedCompleteJellySpawns;
         }
     }
 

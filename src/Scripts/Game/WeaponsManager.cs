@@ -84,8 +84,7 @@ public class WeaponsManager : MonoBehaviour {
         for (int i = 0; i < listDisabledWeapons.Count; i++) {
             TypeWeaponsOfPlayer item = listDisabledWeapons[i];
             if (!dictCreatedWeapons.ContainsKey(item)) {
-                GameObject temp = BuilderFromResources.MakePrefabByType(item);
-                dictCreatedWeapons.Add(item, temp);
+                dictCreatedWeapons.Add(item, BuilderFromResources.MakePrefabByType(item));
             }
         }
         listDisabledWeapons.Clear();

@@ -46,8 +46,7 @@ public class InstanceObject
 
     void Create()
     {
-        GameObject go = GameObject.Instantiate(prefab);
-        instanceObj = go;
+        instanceObj = GameObject.Instantiate(prefab);
     }
     void DestroyInstance()
     {

@@ -54,8 +54,7 @@ using UnityEngine;
             {
                 get
                 {
-                    float timeTemp = timeStartingState + timeLoopState + timeEndingState;
-                    return timeTemp;
+                    return timeStartingState + timeLoopState + timeEndingState;
                 }
                 set
                 {

@@ -44,8 +44,7 @@ using UnityEngine;
             {
                 get
                 {
-                    var result = (smoothingChangeSpeed) ? Mathf.Lerp(this.coeffModSpeed, 1, progress) : this.coeffModSpeed;
-                    return result;
+                    return (smoothingChangeSpeed) ? Mathf.Lerp(this.coeffModSpeed, 1, progress) : this.coeffModSpeed;
                 }
             }
             private float progress => TimeFull == 0 ? 0 : timeElapsed / TimeFull;

@@ -15,15 +15,7 @@ namespace Torvalio.Geometry
 
         public override bool ContainsPosition(Vector3 pos)
         {
-
-            bool contains = triangles.Any(a =>
-
-            {
-                bool containsTmp =a.ContainsPoint(pos) == TypePlacePointInTriange.inTriangle;
-            return containsTmp;
-            });
-
-            return contains;
+            return triangles.Any(a => a.ContainsPoint(pos) == TypePlacePointInTriange.inTriangle);
         }
 
         private void Awake()

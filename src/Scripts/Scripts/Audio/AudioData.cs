@@ -46,13 +46,11 @@ public class AudioData : MonoBehaviour {
 
         public static bool operator ==(AudioCustumSetting a , AudioCustumSetting b)
         {
-            bool tmp = a.enableMusic == b.enableMusic && a.enableSound == b.enableSound && a.volumeMusic == b.volumeMusic && a.volumeSound == b.volumeSound;
-            return tmp;
+            return a.enableMusic == b.enableMusic && a.enableSound == b.enableSound && a.volumeMusic == b.volumeMusic && a.volumeSound == b.volumeSound;
         }
         public static bool operator !=(AudioCustumSetting a, AudioCustumSetting b)
         {
-            bool tmp = a.enableMusic != b.enableMusic || a.enableSound != b.enableSound || a.volumeMusic != b.volumeMusic || a.volumeSound != b.volumeSound;
-            return tmp;
+            return a.enableMusic != b.enableMusic || a.enableSound != b.enableSound || a.volumeMusic != b.volumeMusic || a.volumeSound != b.volumeSound;
         }
     }
 
