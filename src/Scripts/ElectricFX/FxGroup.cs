@@ -119,11 +119,10 @@ public class FxGroup : MonoBehaviour, IColor {
 	}
 		
 	public bool isPlayning() {		
-		bool res1 = fx.Any (a => a.isPlaying) && fx.Any(a => a.emission.enabled == true);
-		bool res2 = animators.Any (a => a.GetCurrentAnimatorStateInfo(0).normalizedTime < 1);
-		bool res3 = processes.Any (a => a.enabled == true);
-		var res = res1 || res2 || res3;
-		return res;
+		bool particlesPlaying = fx.Any (a => a.isPlaying) && fx.Any(a => a.emission.enabled == true);
+		bool animatorsPlaying = animators.Any (a => a.GetCurrentAnimatorStateInfo(0).normalizedTime < 1);
+		bool processesEnabled = processes.Any (a => a.enabled == true);
+		return particlesPlaying || animatorsPlaying || processesEnabled;
 	}
 
 	public bool IsLoop() {

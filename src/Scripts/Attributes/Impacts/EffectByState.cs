@@ -41,11 +41,11 @@ using UnityEngine;
             {
                 get
                 {
-                    Dictionary<int, float> temp = new Dictionary<int, float>();
-                    temp.Add(2, timeStartingState);
-                    temp.Add(3, timeStartingState + timeLoopState);
-                    temp.Add(4, timeStartingState + timeLoopState + timeEndingState);
-                    return temp;
+                    Dictionary<int, float> stateTimes = new Dictionary<int, float>();
+                    stateTimes.Add(2, timeStartingState);
+                    stateTimes.Add(3, timeStartingState + timeLoopState);
+                    stateTimes.Add(4, timeStartingState + timeLoopState + timeEndingState);
+                    return stateTimes;
                 }
 
             }

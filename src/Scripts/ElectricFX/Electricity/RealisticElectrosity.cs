@@ -46,10 +46,10 @@ public class RealisticElectrosity : BaseElectro {
 	}
 		
 	private void DevisionPath(List<Vector3> sourePatch) {				
-		Vector3[] debu = sourePatch.ToArray();
+		Vector3[] previousPath = sourePatch.ToArray();
 		sourePatch.Clear ();
 
-		sourePatch.AddRange (CalculateDevisionPath (UnityEngine.Random.Range (rangeCoeffLowDistaceForDevision.x, rangeCoeffLowDistaceForDevision.y), debu));
+		sourePatch.AddRange (CalculateDevisionPath (UnityEngine.Random.Range (rangeCoeffLowDistaceForDevision.x, rangeCoeffLowDistaceForDevision.y), previousPath));
 	}
 		   
 	public static Vector3[] CalculateDevisionPath(float _coeffLowDistaceForDevision, params Vector3[] sourceArrayPoint) {

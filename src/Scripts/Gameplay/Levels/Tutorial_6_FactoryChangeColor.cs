@@ -121,9 +121,9 @@ public class Tutorial_6_FactoryChangeColor : TutorialController
         }
     }
 
-    private void OnChangeJellyState(int obj)
+    private void OnChangeJellyState(int newState)
     {
-        JellyState state = (JellyState)obj;
+        JellyState state = (JellyState)newState;
         DragJelly = (state == JellyState.Dragable);
         if (state == JellyState.MoveDown ||
             state == JellyState.MoveLeft ||

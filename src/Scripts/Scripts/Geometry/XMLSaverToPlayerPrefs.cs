@@ -18,14 +18,14 @@ public class XMLSaverToPlayerPrefs<T1> {
 	{
 		if (PlayerPrefs.HasKey(PrefsName)) {
 			T1 data = default(T1);
-			string StrPlayerPrefsName = PlayerPrefs.GetString (PrefsName);
+			string savedXml = PlayerPrefs.GetString (PrefsName);
 
-			XmlSerializer mailXmlSerializer = new XmlSerializer (typeof(T1));
-			TextReader reader = new StringReader (StrPlayerPrefsName);
+			XmlSerializer xmlSerializer = new XmlSerializer (typeof(T1));
+			TextReader reader = new StringReader (savedXml);
 			XmlReaderSettings settings = new XmlReaderSettings();
 			settings.DtdProcessing = DtdProcessing.Prohibit;
 			settings.XmlResolver = null;
-			data = (T1)mailXmlSerializer.Deserialize (XmlReader.Create(reader, settings));
+			data = (T1)xmlSerializer.Deserialize (XmlReader.Create(reader, settings));
 
 			return data;
 		}
@@ -38,12 +38,11 @@ public class XMLSaverToPlayerPrefs<T1> {
 	public void Save(T1 data)
 	{
 
-		XmlSerializer mailXmlSerializer = new XmlSerializer (typeof(T1));
+		XmlSerializer xmlSerializer = new XmlSerializer (typeof(T1));
 
 		StringWriter ws = new StringWriter();
-		mailXmlSerializer.Serialize(ws, data);
+		xmlSerializer.Serialize(ws, data);
 
-		string str = ws.ToString();
-		PlayerPrefs.SetString(PrefsName, str);
+		PlayerPrefs.SetString(PrefsName, ws.ToString());
 	}
 }
