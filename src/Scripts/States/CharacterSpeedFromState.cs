@@ -6,7 +6,7 @@ public class CharacterSpeedFromState : MonoBehaviour, IreceivedImpactChangeSpeed
 	[SerializeField] private GnomeHumanoidAbstract enemy;
 	[SerializeField] private float speedNormal = 1, speedWithItem = 0.5f, speedWithCart = 1, speedWithBalls = 2;
 
-	private int previousState = 1;
+	private int previousState = (int)GnomeState.Move;
 	private float coeffSpeedMod = 1;
 
 	private float currentSpeedNormal{get{return (coeffSpeedMod * speedNormal);}}

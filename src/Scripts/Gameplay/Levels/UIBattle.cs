@@ -100,7 +100,7 @@ public class UIBattle : MonoBehaviour
         this.visableUI = false;
         i = this;
 
-        this.iprogressProgrammSpawnEnemy = ((MonoBehaviour)sourceIProgressProgrammSpawnEnemy).gameObject.GetInterface<IProgress>();
+        this.iprogressProgrammSpawnEnemy = sourceIProgressProgrammSpawnEnemy.gameObject.GetInterface<IProgress>();
 
         LevelLoader.OnCompleteEnterToLevel += OnCompleteEnterToLevel;
 

@@ -8,7 +8,7 @@ namespace Impacts
     {
         protected override bool TryApplyImpact(ImpactBase impact)
         {
-            if (impact.nameTargetMetod == global::NamesMetodImpactToEnemy.ApplyFreez)
+            if (impact.nameTargetMetod == NamesMetodImpactToEnemy.ApplyFreez)
             {
                 EffectChangeCurrentHp effectDestroy = new EffectChangeCurrentHp(gameObject, -1e9f, TypeDamage.none);
                 base.TryApplyImpact(effectDestroy);

@@ -30,7 +30,7 @@ namespace Impacts
             meshRenderer.enabled = false;
         }
 
-        protected override bool TryApplyImpact(Impacts.ImpactBase impacts)
+        protected override bool TryApplyImpact(ImpactBase impacts)
         {
             return base.TryApplyImpact(impacts);
         }
