@@ -6,7 +6,7 @@ using Torvalio;
 //базовый класс для обьектов, которые можно хватать и смещать энергия, мелодия, конфеты, части мелодии.
 public class Item : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IExtensibleBehaviour
 {
-    //перетаскиваemыe обьекты    
+    //перетаскиваемые обьекты    
     public static bool dragableItems = true;
     /// <summary>
     /// маска обьекта которую можно перетаскивать

@@ -43,7 +43,7 @@ namespace Mechanism
 
             //--
 
-            // Устанавливаем локальные отсчеты для соблюдения порядка в иерархии of GameObjects.
+            // Устанавливаем локальные отсчеты для соблюдения порядка в иерархии GameObjects.
             bodyOfProjectile.transform.parent = PivotShot;
             bodyOfProjectile.transform.localPosition = Vector3.zero;
 
