@@ -61,8 +61,6 @@ public abstract class GnomeHumanoidAbstract : GnomeBase, I_StateOfBehaviour, ICo
         {
             get
             {
-                bool test = true;
-
                 return State == GnomeState.CaramelFreez ||
                     State == GnomeState.StartShock ||
                     State == GnomeState.LoopShock ||
@@ -72,7 +70,7 @@ public abstract class GnomeHumanoidAbstract : GnomeBase, I_StateOfBehaviour, ICo
                     State == GnomeState.ExitStun ||
                     State == GnomeState.Dragable ||
                     State == GnomeState.Retention ||
-                    isRetentionNow == test;
+                    isRetentionNow;
             }
         }
         #endregion

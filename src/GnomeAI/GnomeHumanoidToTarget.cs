@@ -134,14 +134,13 @@ public class GnomeHumanoidToTarget : GnomeHumanoidAbstract
     #endregion
     GameObject FindTarget()
     {
-        GameObject[] _target = FindTargets();
-        return _target != null && _target.Length > 0 ? _target[0] : null;
+        GameObject[] targets = FindTargets();
+        return targets != null && targets.Length > 0 ? targets[0] : null;
     }
     protected virtual GameObject[] FindTargets()
     {
         TargetInfo[] infos = strategySearchTargets.Find();
-        GameObject[] result;
-        result = infos.Select(a => a.target).ToArray();
+        GameObject[] result = infos.Select(a => a.target).ToArray();
 
         if (notRepeatTarget)
         {

@@ -25,8 +25,7 @@ public class GnomeInvisablePaiter : GnomeHumanoidToTarget
     protected override void Awake()
     {
         base.Awake();
-        Vector3 position = GridSystem.i.GetFreeRandomPosition();
-        transform.position = position;
+        transform.position = GridSystem.i.GetFreeRandomPosition();
     }
     #endregion
     #region Methods
@@ -55,8 +54,7 @@ public class GnomeInvisablePaiter : GnomeHumanoidToTarget
     #region Extends
     protected override GameObject[] FindTargets()
     {
-        GameObject gameObjectTarget = Camera.main.gameObject;
-        return new GameObject[] { gameObjectTarget };
+        return new GameObject[] { Camera.main.gameObject };
     }
     #endregion
     #region Aditional methods

@@ -117,9 +117,7 @@ public class GnomeJumper:GnomeWithInventory  {
     public static float CalculateStartVelosityByTime_Distance(float time, float distance)
     {
         float middleVelocity = distance / time;
-        float resultStartVelocity = middleVelocity * 2;
-
-        return resultStartVelocity;
+        return middleVelocity * 2;
     } // Конец метода 
 
     public static float CalculateAccelerationMiddle(float velocity, float time)

@@ -9,7 +9,7 @@ public class GnomeRandomMove : GnomeHumanoidNotTarget {
     #region Properties    
     protected virtual float MinDistanceNextPosition
     {
-        get { return 2f; }
+        get { return minDistanceNextPosition; }
     }
     #endregion
     #region Events
