@@ -41,15 +41,13 @@ public class BalanceOptions : ScriptableObject
         get
         {
             int index = userSavesManeger.playerProgress.GetIndexLocationFromLevelPlayer();
-            var result = GetAwardOfLocation(index);
-            return result;
+            return GetAwardOfLocation(index);
         }
     }
 
     public AwardsOfLocation GetAwardOfLocation(int indexLocation)
     {
-        var result = locations[indexLocation].award;
-        return result;
+        return locations[indexLocation].award;
     }
 
     #endregion Locations
@@ -69,7 +67,7 @@ public class BalanceOptions : ScriptableObject
     }
 
     public void SetFactCompleteBasicTutorial() => userSavesManeger.playerProgress.SetFactCompleteBasicTutorial();
-    public bool CheckFactCompleteBasicTutorial() => userSavesManeger.playerProgress.CheckFactNotCompleteBasicTutorial(balancesOfTutorial.Length);
+    public bool CheckFactNotCompleteBasicTutorial() => userSavesManeger.playerProgress.CheckFactNotCompleteBasicTutorial(balancesOfTutorial.Length);
 
     #endregion FactsComics
 
@@ -157,11 +155,10 @@ public class BalanceOptions : ScriptableObject
     BattleOptions[] GetAllBattleOptionsInLocation(TypeLocation typeLocation)
     {
         int typeLocationInt = (int)typeLocation;
-        int currentStartIndex = (int)(typeLocationInt * countLevelsInLocation);
+        int currentStartIndex = typeLocationInt * countLevelsInLocation;
 
         int[] outsideIndexes = Enumerable.Range(currentStartIndex, countLevelsInLocation).ToArray();
-        var result = SelectBattleOptions(outsideIndexes);
-        return result;
+        return SelectBattleOptions(outsideIndexes);
     }
 
     BattleOptions[] GetAllBattleOptionsBeforeLocation(TypeLocation typeLocation)
@@ -171,8 +168,7 @@ public class BalanceOptions : ScriptableObject
         if (typeLocationInt > 0)
         {
             int[] outsideIndexes = Enumerable.Range(0, countLevelsInLocation * typeLocationInt).ToArray();
-            var result = SelectBattleOptions(outsideIndexes);
-            return result;
+            return SelectBattleOptions(outsideIndexes);
         }
         return new BattleOptions[0];
     }
@@ -217,9 +213,7 @@ public class BalanceOptions : ScriptableObject
 
         var currentUsedGnomeBeforeLocation = GetUsedGnomesBeforeLocation(typeLocation);
         var currentUsedGnomeOnLocationAll = GetUsedGnomesOnLocation(typeLocation);
-        var result = currentUsedGnomeOnLocationAll.Where(a => currentUsedGnomeBeforeLocation.Contains(a) == false).ToArray();
-
-        return result;
+        return currentUsedGnomeOnLocationAll.Where(a => currentUsedGnomeBeforeLocation.Contains(a) == false).ToArray();
     }
 
 
@@ -227,8 +221,7 @@ public class BalanceOptions : ScriptableObject
     public int GetCurrentIndexLevelPlayer()
     {
         int indexLocation = LevelLoader.indexSelectedLocation;
-        int index = GetClampedLevelPlayerByLocation(indexLocation);
-        return index;
+        return GetClampedLevelPlayerByLocation(indexLocation);
     }
 
     public int GetClampedLevelPlayerByLocation(int indexLocation)
@@ -237,8 +230,7 @@ public class BalanceOptions : ScriptableObject
         int currentLevelPlayer = userSavesManeger.playerProgress.LevelPlayer;
         int maxLevelPlayer = (indexLocation + 1) * countLevelsInLocation;
         int clampedLevelplayer = currentLevelPlayer >= maxLevelPlayer ? maxLevelPlayer : currentLevelPlayer;
-        int result = clampedLevelplayer - 1;
-        return result;
+        return clampedLevelplayer - 1;
     }
 
     public void SetExperience(int exp)
@@ -259,9 +251,6 @@ public class BalanceOptions : ScriptableObject
     {
         if (userSavesManeger.playerProgress.isCanAddExperience)
         {
-            int indexLocation = userSavesManeger.playerProgress.GetIndexLocationFromLevelPlayer();
-
-            var awards = currentAwardOfLocation;
             float previousProgress = userSavesManeger.playerProgress.PreviousProgressLocation;
             float progress = userSavesManeger.playerProgress.ProgressLocation;
             currentAwardOfLocation.DetectEventGiveAward(previousProgress, progress);

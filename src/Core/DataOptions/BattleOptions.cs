@@ -41,16 +41,14 @@ public class BattleOptions : ScriptableObject
         //если нет актуальных возвращается базовая
         if (actualMechanisms.Length == 0)
         {
-            var boolResult = new BoolValuePair<TypeBehaviourMechanism>(defautActualMechanism, false);
-            return boolResult;
+            return new BoolValuePair<TypeBehaviourMechanism>(defautActualMechanism, false);
         }
 
         var typesExisted = actualMechanisms.Where(a => mechanismsOptions.GetMechanismByTypeBehaviour(a).locked == false).ToArray();
         typesExisted = typesExisted.Where(a => GameDataManager.GetAvilableMechanism().Contains(a) == false).ToArray();
         if (typesExisted.Count() == 0)
         {
-            var boolResult = new BoolValuePair<TypeBehaviourMechanism>(defautActualMechanism, false);
-            return boolResult;
+            return new BoolValuePair<TypeBehaviourMechanism>(defautActualMechanism, false);
         }
 
         int currentCountCandys = GameDataManager.CountCandys;
@@ -58,13 +56,11 @@ public class BattleOptions : ScriptableObject
         if (typesLessCandys != null && typesLessCandys.Count() > 0)
         {
             typesLessCandys = typesLessCandys.OrderByDescending(a => mechanismsOptions.GetMechanismByTypeBehaviour(a).CostCandys).ToArray();
-            var result = new BoolValuePair<TypeBehaviourMechanism>(typesLessCandys.ElementAt(0), true);
-            return result;
+            return new BoolValuePair<TypeBehaviourMechanism>(typesLessCandys.ElementAt(0), true);
         }
         else
         {
-            var boolResult = new BoolValuePair<TypeBehaviourMechanism>(defautActualMechanism, false);
-            return boolResult;
+            return new BoolValuePair<TypeBehaviourMechanism>(defautActualMechanism, false);
         }
     }
 
@@ -103,8 +99,7 @@ public class BattleOptions : ScriptableObject
 
     public float GetTimeAllWaves()
     {
-        float time = waves.Sum(a => a.time + a.deley);
-        return time;
+        return waves.Sum(a => a.time + a.deley);
     }
 
 
@@ -123,9 +118,7 @@ public class BattleOptions : ScriptableObject
             if (waves[i].gnomes.Length > 0)
                 resultList.AddRange(waves[i].gnomes);
         }
-        var result = resultList.Distinct().ToArray();
-
-        return result;
+        return resultList.Distinct().ToArray();
     }
 
     #endregion WaveAttacks

@@ -42,7 +42,7 @@ public class GameDataManager : MonoBehaviour
         SaveUserData();
     }
     public static bool CheckFactCompleteBasicTutorial()
-    { return SingleTone.dataOfPlayer.CheckFactCompleteBasicTutorial(); }
+    { return SingleTone.dataOfPlayer.CheckFactNotCompleteBasicTutorial(); }
 
     public static bool CheckJellyBaseTutorLevel()
     {
