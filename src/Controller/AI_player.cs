@@ -24,8 +24,7 @@ public class AI_player : MonoBehaviour {
 
 	void Awake () {
 		sourcePathElectro.enabled = false;
-		bool contains = sourcePathElectro is I_Path;
-		if (contains) {
+		if (sourcePathElectro is I_Path) {
 			pathElectro  = sourcePathElectro as I_Path;
 		}
 	}

@@ -26,8 +26,7 @@ namespace Torvalio.Geometry
         }
         public static Vector3 CalculateMidlePoint(params Vector3[] points)
         {
-            Vector3 midlePoint;
-            midlePoint = new Vector3();
+            Vector3 midlePoint = new Vector3();
             for (int i = 0; i < points.Length; i++)
             {
                 midlePoint += points[i];
@@ -78,7 +77,7 @@ namespace Torvalio.Geometry
             return newPos;
 
         }
-        public static Vector3 ReplaceToPendicular2(Vector3 vector, float distance, Vector3 targetPosition, float angle)
+        public static Vector3 ReplaceToPendicularAtDistance(Vector3 vector, float distance, Vector3 targetPosition, float angle)
         {
 
             Vector3 perp = Quaternion.AngleAxis(angle, vector) * new Vector3(vector.y, vector.x * -1f, 0f);
@@ -96,7 +95,7 @@ namespace Torvalio.Geometry
 
             for (int i = 0; i < count; i++)
             {
-                pointArray[i] = ReplaceToPendicular2(vector, distance, targetPosition, -180f + angleForPoint * i);
+                pointArray[i] = ReplaceToPendicularAtDistance(vector, distance, targetPosition, -180f + angleForPoint * i);
             }
 
             return pointArray;

@@ -15,10 +15,8 @@ namespace SomeAction {
 
 		public override void Excute () {
 			object content = selectTypeContent.GetTypeContent();
-			Vector3 pos = 
-				points.GetNext();
-				
-			GameObject instance = BuilderFromResources.MakePrefabByType2(content, pos, Quaternion.identity, 0);
+			Vector3 pos = points.GetNext();
+			BuilderFromResources.MakePrefabByType2(content, pos, Quaternion.identity, 0);
 		}
 	}
 }

@@ -41,7 +41,7 @@ public class SlowFxByLinesRender : MonoBehaviour {
 	}
 
 	void SpawnLine () {
-		var line = Instantiate (prefabLine) as GameObject;
+		var line = Instantiate (prefabLine);
 		var generater = line.GetComponentInChildren<GenerateLinePathToTarget> ();
 		int indexPoint = Random.Range (0, pointsOfBody.Length);
 		var point = pointsOfBody [indexPoint];

@@ -56,8 +56,7 @@ public class SpawnElement {
 			positionOfPoint = null;
 			var componentPosition = point != null ? point.GetComponent<MonoBehaviour> () : null;
 			if (point != null && componentPosition != null) {
-				var contains = componentPosition is Position;
-				if (contains) {
+				if (componentPosition is Position) {
 					positionOfPoint = (Position)componentPosition;
 				}
 			}

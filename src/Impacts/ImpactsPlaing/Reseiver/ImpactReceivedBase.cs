@@ -28,10 +28,10 @@ namespace Impacts
         public bool ApplyImpacts(params ImpactBase[] impacts)
         {
             int success = impacts.Where(a => (TryApplyImpact(a) == true)).Count();
-            return (success > 0) ? true : false;
+            return success > 0;
         }
 
-        protected virtual bool TryApplyImpact(ImpactBase impacts)
+        protected virtual bool TryApplyImpact(ImpactBase impact)
         {
             return true;
         }

@@ -21,8 +21,7 @@ public class FxFromChangeState : ChangeStateRecirved
 
         public bool ContainsTargetState(int indexState)
         {
-            bool incoude = states.Contains(indexState);
-            return incoude;
+            return states.Contains(indexState);
         }
     }
     
