@@ -8,7 +8,7 @@ namespace Torvalio
         /// Сила броска под углом (в градусах) к горизонту, чтобы по параболе попасть из from в target:
         /// для Rigidbody.AddForce в режиме Force и массы 1 (скорость, делённая на Time.fixedDeltaTime)
         /// </summary>
-        public static Vector3 GetVelocityForParabolicTotarget(Vector3 from, Vector3 target, float angle)
+        public static Vector3 GetForceForParabolicToTarget(Vector3 from, Vector3 target, float angle)
         {
             Vector3 horizontal = new Vector3(target.x - from.x, 0f, target.z - from.z);
             float distance = horizontal.magnitude;

@@ -40,8 +40,8 @@ namespace GameAction
         void OnCompleteStartingJump()
         {
             gnome.State = GnomeState.Fly;
-            var veloc = Torvalio.TorvalioPhysics.GetVelocityForParabolicTotarget(transform.position, Target.transform.position, angle);
-            flyState.Init(veloc, OnCompleteJump);
+            var force = Torvalio.TorvalioPhysics.GetForceForParabolicToTarget(transform.position, Target.transform.position, angle);
+            flyState.Init(force, OnCompleteJump);
 
             flyState.enabled = true;
         }

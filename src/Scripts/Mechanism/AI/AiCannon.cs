@@ -62,7 +62,7 @@ namespace Mechanism
         /// </summary>
         protected void LaunchProjectile()
         {
-            Vector3 velocity = TorvalioPhysics.GetVelocityForParabolicTotarget(transform.position, target.transform.position, angleShooting);
+            Vector3 velocity = TorvalioPhysics.GetForceForParabolicToTarget(transform.position, target.transform.position, angleShooting);
 
             //--
 
