@@ -18,7 +18,7 @@ namespace SomeAction {
 			Vector3 pos = 
 				points.GetNext();
 				
-			GameObject instance = BuilderFromResources.MakePrefabByType2(content, pos, Quaternion.identity, 0);
+			GameObject instance = BuilderFromResources.MakePrefabByRuntimeType(content, pos, Quaternion.identity, 0);
 		}
 	}
 }

@@ -50,7 +50,7 @@ namespace GameAction
 
 		protected virtual void MakeObj()
 		{
-			instanceSummon = BuilderFromResources.MakePrefabByType2(summonType.GetTypeContent(), placeSpawn, pivotSummon.rotation);
+			instanceSummon = BuilderFromResources.MakePrefabByRuntimeType(summonType.GetTypeContent(), placeSpawn, pivotSummon.rotation);
 			DisableBehaviourObj();
 		}
 

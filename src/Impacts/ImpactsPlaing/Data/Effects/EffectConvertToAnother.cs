@@ -24,7 +24,7 @@ namespace Impacts
             target.SendMessage(nameTargetMetod.ToString(), SendMessageOptions.DontRequireReceiver);
 
             Quaternion rotate = (copyRotate == true) ? target.transform.rotation : Quaternion.identity;
-            BuilderFromResources.MakePrefabByType2(typeContent, target.transform.position, rotate, 0);
+            BuilderFromResources.MakePrefabByRuntimeType(typeContent, target.transform.position, rotate, 0);
 
             UnityEngine.Object.Destroy(target);
         }

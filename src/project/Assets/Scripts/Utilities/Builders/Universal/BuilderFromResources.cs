@@ -39,14 +39,14 @@ public static class BuilderFromResources
     /// <summary>
     /// Тип перечисления известен только во время выполнения
     /// </summary>
-    public static GameObject MakePrefabByType2(object type, Vector3 position, Quaternion rotation)
+    public static GameObject MakePrefabByRuntimeType(object type, Vector3 position, Quaternion rotation)
     {
         return new BuilderGameObjectGeneric<object>(type.GetType().Name).MakeByType(type, position, rotation);
     }
 
-    public static GameObject MakePrefabByType2(object type, Vector3 position, Quaternion rotation, int indexVariant)
+    public static GameObject MakePrefabByRuntimeType(object type, Vector3 position, Quaternion rotation, int indexVariant)
     {
-        return MakePrefabByType2(type, position, rotation);
+        return MakePrefabByRuntimeType(type, position, rotation);
     }
 
     public static GameObject MakeMeshByType<T>(T type, Vector3 position, Quaternion rotation)
