@@ -101,9 +101,7 @@ public class WaveForPoint {
             for (int i = 0; i < Mathf.Min(countPrefabs, availableMonsters.Length); i++) {
                 newArray[i] = availableMonsters[i];
             }
-            bool[] newArray2 = new bool[countPrefabs];
-            newArray.CopyTo(newArray2, 0);
-            availableMonsters = newArray2;
+            availableMonsters = newArray;
         }
     }
 }

@@ -7,8 +7,7 @@ public class WaveGroupParallel : WaveGroup {
 
     protected override float timeWaves {
         get {
-            float maxTime = wavesPrefab.Length > 0 ? wavesPrefab.Max(a => a.timeWaveFull) : 0;
-            return maxTime;
+            return wavesPrefab.Length > 0 ? wavesPrefab.Max(a => a.timeWaveFull) : 0;
         }
     }
 
@@ -20,7 +19,7 @@ public class WaveGroupParallel : WaveGroup {
 
     public override IEnumerator WaveProgramm() {
         yield return StartCoroutine(base.WaveProgramm());
-        currentWaves = wavesPrefab.Select(a => ((WaveBase)Instantiate(a)).GetComponent<WaveBase>()).ToArray();
+        currentWaves = wavesPrefab.Select(a => Instantiate(a).GetComponent<WaveBase>()).ToArray();
         for (int i = 0; i < currentWaves.Length; i++) {
             StartCoroutine(currentWaves[i].WaveProgramm());
         }

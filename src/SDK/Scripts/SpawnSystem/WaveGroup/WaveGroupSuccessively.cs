@@ -8,8 +8,7 @@ public class WaveGroupSuccessively : WaveGroup {
 
     protected override float timeWaves {
         get {
-            float minTime = wavesPrefab.Sum(a => a.timeWaveFull);
-            return minTime;
+            return wavesPrefab.Sum(a => a.timeWaveFull);
         }
     }
 
@@ -28,7 +27,7 @@ public class WaveGroupSuccessively : WaveGroup {
         for (int i = 0; i < wavesPrefab.Length; i++) {
             if(currentWave != null)
                 Destroy(currentWave.gameObject);
-            currentWave = ((WaveBase)Instantiate(wavesPrefab[i])).GetComponent<WaveBase>();
+            currentWave = Instantiate(wavesPrefab[i]).GetComponent<WaveBase>();
             yield return StartCoroutine(currentWave.WaveProgramm());
         }
     }

@@ -84,8 +84,7 @@ public class WaveOutdoorsCurve : WaveForPointBase {
 
     protected override float TimeProgrammSpawn {
         get {
-            float max = waves.Max(a => a.curve.keys.Max(a1 => a1.time));
-            return max;
+            return waves.Max(a => a.curve.keys.Max(a1 => a1.time));
         }
         set {
             base.TimeProgrammSpawn = value;
