@@ -11,7 +11,7 @@ namespace Mechanism
         protected override void Attack()
         {
             base.Attack();
-            var newProjectile = (ProjectileHoming)Instantiate(projectilePrefab, PivotShot.position, PivotShot.rotation);
+            var newProjectile = Instantiate(projectilePrefab, PivotShot.position, PivotShot.rotation);
             // *setup data being projectile
             newProjectile.Setup(target);
         }

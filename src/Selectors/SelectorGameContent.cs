@@ -27,7 +27,7 @@ public class SelectorGameContent : SelectorBase {
 				case TypeGameContent.Boss:
 					return (TypeBehaviourBoss)selectedType;
 			}
-			return (TypeBehaviourGnomes)selectedType;;
+			return (TypeBehaviourGnomes)selectedType;
 		}
 		set {
 

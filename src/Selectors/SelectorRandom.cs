@@ -7,7 +7,6 @@ public class SelectorRandom : SelectorBase {
 
 	public override object GetTypeContent ()
 	{
-		int index = Random.Range(0, selectors.Length);
-		return selectors[index].GetTypeContent();
+		return selectors[Random.Range(0, selectors.Length)].GetTypeContent();
 	}
 }

@@ -25,8 +25,7 @@ public class JellyColorSpawnList : MonoBehaviour
     {
         get
         {
-            int num = Random.Range(0, availableJellyColors.Length);
-            return availableJellyColors[num];
+            return availableJellyColors[Random.Range(0, availableJellyColors.Length)];
         }
     }
     private void OnDestroy()
@@ -115,8 +114,8 @@ public class JellyColorSpawnList : MonoBehaviour
     private static void RecalculateListColorsWaitMix()
     {
         ColorsOptions.ConvertBaseColorsToMiddleColors(
-                               ref JellyColorSpawnList.listColorsWaitMix,
-                               ref JellyColorSpawnList.listColorsNeededMakeCandy);
+                               ref listColorsWaitMix,
+                               ref listColorsNeededMakeCandy);
     }
 
 }

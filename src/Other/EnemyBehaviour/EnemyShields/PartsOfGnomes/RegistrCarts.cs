@@ -27,8 +27,7 @@ public class RegistrCarts : MonoBehaviour
         if (instance != null && instance.listCarts.Count > 0)
         {
             var query = from a in instance.listCarts where a.enabled == false && a.inventory.isHasEmptySlots==false select a;
-            GameObject[] readyCarts = query.Select(a => a.gameObject).ToArray();
-            return readyCarts;
+            return query.Select(a => a.gameObject).ToArray();
         }
         return null;
     }
@@ -37,8 +36,7 @@ public class RegistrCarts : MonoBehaviour
         if (instance != null && instance.listCarts.Count > 0)
         {
             var query = from a in instance.listCarts where a.enabled == false && a.inventory.isHasEmptySlots == true select a;
-            GameObject[] readyCarts = query.Select(a => a.gameObject).ToArray();
-            return readyCarts;
+            return query.Select(a => a.gameObject).ToArray();
         }
         return null; 
     }
@@ -48,8 +46,7 @@ public class RegistrCarts : MonoBehaviour
         if (instance != null && instance.listCarts.Count > 0)
         {
             var query = from a in instance.listCarts where a.enabled == false && a.inventory.isHasEmptySlots==true && a.inventory.isEnventoryEmpty == false && a.inventory.countItems>0 select a;
-            GameObject[] readyCarts = query.Select(a => a.gameObject).ToArray();
-            return readyCarts;
+            return query.Select(a => a.gameObject).ToArray();
         }
         return null;
     }

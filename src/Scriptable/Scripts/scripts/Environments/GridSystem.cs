@@ -26,13 +26,11 @@ using UnityEngine;
         {
             if (realTimeUpdate)
             {
-                var activeColider = maskBlockedCell;
-
-                if ((previousMask != activeColider) || previousRadiusCell != radiusCell || previousSizeGrid != sizeGrid || previousPosition != transform.position)
+                if ((previousMask != maskBlockedCell) || previousRadiusCell != radiusCell || previousSizeGrid != sizeGrid || previousPosition != transform.position)
                 {
                     CreteGridFromCells();
 
-                    previousMask = activeColider;
+                    previousMask = maskBlockedCell;
                     previousRadiusCell = radiusCell;
                     previousSizeGrid = sizeGrid;
                     previousPosition = transform.position;
@@ -47,10 +45,9 @@ using UnityEngine;
         }
         public Cell GetNearestCellByPosition(Vector3 pos)
         {
-            var closedCell = cells
+            return cells
                             .OrderBy(a => Vector3.Distance(a.position, pos))
                             .ToArray()[0];
-            return closedCell;
         }
 
         public Cell GetFreeNearestCellByPosition(Vector3 pos)
@@ -62,8 +59,7 @@ using UnityEngine;
             availableCells = availableCells
                             .OrderBy(a => Vector3.Distance(pos, a.position))
                             .ToArray();
-            var closedCell = (availableCells.Length > 0) ? availableCells[0] : null;
-            return closedCell;
+            return (availableCells.Length > 0) ? availableCells[0] : null;
         }
 
         public Vector3 GetFreeNearestPosition(float minDistance, Vector3 currentPos)
@@ -140,9 +136,9 @@ using UnityEngine;
         public void CreteGridFromCells()
         {
             float stepPosition = radiusCell * 2;
-            float alfa = stepPosition * sizeGrid / 2;
-            var deltaColomn = new Vector3(-alfa, 0, 0);
-            var deltaRow = new Vector3(0, 0, -alfa);
+            float halfSizeGrid = stepPosition * sizeGrid / 2;
+            var deltaColomn = new Vector3(-halfSizeGrid, 0, 0);
+            var deltaRow = new Vector3(0, 0, -halfSizeGrid);
             var startPosition = transform.position + deltaColomn;
             List<Cell> tempListCell = new List<Cell>();
 

@@ -16,7 +16,7 @@ public class ApplyActionController :ApplyToTargetController
         }
     }
 
-    private void onCompleteAction(bool obj)
+    private void onCompleteAction(bool success)
     {
         
     }

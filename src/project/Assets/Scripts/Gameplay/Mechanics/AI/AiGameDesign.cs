@@ -390,13 +390,11 @@ public class AiGameDesign : MonoBehaviour, IProgress, IRecipientChangePause
 
             if (gnomes.Any(a => a.Power <= maxPower))
             {
-                BalanceGnome result = gnomes.Last(a => a.Power <= maxPower);
-                return result; 
+                return gnomes.Last(a => a.Power <= maxPower);
             }
             else
             {
-                BalanceGnome result = gnomes.First(a => a.Power >= maxPower);
-                return result;
+                return gnomes.First(a => a.Power >= maxPower);
             }
 
         }

@@ -13,24 +13,21 @@ public class BuilderGameObjectGeneric<T1>
 
     GameObject GetPrefabByType(T1 type)
     {
-        GameObject result = loader.GetObjectByType(type);
-        return result;
+        return loader.GetObjectByType(type);
     }
 
     public GameObject MakeByType(T1 type, Vector3 position, Quaternion rotation)
     {
-        GameObject matrixItem = GetPrefabByType(type);
-        if (matrixItem != null)
+        GameObject prefab = GetPrefabByType(type);
+        if (prefab != null)
         {
             if (position == Vector3.zero && rotation == Quaternion.identity)
             {
-                GameObject instanceObj = GameObject.Instantiate(matrixItem);
-                return instanceObj;
+                return GameObject.Instantiate(prefab);
             }
             else
             {
-                GameObject instanceObj = GameObject.Instantiate(matrixItem, position, rotation);
-                return instanceObj;
+                return GameObject.Instantiate(prefab, position, rotation);
             }
 
         }
