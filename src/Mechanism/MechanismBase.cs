@@ -38,7 +38,7 @@ namespace Mechanism
                     currentYieldInstruction != null && !currentYieldInstruction.keepWaiting;
                 var dict = new Dictionary<MechanismState, System.Action>();
                 dict.Add(MechanismState.Reload, ()=>{if(isNotPrecessInWork) {StartCoroutine(ProgrammWaitReload());}});
-                dict.Add(MechanismState.Attack, ()=>{if(isNotPrecessInWork) {StartCoroutine(ProgrammWaitAttack());}}); // чтобы при повороте tower не перезапускалась корутина
+                dict.Add(MechanismState.Attack, ()=>{if(isNotPrecessInWork) {StartCoroutine(ProgrammWaitAttack());}}); // чтобы при повороте башни не перезапускалась корутина
                 return dict;
             }
         }

@@ -37,7 +37,7 @@ namespace Mechanism
             currentYieldInstruction = new MyYield(timeAnimUpProjectile, TypeTime.GameTime);
             yield return currentYieldInstruction;
             State = MechanismState.ReadyForAttack;
-            if(animOfProjectile != null) // добавленно чтобы можно было убрать визуал проджектайла и мб расширить задачи анимированного матрицы физики
+            if(animOfProjectile != null) // добавленно чтобы можно было убрать визуал проджектайла и мб расширить задачи анимированного свайпа
             {
                 animOfProjectile.SetTrigger(triggerOfState);
             }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Дизайнер механик игры
-/// Динамическая оценка навыков игрока и на основании неё ajustment натиска
+/// Динамическая оценка навыков игрока и на основании неё регулировка натиска
 /// </summary>
 public class AiGameDesign : MonoBehaviour, IProgress, IRecipientChangePause
 {
