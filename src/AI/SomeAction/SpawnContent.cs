@@ -16,7 +16,7 @@ namespace SomeAction {
 		public override void Excute () {
 			object content = selectTypeContent.GetTypeContent();
 			Vector3 pos = points.GetNext();
-			BuilderFromResources.MakePrefabByType2(content, pos, Quaternion.identity, 0);
+			BuilderFromResources.MakePrefabByRuntimeType(content, pos, Quaternion.identity, 0);
 		}
 	}
 }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Дизайнер механик игры
-/// Динамическая оценка навыков игрока и на основании неё ajustment натиска
+/// Динамическая оценка навыков игрока и на основании неё регулировка натиска
 /// </summary>
 public class AiGameDesign : MonoBehaviour, IProgress, IRecipientChangePause
 {
@@ -390,13 +390,11 @@ public class AiGameDesign : MonoBehaviour, IProgress, IRecipientChangePause
 
             if (gnomes.Any(a => a.Power <= maxPower))
             {
-                BalanceGnome result = gnomes.Last(a => a.Power <= maxPower);
-                return result; 
+                return gnomes.Last(a => a.Power <= maxPower);
             }
             else
             {
-                BalanceGnome result = gnomes.First(a => a.Power >= maxPower);
-                return result;
+                return gnomes.First(a => a.Power >= maxPower);
             }
 
         }
