@@ -62,7 +62,7 @@ namespace Mechanism
         /// </summary>
         protected void LaunchProjectile()
         {
-            Vector3 velocity = TorvalioPhysics.GetForceForParabolicToTarget(transform.position, target.transform.position, angleShooting);
+            Vector3 force = TorvalioPhysics.GetForceForParabolicToTarget(transform.position, target.transform.position, angleShooting);
 
             //--
 
@@ -76,7 +76,7 @@ namespace Mechanism
 
             bodyOfProjectile.GetComponentInChildren<Collider>().enabled = true;
             // Толкаем в указанную сторону.
-            bodyOfProjectile.AddForce(velocity * bodyOfProjectile.mass);
+            bodyOfProjectile.AddForce(force * bodyOfProjectile.mass);
         }
     }
 
