@@ -217,7 +217,7 @@ public static class LevelLoader {
     TryLoadBattle(number + 1 + dictCountPreviousLevels[typeLocation]);
   }
   public static void LoadNextBattleLevel() {
-    if (GameDataManager.CheckFactCompleteBasicTutorial()) {
+    if (GameDataManager.CheckFactNotCompleteBasicTutorial()) {
       LoadSelectedBattle();
     }
     else {
@@ -253,7 +253,7 @@ public static class LevelLoader {
     Load(nameSetupForBattle);
   }
   public static void ReloadSetupForBattleLevel() {
-    if (GameDataManager.CheckFactCompleteBasicTutorial()) {
+    if (GameDataManager.CheckFactNotCompleteBasicTutorial()) {
       LoadSelectedBattle();
     }
     else {

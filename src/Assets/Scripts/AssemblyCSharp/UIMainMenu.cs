@@ -55,7 +55,7 @@ public class UIMainMenu : UIWindowDialog
 
     public static void LaunchGameProcess()
     {
-        if (GameDataManager.CheckFactCompleteBasicTutorial())
+        if (GameDataManager.CheckFactNotCompleteBasicTutorial())
             LevelLoader.LoadSelectedBattle();
         else
             LevelLoader.LoadLevelsMap();

@@ -23,7 +23,7 @@ public class TutorialActivatorBase : MonoBehaviour
         {
             if (isBasicTutorial)
             {
-                return GameDataManager.CheckFactCompleteBasicTutorial();            // true, пока базовый туториал не пройден
+                return GameDataManager.CheckFactNotCompleteBasicTutorial();            // true, пока базовый туториал не пройден
             }
             return !GameDataManager.CheckFactCompleteTutorial(idTutorial);
         }

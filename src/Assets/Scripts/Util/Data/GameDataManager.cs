@@ -41,7 +41,7 @@ public class GameDataManager : MonoBehaviour
         SingleTone.dataOfPlayer.SetFactCompleteBasicTutorial();
         SaveUserData();
     }
-    public static bool CheckFactCompleteBasicTutorial()
+    public static bool CheckFactNotCompleteBasicTutorial()
     { return SingleTone.dataOfPlayer.CheckFactNotCompleteBasicTutorial(); }
 
     public static bool CheckJellyBaseTutorLevel()
